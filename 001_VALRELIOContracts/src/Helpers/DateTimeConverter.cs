@@ -1,0 +1,25 @@
+using CsvHelper.TypeConversion;
+using System;
+using System.Globalization;
+
+namespace VALRELIO.Contracts.Helpers
+{
+    public class DateTimeConverter : DefaultTypeConverter
+    {
+        public override object ConvertFromString(TypeConverterOptions options, string text)
+        {
+            DateTime result;
+            // Month first, then day, then a four-digit year; month and day may have one or two
+            // digits. Any other text returns null rather than throwing.
+            string[] formats = new string[] { "MM/dd/yyyy", "M/dd/yyyy", "MM/d/yyyy", "M/d/yyyy"};
+
+            if(DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
+            {
+                return result;
+            } else
+            {
+                return null;
+            }
+        }
+    }
+}

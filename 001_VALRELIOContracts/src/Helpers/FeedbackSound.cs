@@ -1,0 +1,61 @@
+using System.Media;
+using System.Windows.Media;
+using VALRELIO.Contracts.Properties;
+
+namespace VALRELIO.Contracts.Helpers
+{
+    public static class FeedbackSound
+    {
+        private static void PlayWrong()
+        {
+            using (var stream = Resources.Wrong)
+            using (SoundPlayer player = new SoundPlayer(stream))
+            {
+                player.Play();
+            }
+        }
+        private static void PlayRight()
+        {
+            using (var stream = Resources.Right)
+            using (SoundPlayer player = new SoundPlayer(stream))
+            {
+                player.Play();
+            }
+        }
+        public static void PlaySound(Color color)
+        {
+            if (color == Colors.Lime)
+            {
+                PlayRight();
+            }
+            else if (color == Colors.Red)
+            {
+                PlayWrong();
+            }
+        }
+        public static void PlayAbort()
+        {
+            using (var stream = Resources.Abort)
+            using (SoundPlayer player = new SoundPlayer(stream))
+            {
+                player.Play();
+            }
+        }
+        public static void PlayCountdownDone()
+        {
+            using (var stream = Resources.CountdownDone)
+            using (SoundPlayer player = new SoundPlayer(stream))
+            {
+                player.Play();
+            }
+        }
+        public static void PlayWrongPassword()
+        {
+            using (var stream = Resources.WrongPassword)
+            using (SoundPlayer player = new SoundPlayer(stream))
+            {
+                player.Play();
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace VALRELIO.Contracts.Helpers
+{
+    public class NavigateToPasswordMessage
+    {
+    }
+}

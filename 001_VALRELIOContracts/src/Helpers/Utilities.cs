@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using log4net;
+
+namespace VALRELIO.Contracts.Helpers
+{
+    public class Utilities
+    {
+        public static void RenameFileToAppended(string existingBackup)
+        {
+            string newFileName = existingBackup;
+            if (File.Exists(existingBackup))
+            {
+                var dstNext = existingBackup;
+                int count = 0;
+                while (File.Exists(dstNext))
+                {
+                    count++;
+                    dstNext = existingBackup.Insert(existingBackup.IndexOf(Path.GetExtension(existingBackup)), "-(" + count + ")");
+                }
+                File.Copy(newFileName, dstNext);
+            }
+        }
+    }
+}

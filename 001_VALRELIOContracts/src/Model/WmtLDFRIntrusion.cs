@@ -1,0 +1,9 @@
+namespace VALRELIO.Contracts.Model
+{
+    /// <summary>
+    /// Intrusion counted for LDFR.
+    /// </summary>
+    public class WmtLDFRIntrusion : WmtIntrusion
+    {
+    }
+}

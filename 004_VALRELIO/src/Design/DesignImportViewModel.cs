@@ -1,0 +1,14 @@
+using VALRELIO.Contracts.Model;
+
+namespace VALRELIO.Design
+{
+    public class DesignImportViewModel
+    {
+        public ImportStatus ImportStatus
+        {
+            // Read-only and fixed at Completed. No import runs here.
+            get { return ImportStatus.Completed; }
+        }
+
+    }
+}

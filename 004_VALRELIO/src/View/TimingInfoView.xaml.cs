@@ -1,0 +1,13 @@
+using System.Windows;
+
+namespace VALRELIO.View
+{
+    public partial class TimingInfoView : Window
+    {
+
+        public TimingInfoView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
