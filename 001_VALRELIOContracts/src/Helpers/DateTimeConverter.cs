@@ -1,3 +1,5 @@
+using CsvHelper;
+using CsvHelper.Configuration;
 using CsvHelper.TypeConversion;
 using System;
 using System.Globalization;
@@ -6,7 +8,7 @@ namespace VALRELIO.Contracts.Helpers
 {
     public class DateTimeConverter : DefaultTypeConverter
     {
-        public override object ConvertFromString(TypeConverterOptions options, string text)
+        public override object ConvertFromString(string text, IReaderRow row, MemberMapData memberMapData)
         {
             DateTime result;
             // Month first, then day, then a four-digit year; month and day may have one or two

@@ -1,3 +1,5 @@
+using CsvHelper;
+using CsvHelper.Configuration;
 using CsvHelper.TypeConversion;
 using System;
 using VALRELIO.Contracts.Model;
@@ -10,23 +12,23 @@ namespace VALRELIO.Contracts.Helpers
         /// NoSelection is written as "?" and other values as their display text, which
         /// ConvertFromString matches back.
         /// </summary>
-        public override string ConvertToString(TypeConverterOptions options, object value)
+        public override string ConvertToString(object value, IWriterRow row, MemberMapData memberMapData)
         {
             Education educationValue;
             if (Enum.TryParse(value.ToString(), out educationValue))
             {
                 if (educationValue == Education.NoSelection)
                 {
-                    return base.ConvertToString(options, "?");
+                    return base.ConvertToString("?", row, memberMapData);
                 }
 
                 return educationValue.GetDisplayAttribute();
             }
 
-            return base.ConvertToString(options, value);
+            return base.ConvertToString(value, row, memberMapData);
         }
 
-        public override object ConvertFromString(TypeConverterOptions options, string text)
+        public override object ConvertFromString(string text, IReaderRow row, MemberMapData memberMapData)
         {
             if (text.Equals("?"))
             {

@@ -8,7 +8,7 @@ namespace VALRELIO.Contracts.Helpers
     {
         private static void PlayWrong()
         {
-            using (var stream = Resources.Wrong)
+            using (var stream = Properties.Resources.Wrong)
             using (SoundPlayer player = new SoundPlayer(stream))
             {
                 player.Play();
@@ -16,7 +16,7 @@ namespace VALRELIO.Contracts.Helpers
         }
         private static void PlayRight()
         {
-            using (var stream = Resources.Right)
+            using (var stream = Properties.Resources.Right)
             using (SoundPlayer player = new SoundPlayer(stream))
             {
                 player.Play();
@@ -35,7 +35,7 @@ namespace VALRELIO.Contracts.Helpers
         }
         public static void PlayAbort()
         {
-            using (var stream = Resources.Abort)
+            using (var stream = Properties.Resources.Abort)
             using (SoundPlayer player = new SoundPlayer(stream))
             {
                 player.Play();
@@ -43,7 +43,7 @@ namespace VALRELIO.Contracts.Helpers
         }
         public static void PlayCountdownDone()
         {
-            using (var stream = Resources.CountdownDone)
+            using (var stream = Properties.Resources.CountdownDone)
             using (SoundPlayer player = new SoundPlayer(stream))
             {
                 player.Play();
@@ -51,7 +51,7 @@ namespace VALRELIO.Contracts.Helpers
         }
         public static void PlayWrongPassword()
         {
-            using (var stream = Resources.WrongPassword)
+            using (var stream = Properties.Resources.WrongPassword)
             using (SoundPlayer player = new SoundPlayer(stream))
             {
                 player.Play();

@@ -1,3 +1,5 @@
+using CsvHelper;
+using CsvHelper.Configuration;
 using CsvHelper.TypeConversion;
 using System;
 using VALRELIO.Contracts.Model;
@@ -10,25 +12,25 @@ namespace VALRELIO.Contracts.Helpers
         /// NoSelection is written as "?" and other values as default text. value must not be null,
         /// because ToString is called on it.
         /// </summary>
-        public override string ConvertToString(TypeConverterOptions options, object value)
+        public override string ConvertToString(object value, IWriterRow row, MemberMapData memberMapData)
         {
             Gender genderValue;
             if (Enum.TryParse(value.ToString(), out genderValue))
             {
                 if (genderValue == Gender.NoSelection)
                 {
-                    return base.ConvertToString(options, "?");
+                    return base.ConvertToString("?", row, memberMapData);
                 }
             }
 
-            return base.ConvertToString(options, value);
+            return base.ConvertToString(value, row, memberMapData);
         }
 
         /// <summary>
         /// "?" and any text that does not parse reads as NoSelection. Enum names match
         /// case-sensitively. text must not be null.
         /// </summary>
-        public override object ConvertFromString(TypeConverterOptions options, string text)
+        public override object ConvertFromString(string text, IReaderRow row, MemberMapData memberMapData)
         {
             if (text.Equals("?"))
             {

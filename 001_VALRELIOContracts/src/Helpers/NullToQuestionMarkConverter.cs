@@ -1,3 +1,5 @@
+using CsvHelper;
+using CsvHelper.Configuration;
 using CsvHelper.TypeConversion;
 
 namespace VALRELIO.Contracts.Helpers
@@ -7,14 +9,14 @@ namespace VALRELIO.Contracts.Helpers
         /// <summary>
         /// Null is written as "?". Reading is left to the default converter.
         /// </summary>
-        public override string ConvertToString(TypeConverterOptions options, object value)
+        public override string ConvertToString(object value, IWriterRow row, MemberMapData memberMapData)
         {
             if (value == null)
             {
-                return base.ConvertToString(options, "?");
+                return base.ConvertToString("?", row, memberMapData);
             }
 
-            return base.ConvertToString(options, value);
+            return base.ConvertToString(value, row, memberMapData);
         }
     }
 }

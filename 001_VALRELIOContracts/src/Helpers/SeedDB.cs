@@ -233,7 +233,7 @@ namespace VALRELIO.Contracts.Helpers
             // Reads the embedded Groups table line by line. A line starting with 'C' opens a
             // category, and every data line after it belongs to that category until the next 'C'
             // line.
-            using (var reader = new StreamReader(new MemoryStream(Resources.Groups)))
+            using (var reader = new StreamReader(new MemoryStream(Properties.Resources.Groups)))
             {
                 try
                 {

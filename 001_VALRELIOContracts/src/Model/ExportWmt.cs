@@ -236,7 +236,7 @@ namespace VALRELIO.Contracts.Model
     /// Column order comes from Index. Columns without Name use the property name as the header, for
     /// example "IR".
     /// </summary>
-    public sealed class ExportWmtMap : CsvClassMap<ExportWmt>
+    public sealed class ExportWmtMap : ClassMap<ExportWmt>
     {
         public ExportWmtMap()
         {

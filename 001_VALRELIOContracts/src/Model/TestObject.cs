@@ -1,6 +1,6 @@
 using GalaSoft.MvvmLight;
 
-namespace VALRELIO.Contracts.Model
+namespace VALRELIO.Contracts
 {
     /// <summary>
     /// Plain two-property class with no behavior or change notification.
