@@ -17,8 +17,6 @@ using CsvHelper.TypeConversion;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
-using VALRELIO.CommonModule.Contracts;
-using VALRELIO.CommonModule.Contracts.Services;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
 using VALRELIO.Contracts.Model;
@@ -140,7 +138,7 @@ namespace VALRELIO.ViewModel
 
                             currentRow++;
 
-                            CsvDateTimeConverter dateConverter = new CsvDateTimeConverter();
+                            Contracts.Helpers.DateTimeConverter dateConverter = new Contracts.Helpers.DateTimeConverter();
                             CsvDecimalCultureConverter decConverter = new CsvDecimalCultureConverter();
                             CsvDoubleCultureConverter dblConverter = new CsvDoubleCultureConverter();
 
@@ -149,10 +147,10 @@ namespace VALRELIO.ViewModel
                             // leaves earlier rows in place.
                             var lastName = csv.GetField<string>("Last Name");
                             var firstName = csv.GetField<string>("First Name");
-                            var gender = csv.GetField<Gender>("Gender", new CsvGenderConverter());
+                            var gender = csv.GetField<Gender>("Gender", new GenderConverter());
                             var dateOfBirth = csv.GetField<DateTime?>("Date Of Birth", dateConverter);
 
-                            var education = csv.GetField<Education>("Education", new CsvEducationConverter());
+                            var education = csv.GetField<Education>("Education", new EducationConverter());
 
                             var testDate = csv.GetField<DateTime?>("Test Date/Time", dateConverter);
                             var diagnosis = csv.GetField<string>("Diagnosis");
