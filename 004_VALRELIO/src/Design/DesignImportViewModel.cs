@@ -7,7 +7,7 @@ namespace VALRELIO.Design
         public ImportStatus ImportStatus
         {
             // Read-only and fixed at Completed. No import runs here.
-            get { return ImportStatus.Completed; }
+            get { return ImportStatus.Done; }
         }
 
     }

@@ -41,7 +41,7 @@ namespace VALRELIO.Design
                 LastName = "test lastname",
                 Gender = Gender.Male,
                 DateOfBirth = new DateOfBirth(Month.May, 1, 1980),
-                Education = Education.None,
+                Education = Education.NoSelection,
 
             };
 

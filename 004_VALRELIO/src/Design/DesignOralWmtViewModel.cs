@@ -30,42 +30,42 @@ namespace VALRELIO.Design
             SelectedMonth = Month.May;
             SelectedDay = 30;
             // Seven subtests, one for each name. The second argument is 2.5 for most and 5 for
-            // NumberCounting and LetterNaming. Score is set afterwards through the initializer,
-            // not by the constructor. NumberCounting keeps Score null as an unscored case, while
+            // MC and PA. Score is set afterwards through the initializer,
+            // not by the constructor. MC keeps Score null as an unscored case, while
             // the others range from 82.5 to 100. Int literals such as 5 and 90 widen to decimal
             // implicitly.
             OralSubtestScores = new ObservableCollection<OralSubtestScore>
                                     {
                                         new OralSubtestScore(
-                                            new WmtSubtest(WmtSubtestNames.Semantic),
+                                            new WmtSubtest(WmtSubtestNames.IR),
                                             2.5M)
                                             {Score = 87.5M},
                                         new OralSubtestScore(
-                                            new WmtSubtest(WmtSubtestNames.WordReading),
+                                            new WmtSubtest(WmtSubtestNames.DR),
                                             2.5M)
                                             {Score = 82.5M},
                                         new OralSubtestScore(
                                             new WmtSubtest(
-                                                WmtSubtestNames.ColourNaming),
+                                                WmtSubtestNames.CNS),
                                             2.5M)
                                             {Score = 100.0M},
                                         new OralSubtestScore(
                                             new WmtSubtest(
-                                                WmtSubtestNames.NumberCounting),
+                                                WmtSubtestNames.MC),
                                             5)
                                             {Score = null},
                                         new OralSubtestScore(
                                             new WmtSubtest(
-                                                WmtSubtestNames.LetterNaming),
+                                                WmtSubtestNames.PA),
                                             5)
                                             {Score = 90},
                                         new OralSubtestScore(
                                             new WmtSubtest(
-                                                WmtSubtestNames.NamingOpposites),
+                                                WmtSubtestNames.FR),
                                             2.5M)
                                             {Score = 90},
                                         new OralSubtestScore(
-                                            new WmtSubtest(WmtSubtestNames.Test7),
+                                            new WmtSubtest(WmtSubtestNames.LDFR),
                                             2.5M)
                                             {Score = 90},
                                     };

@@ -41,7 +41,7 @@ namespace VALRELIO.ViewModel
 
         public AddLanguagesViewModel()
         {
-            this.UnzipStatus = ContractsModel.UnzipStatus.Ready;
+            this.UnzipStatus = ContractsModel.UnzipStatus.Idle;
         }
 
         public ContractsModel.UnzipStatus UnzipStatus
@@ -155,7 +155,7 @@ namespace VALRELIO.ViewModel
         {
             if (_cancellationToken.IsCancellationRequested)
             {
-                UnzipStatus = ContractsModel.UnzipStatus.Unsuccessful;
+                UnzipStatus = ContractsModel.UnzipStatus.Canceled;
                 return;
             }
 
@@ -173,7 +173,7 @@ namespace VALRELIO.ViewModel
 
             if (allFinished)
             {
-                UnzipStatus = ContractsModel.UnzipStatus.Complete;
+                UnzipStatus = ContractsModel.UnzipStatus.Done;
             }
         }
 
@@ -292,7 +292,7 @@ namespace VALRELIO.ViewModel
                     (w) =>
                     {
                         this.ZipsWithProgress.Clear();
-                        this.UnzipStatus = ContractsModel.UnzipStatus.Ready;
+                        this.UnzipStatus = ContractsModel.UnzipStatus.Idle;
                     }
                 ));
             }
@@ -319,7 +319,7 @@ namespace VALRELIO.ViewModel
             try
             {
                 _tokenSource.Cancel();
-                this.UnzipStatus = ContractsModel.UnzipStatus.Ready;
+                this.UnzipStatus = ContractsModel.UnzipStatus.Idle;
             }
             catch (Exception e)
             {

@@ -50,7 +50,7 @@ namespace VALRELIO.ViewModel
                 else
                 {
                     SelectedYear = null;
-                    SelectedMonth = Month.January;
+                    SelectedMonth = Month.Jan;
                     SelectedDay = null;
                 }
 
@@ -63,9 +63,9 @@ namespace VALRELIO.ViewModel
             {
                 SelectedFirstName = null;
                 SelectedLastName = null;
-                SelectedGender = Gender.male;
+                SelectedGender = Gender.Male;
                 SelectedYear = null;
-                SelectedMonth = Month.January;
+                SelectedMonth = Month.Jan;
                 SelectedDay = null;
                 SelectedEducation = default(Education);
                 SelectedDiagnosis = null;

@@ -281,7 +281,7 @@ namespace VALRELIO.ViewModel
                                                       // Any manual check or uncheck in chart mode marks
                                                       // the chart groups as custom, even when the limit
                                                       // rejects the change.
-                                                      _groupsService.ChartGroupsType = ChartGroupsType.Custom;
+                                                      _groupsService.ChartGroupsType = ChartGroupsType.CustomSelections;
 
                                                       if (group.IsSelected)
                                                       {

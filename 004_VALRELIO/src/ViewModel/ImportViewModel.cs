@@ -17,8 +17,6 @@ using CsvHelper.TypeConversion;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
-using VALRELIO.CommonModule.Contracts;
-using VALRELIO.CommonModule.Contracts.Services;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
 using VALRELIO.Contracts.Model;
@@ -275,7 +273,7 @@ namespace VALRELIO.ViewModel
                                     {
                                         wmtResult.OralSubtestScores.Add(new OralSubtestScore(LDFR, 2.5m) { Score = ldfrStr });
                                         wmtResult.IsLDFRCompleted = true;
-                                        wmtResult.NextSubtest = WmtSubtestNames.RDLCG;
+                                        wmtResult.NextSubtest = WmtSubtestNames.Finished;
                                     }
 
                                     if (irRtStr != null)
@@ -427,7 +425,7 @@ namespace VALRELIO.ViewModel
                 return;
             }
 
-            ImportStatus = ImportStatus.Running;
+            ImportStatus = ImportStatus.Importing;
 
             // FromCurrentSynchronizationContext throws when no synchronization context is present,
             // so this must run on the UI thread.
@@ -482,7 +480,7 @@ namespace VALRELIO.ViewModel
             try
             {
                 _tokenSource.Cancel();
-                ImportStatus = ImportStatus.Cancelled;
+                ImportStatus = ImportStatus.Canceled;
             }
             catch (Exception ex)
             {
@@ -492,7 +490,7 @@ namespace VALRELIO.ViewModel
 
         private bool CanExecuteCancel()
         {
-            return ImportStatus == ImportStatus.Running &&
+            return ImportStatus == ImportStatus.Importing &&
                    _cancellationToken.CanBeCanceled;
         }
 
@@ -504,11 +502,11 @@ namespace VALRELIO.ViewModel
         {
             if (_cancellationToken.IsCancellationRequested)
             {
-                ImportStatus = ImportStatus.Cancelled;
+                ImportStatus = ImportStatus.Canceled;
             }
             else
             {
-                ImportStatus = ImportStatus.Success;
+                ImportStatus = ImportStatus.Done;
             }
 
             DispatcherHelper.CheckBeginInvokeOnUI(() =>

@@ -34,11 +34,11 @@ namespace VALRELIO.ViewModel
 			Diagnoses = _wmtService.GetAllDiagnosesSortedById();
 			SelectedFirstName = null;
 			SelectedLastName = null;
-			SelectedGender = VALRELIO.Contracts.Model.Gender.Undefined;
+			SelectedGender = VALRELIO.Contracts.Model.Gender.NoSelection;
 			SelectedYear = null;
-			SelectedMonth = VALRELIO.Contracts.Model.Month.Undefined;
+			SelectedMonth = VALRELIO.Contracts.Model.Month.NoSelection;
 			SelectedDay = null;
-			SelectedEducation = VALRELIO.Contracts.Model.Education.Undefined;
+			SelectedEducation = VALRELIO.Contracts.Model.Education.NoSelection;
 			SelectedDiagnosis = null;
 			SelectedSubDiagnosis = null;
 			SelectedSpecify = null;

@@ -127,7 +127,7 @@ namespace VALRELIO.ViewModel
 		/// </summary>
 		public void SetNextSubtest(WmtResult rslt)
 		{
-			rslt.NextSubtest = WmtSubtestNames.NONE;
+			rslt.NextSubtest = WmtSubtestNames.Start;
 
 			rslt.IsIRCompleted = false;
 			rslt.IsDRCompleted = false;
@@ -161,19 +161,19 @@ namespace VALRELIO.ViewModel
 
 			if (this.Scores[4].Score != null)
 			{
-				rslt.NextSubtest = WmtSubtestNames.AMD;
+				rslt.NextSubtest = WmtSubtestNames.FR;
 				rslt.IsPACompleted = true;
 			}
 
 			if (this.Scores[5].Score != null)
 			{
-				rslt.NextSubtest = WmtSubtestNames.RETENTION;
+				rslt.NextSubtest = WmtSubtestNames.LDFR;
 				rslt.IsFRCompleted = true;
 			}
 
 			if (this.Scores[6].Score != null)
 			{
-				rslt.NextSubtest = WmtSubtestNames.RECOGNITION;
+				rslt.NextSubtest = WmtSubtestNames.Finished;
 				rslt.IsLDFRCompleted = true;
 			}
 		}
@@ -236,7 +236,7 @@ namespace VALRELIO.ViewModel
 				}
 			}
 
-			if (SelectedYear == null || SelectedMonth == Month.Undefined || SelectedDay == null)
+			if (SelectedYear == null || SelectedMonth == Month.NoSelection || SelectedDay == null)
 			{
 				_errors.Add(InvalidDate);
 			}
@@ -291,13 +291,13 @@ namespace VALRELIO.ViewModel
 						// Every score starts null, so nothing counts as completed.
 						Scores = new ObservableCollection<OralSubtestScore>
 						{
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.ISOLATION), 2.5m){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.IR), 2.5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), 2.5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.DR), 2.5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.MC), 5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.PA), 5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.AMD), 2.5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.RETENTION), 2.5m){Score = null}
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.FR), 2.5m){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.LDFR), 2.5m){Score = null}
 						};
 					}));
 			}

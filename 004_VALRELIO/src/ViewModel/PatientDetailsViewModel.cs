@@ -404,12 +404,12 @@ namespace VALRELIO.ViewModel
             Errors.Add(InvalidLastNameString);
          }
 
-         if (SelectedGender == Gender.Unknown)
+         if (SelectedGender == Gender.NoSelection)
          {
             Errors.Add(InvalidGenderString);
          }
 
-         if (SelectedEducation == Education.Unknown)
+         if (SelectedEducation == Education.NoSelection)
          {
             Errors.Add(InvalidEducationString);
          }
@@ -458,7 +458,7 @@ namespace VALRELIO.ViewModel
             _patient.Gender = SelectedGender;
             // After a clean validation this always holds, since ValidateDateOfBirth reports any
             // missing part.
-            if (SelectedMonth != Month.Unknown && SelectedDay != null && SelectedYear != null)
+            if (SelectedMonth != Month.NoSelection && SelectedDay != null && SelectedYear != null)
             {
                _patient.DateOfBirth = new DateOfBirth(SelectedMonth, (int)SelectedDay, (int)SelectedYear);
             }
@@ -477,7 +477,7 @@ namespace VALRELIO.ViewModel
 
       protected void ValidateDateOfBirth()
       {
-         if (SelectedMonth != Month.Unknown &&
+         if (SelectedMonth != Month.NoSelection &&
              SelectedDay != null &&
              SelectedYear != null)
          {

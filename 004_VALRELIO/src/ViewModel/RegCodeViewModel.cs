@@ -332,7 +332,7 @@ namespace VALRELIO.ViewModel
                         }
 
                         // Reached on every failed path, and also when no window was passed in.
-                        _dialogService.ShowMessageBox("Please check the Psychologist Name, Registration Code and Key were entered correctly", "Error Verifying Information");
+                        _dialogService.ShowMessageBox("Please check the Psychologist Name, Registration Code and Key were entered correctly", "Error Verifying Information", System.Windows.MessageBoxButton.OK);
                     },
                     (window) => CanExecuteSubmitCommand(window)));
             }

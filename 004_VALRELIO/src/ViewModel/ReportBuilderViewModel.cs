@@ -8,7 +8,7 @@ using VALRELIO.Contracts.Services;
 using VALRELIO.Helpers;
 using VALRELIO.Model;
 using VALRELIO.View;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -116,12 +116,12 @@ namespace VALRELIO.ViewModel
                 // back to the groups service.
                 switch (_ageRange)
                 {
-                    case AgeRanges.Adult:
+                    case AgeRanges.Adults:
                         IsAdults = true;
                         IsChildren = false;
                         IsBoth = false;
                         break;
-                    case AgeRanges.Child:
+                    case AgeRanges.Children:
                         IsAdults = false;
                         IsChildren = true;
                         IsBoth = false;
@@ -164,7 +164,7 @@ namespace VALRELIO.ViewModel
                 // choice, that false set does not overwrite the new range.
                 if (_isAdults)
                 {
-                    _groupsService.SelectedAgeRange = AgeRanges.Adult;
+                    _groupsService.SelectedAgeRange = AgeRanges.Adults;
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace VALRELIO.ViewModel
                 // Same rule as IsAdults: only a true value updates the service.
                 if (_isChildren)
                 {
-                    _groupsService.SelectedAgeRange = AgeRanges.Child;
+                    _groupsService.SelectedAgeRange = AgeRanges.Children;
                 }
             }
         }

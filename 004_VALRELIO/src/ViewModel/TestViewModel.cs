@@ -3,7 +3,7 @@ using GalaSoft.MvvmLight.Command;
 using VALRELIO.Contracts;
 using VALRELIO.Contracts.Services;
 using VALRELIO.Helpers;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.ObjectModel;
 using System.Reflection;

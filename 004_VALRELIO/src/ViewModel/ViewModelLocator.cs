@@ -2,13 +2,12 @@ using System;
 using System.Linq;
 using System.Reflection;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using VALRELIO.Contracts;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.Helpers;
 using VALRELIO.Model;
-using VALRELIO.Model.WmtTest;
 using VALRELIO.Services;
 
 namespace VALRELIO.ViewModel
