@@ -33,7 +33,7 @@ namespace VALRELIO.ViewModel
 
 		public const string OralSubtestScoresPropertyName = "OralSubtestScores";
 		private ObservableCollection<OralSubtestScore> _oralSubtestScores = new ObservableCollection<OralSubtestScore>();
-		public ObservableCollection<OralSubtestScore> Scores
+		public ObservableCollection<OralSubtestScore> OralSubtestScores
 		{
 			get
 			{
@@ -41,7 +41,7 @@ namespace VALRELIO.ViewModel
 			}
 			set
 			{
-				Set<ObservableCollection<OralSubtestScore>>(() => Scores, ref _oralSubtestScores, value);
+				Set<ObservableCollection<OralSubtestScore>>(() => OralSubtestScores, ref _oralSubtestScores, value);
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace VALRELIO.ViewModel
 			WmtResult result = new WmtResult(Patient, null) as WmtResult;
 			result.TestDate = new DateTime(SelectedYear.Value, (int)SelectedMonth, SelectedDay.Value);
 
-			result.OralSubtestScores = Scores;
+			result.OralSubtestScores = OralSubtestScores;
 			result.CalculateScore();
 
 			SetNextSubtest(result);
@@ -136,42 +136,42 @@ namespace VALRELIO.ViewModel
 			rslt.IsFRCompleted = false;
 			rslt.IsLDFRCompleted = false;
 
-			if (this.Scores[0].Score != null)
+			if (this.OralSubtestScores[0].Score != null)
 			{
-				rslt.NextSubtest = WmtSubtestNames.CNS;
+				rslt.NextSubtest = WmtSubtestNames.DR;
 				rslt.IsIRCompleted = true;
 			}
 
-			if (this.Scores[1].Score != null)
+			if (this.OralSubtestScores[1].Score != null)
 			{
 				rslt.NextSubtest = WmtSubtestNames.MC;
 				rslt.IsDRCompleted = true;
 			}
 
-			if (this.Scores[2].Score != null)
+			if (this.OralSubtestScores[2].Score != null)
 			{
 				rslt.NextSubtest = WmtSubtestNames.MC;
 			}
 
-			if (this.Scores[3].Score != null)
+			if (this.OralSubtestScores[3].Score != null)
 			{
 				rslt.NextSubtest = WmtSubtestNames.PA;
 				rslt.IsMCCompleted = true;
 			}
 
-			if (this.Scores[4].Score != null)
+			if (this.OralSubtestScores[4].Score != null)
 			{
 				rslt.NextSubtest = WmtSubtestNames.FR;
 				rslt.IsPACompleted = true;
 			}
 
-			if (this.Scores[5].Score != null)
+			if (this.OralSubtestScores[5].Score != null)
 			{
 				rslt.NextSubtest = WmtSubtestNames.LDFR;
 				rslt.IsFRCompleted = true;
 			}
 
-			if (this.Scores[6].Score != null)
+			if (this.OralSubtestScores[6].Score != null)
 			{
 				rslt.NextSubtest = WmtSubtestNames.Finished;
 				rslt.IsLDFRCompleted = true;
@@ -185,7 +185,7 @@ namespace VALRELIO.ViewModel
 			_errors = new List<string>();
 
 			// Check values for each score
-			foreach (OralSubtestScore score in Scores)
+			foreach (OralSubtestScore score in OralSubtestScores)
 			{
 				if (score.Score != null)
 				{
@@ -199,38 +199,38 @@ namespace VALRELIO.ViewModel
 
 			// Ordering rules apply only once position 0 has a score. Positions 1 and 2 must be
 			// filled together, and each later position needs the one before it.
-			if (Scores[0].Score == null)
+			if (OralSubtestScores[0].Score == null)
 			{
 				_errors.Add(MissingIR);
 			}
 			else
 			{
-				if (Scores[1].Score == null && Scores[2].Score != null)
+				if (OralSubtestScores[1].Score == null && OralSubtestScores[2].Score != null)
 				{
 					_errors.Add(MustHaveDR);
 				}
 
-				if (Scores[1].Score != null && Scores[2].Score == null)
+				if (OralSubtestScores[1].Score != null && OralSubtestScores[2].Score == null)
 				{
 					_errors.Add(MustHaveCNS);
 				}
 
-				if (Scores[3].Score != null && Scores[2].Score == null)
+				if (OralSubtestScores[3].Score != null && OralSubtestScores[2].Score == null)
 				{
 					_errors.Add(MissingBeforeMC);
 				}
 
-				if (Scores[4].Score != null && Scores[3].Score == null)
+				if (OralSubtestScores[4].Score != null && OralSubtestScores[3].Score == null)
 				{
 					_errors.Add(MissingBeforePA);
 				}
 
-				if (Scores[5].Score != null && Scores[4].Score == null)
+				if (OralSubtestScores[5].Score != null && OralSubtestScores[4].Score == null)
 				{
 					_errors.Add(MissingBeforeFR);
 				}
 
-				if (Scores[6].Score != null && Scores[5].Score == null)
+				if (OralSubtestScores[6].Score != null && OralSubtestScores[5].Score == null)
 				{
 					_errors.Add(MissingBeforeLDFR);
 				}
@@ -289,11 +289,11 @@ namespace VALRELIO.ViewModel
 
 						// This order is the index contract used by Validate and SetNextSubtest.
 						// Every score starts null, so nothing counts as completed.
-						Scores = new ObservableCollection<OralSubtestScore>
+						OralSubtestScores = new ObservableCollection<OralSubtestScore>
 						{
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.IR), 2.5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), 2.5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.DR), 2.5m){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), 2.5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.MC), 5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.PA), 5m){Score = null},
 							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.FR), 2.5m){Score = null},

@@ -219,13 +219,13 @@ namespace VALRELIO.ViewModel
 
             if (_selectedSubDiagnosis != null)
             {
-               // A sub-diagnosis marked IsSpecify also needs the Specify text. Any other choice,
-               // or none, disables and clears that box.
+               // A sub-diagnosis marked IsSpecify also needs the Specify text. Any other choice
+               // disables and clears that box; with none, the diagnosis decides.
                IsSpecifyEnabled = _selectedSubDiagnosis.IsSpecify;
             }
             else
             {
-               IsSpecifyEnabled = false;
+               IsSpecifyEnabled = _selectedDiagnosis != null && _selectedDiagnosis.IsSpecify;
             }
          }
       }
