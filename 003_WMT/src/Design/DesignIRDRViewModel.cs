@@ -52,7 +52,7 @@ namespace WMT.Design
             // One item of each type lets every item style be rendered in the designer.
             this.SelectedQ = new WmtQ(1, 
                 new WmtQItem("DOG", WmtQItemType.Target), 
-                new WmtQItem("CAT", WmtQItemType.CatOnly, 2), 
+                new WmtQItem("CAT", WmtQItemType.Target, 2), 
                 new WmtQItem("FOIL", WmtQItemType.Foil, 3), 
                 new WmtQItem("T FOIL", WmtQItemType.TFoil, 1), 
                 new WmtQItem("D FOIL", WmtQItemType.DFoil, 6), 

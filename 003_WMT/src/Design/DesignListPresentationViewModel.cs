@@ -39,7 +39,7 @@ namespace WMT.Design
                                 new WmtQItem("FOIL", WmtQItemType.Foil, 3),
                                 new WmtQItem("T FOIL", WmtQItemType.TFoil, 1),
                                 new WmtQItem("D FOIL", WmtQItemType.DFoil, 6),
-                                new WmtQItem("D T FOIL", WmtQItemType.DtFoil, 5),
+                                new WmtQItem("D T FOIL", WmtQItemType.DTFoil, 5),
                                 new WmtQItem("BIZARRE", WmtQItemType.Bizarre, 7),
                                 new WmtQItem("EXTRA 1", WmtQItemType.Extra1, 4),
                                 new WmtQItem("EXTRA 2", WmtQItemType.Extra2, 0),

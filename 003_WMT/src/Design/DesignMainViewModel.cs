@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Command;
 using VALRELIO.Contracts.Model;
 
 using GalaSoft.MvvmLight.Messaging;
-using WMT.Model.Messages;
 
 using VALRELIO.Contracts.Services;
 using WMT.Properties;

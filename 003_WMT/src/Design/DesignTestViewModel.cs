@@ -2,7 +2,7 @@ using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 
 using GalaSoft.MvvmLight;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using WMT.Properties;
 
 
@@ -12,7 +12,6 @@ using VALRELIO.Contracts.Resources;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using WMT.Business;
-using WMT.Model.Messages;
 
 using System.Media;
 

@@ -3,7 +3,6 @@ using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
 using WMT.Business;
 using WMT.IBusiness;
-using WMT.Model;
 
 using WMT.Properties;
 

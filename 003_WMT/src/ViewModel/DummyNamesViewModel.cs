@@ -3,9 +3,11 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Reflection;
 using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
 using log4net;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
+using WMT.Helpers;
 
 namespace WMT.ViewModel
 {
@@ -58,7 +60,7 @@ namespace WMT.ViewModel
                        ?? (_openListPresentationCommand = new RelayCommand(
                                                           () =>
                                                           {
-                                                              
+                                                              Messenger.Default.Send(new NavigateSubtestMessage(this));
                                                           }));
             }
         }

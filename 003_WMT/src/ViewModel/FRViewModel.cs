@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using log4net;
 using WMT.Helpers;
@@ -352,7 +352,7 @@ namespace WMT.ViewModel
         }
 
         /// <summary>
-        /// FR leads to LDFR; any other value leads to PA. The score is computed before saving so
+        /// FR leads to LDFR; after LDFR the test is finished. The score is computed before saving so
         /// the stored score matches the new counts.
         /// </summary>
         protected override void ExecuteSetNextSubtestCommand()
@@ -360,7 +360,7 @@ namespace WMT.ViewModel
             if(WmtResult.NextSubtest == WmtSubtestNames.FR)
                 WmtResult.NextSubtest = WmtSubtestNames.LDFR;
             else
-                WmtResult.NextSubtest = WmtSubtestNames.PA;
+                WmtResult.NextSubtest = WmtSubtestNames.Finished;
 
             WmtResult.CalculateScore();
 

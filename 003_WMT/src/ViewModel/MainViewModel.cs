@@ -9,7 +9,7 @@ using VALRELIO.Contracts.ViewModel;
 using VALRELIO.Contracts.Services;
 using VALRELIO.Contracts.Helpers;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using WMT.Helpers;
 
 namespace WMT.ViewModel
@@ -67,13 +67,21 @@ namespace WMT.ViewModel
         /// </summary>
         public MainViewModel()
         {
-            // Any NavigateToPasswordMessage jumps straight to the password screen and shows the
-            // abort panel, outside the indexed sequence; _currViewModelIndex is left unchanged, so
-            // indexed navigation continues from where it was.
+            // Any NavigateToPasswordMessage shows the abort password panel over the current
+            // screen, outside the indexed sequence; _currViewModelIndex is left unchanged, so after
+            // a cancel indexed navigation continues from where it was.
             Messenger.Default.Register<NavigateToPasswordMessage>(this, (message) =>
                 {
                     IsShowAbortTestAdmin = true;
-                    CurrentViewModel = PasswordViewModel;
+                    WmtResult.IsAbortTestAdmin = true;
+                    WmtResultInstance.Instance.HoldAbortViewFocus = true;
+                    if (!WmtService.FastMode)
+                        FeedbackSound.PlayAbort();
+                });
+            Messenger.Default.Register<CancelAbortMessage>(this, (message) =>
+                {
+                    IsShowAbortTestAdmin = false;
+                    WmtResult.IsAbortTestAdmin = false;
                 });
 
             // Index positions depend on FastMode: with FastMode off the list has 19 entries, and
@@ -689,10 +697,10 @@ namespace WMT.ViewModel
         private RelayCommand<ValrelioViewModelBase> _displayNextIndexedViewCommand;
         private RelayCommand<bool> _displayNextBoolCanExecute;
         /// <summary>
-        /// Nothing shown ever sets this flag, so each run of the begin command registers another
-        /// handler for this instance.
+        /// Set once this instance listens for NavigateSubtestMessage, so a second run of the begin
+        /// command adds no second handler.
         /// </summary>
-        private static bool IsMessengerRegistered;
+        private bool IsMessengerRegistered;
 
         public RelayCommand BeginOrResumeCommand
         {
@@ -709,6 +717,7 @@ namespace WMT.ViewModel
                                 if (!IsMessengerRegistered)
                                 {
                                     Messenger.Default.Register<NavigateSubtestMessage>(this, message => DisplayNextIndexedViewCommand.Execute(null));
+                                    IsMessengerRegistered = true;
                                 }
 
                                 // Resuming always starts at the instructions screen of the saved
@@ -717,7 +726,7 @@ namespace WMT.ViewModel
                                 // unambiguous.
                                 switch (WmtResult.NextSubtest)
                                 {
-                                    case WmtSubtestNames.DummyNameForTestPrep:
+                                    case WmtSubtestNames.Start:
                                         CurrentViewModel = DummyNamesViewModel;
                                         _currViewModelIndex = ViewModelList.FindIndex(t => t is DummyNamesViewModel);
                                         break;
@@ -747,7 +756,7 @@ namespace WMT.ViewModel
                                         break;
                                     // When every subtest is done, control goes back to the host,
                                     // and CurrentViewModel and the index are left as they were.
-                                    case WmtSubtestNames.Done:
+                                    case WmtSubtestNames.Finished:
                                         Messenger.Default.Send(new LeaveTestAdminMessage(WmtResult));
                                         break;
                                     // An unrecognised NextSubtest value restarts from the first

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
@@ -188,7 +188,7 @@ namespace WMT.ViewModel
 
         protected override void ExecuteSetNextSubtestCommand()
         {
-            WmtResult.NextSubtest = WmtSubtestNames.CLOSING;
+            WmtResult.NextSubtest = WmtSubtestNames.FR;
             WmtService.UpdateEntity(WmtResult);
         }
 

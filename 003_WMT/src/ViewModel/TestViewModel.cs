@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight.Command;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.Contracts.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace WMT.ViewModel
 {

@@ -1,8 +1,9 @@
 using System;
 using GalaSoft.MvvmLight.Ioc;
+using GalaSoft.MvvmLight.Messaging;
 using VALRELIO.Contracts.Resources;
 using VALRELIO.Contracts.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using WMT.Services;
 
 namespace WMT.ViewModel
@@ -35,6 +36,10 @@ namespace WMT.ViewModel
 
         private static void SetupNavigation()
         {
+            // Inside the program the host has registered its own navigation service already.
+            if (SimpleIoc.Default.IsRegistered<IFrameNavigationService>())
+                return;
+
             var navigationService = new FrameNavigationService();
 
             navigationService.Configure("DummyNamesView", new Uri("../View/DummyNamesView.xaml", UriKind.Relative));
@@ -82,10 +87,17 @@ namespace WMT.ViewModel
 
 
         /// <summary>
-        /// Cleans up all the resources.
+        /// Cleans up all the resources: the view models are dropped and stop listening, so the next
+        /// locator builds them again for the current WmtResult.
         /// </summary>
         public static void Cleanup()
         {
+            if (SimpleIoc.Default.ContainsCreated<MainViewModel>())
+                Messenger.Default.Unregister(SimpleIoc.Default.GetInstance<MainViewModel>());
+
+            SimpleIoc.Default.Unregister<MainViewModel>();
+            SimpleIoc.Default.Unregister<ListPresentationViewModel>();
+            SimpleIoc.Default.Unregister<DummyNamesViewModel>();
         }
     }
 }

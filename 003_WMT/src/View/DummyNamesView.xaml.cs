@@ -1,0 +1,10 @@
+namespace WMT.View
+{
+    public partial class DummyNamesView
+    {
+        public DummyNamesView()
+        {
+            InitializeComponent();
+        }
+    }
+}

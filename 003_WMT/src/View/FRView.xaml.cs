@@ -1,0 +1,10 @@
+namespace WMT.View
+{
+    public partial class FRView
+    {
+        public FRView()
+        {
+            InitializeComponent();
+        }
+    }
+}

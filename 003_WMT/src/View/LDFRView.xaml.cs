@@ -1,0 +1,10 @@
+namespace WMT.View
+{
+    public partial class LDFRView
+    {
+        public LDFRView()
+        {
+            InitializeComponent();
+        }
+    }
+}

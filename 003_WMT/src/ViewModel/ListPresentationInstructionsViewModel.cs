@@ -1,0 +1,9 @@
+namespace WMT.ViewModel
+{
+    public class ListPresentationInstructionsViewModel : InstructionsViewModel
+    {
+        public ListPresentationInstructionsViewModel()
+        {
+        }
+    }
+}
