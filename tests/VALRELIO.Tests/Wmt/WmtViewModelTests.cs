@@ -143,6 +143,22 @@ namespace VALRELIO.Tests.Wmt
         }
 
         [Fact]
+        public void ViewModelLocator_InsideTheProgram_KeepsItsNavigationService()
+        {
+            var hostNavigation = new FrameNavigationService();
+            if (SimpleIoc.Default.IsRegistered<IFrameNavigationService>())
+                SimpleIoc.Default.Unregister<IFrameNavigationService>();
+            SimpleIoc.Default.Register<IFrameNavigationService>(() => hostNavigation);
+
+            new ViewModelLocator();
+            ViewModelLocator.Cleanup();
+            new ViewModelLocator();
+
+            Assert.Same(hostNavigation, ServiceLocator.Current.GetInstance<IFrameNavigationService>());
+            Assert.True(SimpleIoc.Default.IsRegistered<MainViewModel>());
+        }
+
+        [Fact]
         public void ListPresentation_ShowsPairsBetweenBlanks_AndStartsOverForTheSecondRun()
         {
             var vm = new ListPresentationViewModel();
