@@ -31,6 +31,11 @@ namespace VALRELIO.ViewModel
         #region Private Variables
 
         /// <summary>
+        /// The status the last submit returned; the main window shows it.
+        /// </summary>
+        public LicenseStatus LicenseStatus { get; private set; }
+
+        /// <summary>
         /// The <see cref="PsychName" /> property's name.
         /// </summary>
         public const string PsychNamePropertyName = "PsychName";
@@ -317,7 +322,7 @@ namespace VALRELIO.ViewModel
                         // through to the error message. Any status other than InValid counts as
                         // success.
                         if (_sessionId.HasValue && _key.HasValue &&
-                            saveService.SaveLicense(_psychName, _sessionId.Value, _regCode, _key.Value) != LicenseStatus.InValid)
+                            (LicenseStatus = saveService.SaveLicense(_psychName, _sessionId.Value, _regCode, _key.Value)) != LicenseStatus.InValid)
                         {
                             ICloseable localWindow = window;
                             if (localWindow != null)
