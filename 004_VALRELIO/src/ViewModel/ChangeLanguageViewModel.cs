@@ -1,0 +1,124 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using VALRELIO.Contracts.Interfaces;
+using VALRELIO.Contracts.Model;
+using VALRELIO.Contracts.Services;
+using VALRELIO.Helpers;
+
+namespace VALRELIO.ViewModel
+{
+    /// <summary>
+    /// Picks the default test language. OK saves it and then checks that the language's image
+    /// files are all in place.
+    /// </summary>
+    public class ChangeLanguageViewModel : ViewModelBase
+    {
+        private readonly IWmtService _wmtService;
+        private readonly IValrelioDialogService _dialogService;
+
+        #region Languages property
+        public const string LanguagesPropertyName = "Languages";
+
+        private ObservableCollection<Language> _languages = new ObservableCollection<Language>();
+
+        public ObservableCollection<Language> Languages
+        {
+            get
+            {
+                return _languages;
+            }
+
+            set
+            {
+                Set(() => Languages, ref _languages, value);
+            }
+        }
+        #endregion
+
+        #region SelectedLanguage property
+        public const string SelectedLanguagePropertyName = "SelectedLanguage";
+
+        private Language _selectedLanguage;
+
+        public Language SelectedLanguage
+        {
+            get
+            {
+                return _selectedLanguage;
+            }
+
+            set
+            {
+                Set(() => SelectedLanguage, ref _selectedLanguage, value);
+            }
+        }
+        #endregion
+
+        #region Commands
+        private RelayCommand _loadedCommand;
+        public RelayCommand LoadedCommand
+        {
+            get
+            {
+                return _loadedCommand ?? (_loadedCommand = new RelayCommand(
+                    () =>
+                    {
+                        Languages = _wmtService.GetAllLanguages();
+                        SelectedLanguage = Languages.FirstOrDefault(l => l.IsDefault);
+                    }));
+            }
+        }
+
+        private RelayCommand<ICloseable> _okCommand;
+        public RelayCommand<ICloseable> OKCommand
+        {
+            get
+            {
+                return _okCommand ?? (_okCommand = new RelayCommand<ICloseable>(
+                    (v) =>
+                    {
+                        _wmtService.SetDefaultLanguage(_selectedLanguage);
+                        bool allImagesPresent;
+                        try
+                        {
+                            allImagesPresent = new CheckWmtImages(_selectedLanguage).AllImagesPresent();
+                        }
+                        catch (System.IO.IOException)
+                        {
+                            // A missing image folder counts as missing images.
+                            allImagesPresent = false;
+                        }
+                        if (!allImagesPresent)
+                        {
+                            _dialogService.ShowMessageBox(CheckWmtImages.ErrorMessage, "Missing Images", MessageBoxButton.OK, MessageBoxImage.Warning);
+                        }
+                        if (v != null) v.Close();
+                    },
+                    (v) => _selectedLanguage != null));
+            }
+        }
+
+        private RelayCommand<ICloseable> _cancelCommand;
+        public RelayCommand<ICloseable> CancelCommand
+        {
+            get
+            {
+                return _cancelCommand ?? (_cancelCommand = new RelayCommand<ICloseable>(
+                    (v) =>
+                    {
+                        if (v != null) v.Close();
+                    }));
+            }
+        }
+        #endregion
+
+        public ChangeLanguageViewModel(IWmtService wmtService, IValrelioDialogService dialogService)
+        {
+            _wmtService = wmtService;
+            _dialogService = dialogService;
+        }
+    }
+}
