@@ -1,15 +1,74 @@
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using VALRELIO.Contracts.Interfaces;
+using VALRELIO.Contracts.Model;
+using VALRELIO.Resources;
 
 namespace VALRELIO.ViewModel
 {
     /// <summary>
-    /// This class contains properties that a View can data bind to.
+    /// Shows the average response times of the shared result (WmtResultInstance) in seconds.
     /// </summary>
     public class TimingInfoViewModel : ViewModelBase
     {
+        public string Title
+        {
+            get
+            {
+                return ValrelioResources.TimingInfoTitle;
+            }
+        }
+
+        #region TimingInfo property
+        public const string TimingInfoPropertyName = "TimingInfo";
+
+        private string _timingInfo;
+
         /// <summary>
-        /// Declares no properties or commands; the timing view binds to nothing.
+        /// TimingInfoFormatString filled with the IR, DR and MC average response times.
         /// </summary>
+        public string TimingInfo
+        {
+            get
+            {
+                return _timingInfo;
+            }
+
+            set
+            {
+                Set(() => TimingInfo, ref _timingInfo, value);
+            }
+        }
+        #endregion
+
+        private RelayCommand _loadedCommand;
+        public RelayCommand LoadedCommand
+        {
+            get
+            {
+                return _loadedCommand ?? (_loadedCommand = new RelayCommand(
+                    () =>
+                    {
+                        WmtResult result = WmtResultInstance.Instance.WmtResult;
+                        TimingInfo = result == null ? string.Empty :
+                            string.Format(ValrelioResources.TimingInfoFormatString, result.IRAvgRT, result.DRAvgRT, result.MCAvgRT);
+                    }));
+            }
+        }
+
+        private RelayCommand<ICloseable> _closeCommand;
+        public RelayCommand<ICloseable> CloseCommand
+        {
+            get
+            {
+                return _closeCommand ?? (_closeCommand = new RelayCommand<ICloseable>(
+                    (v) =>
+                    {
+                        if (v != null) v.Close();
+                    }));
+            }
+        }
+
         public TimingInfoViewModel()
         {
         }
