@@ -483,16 +483,6 @@ namespace VALRELIO.ViewModel
             }
         }
 
-        private RelayCommand _groupsSetupCommand;
-        public RelayCommand GroupsSetupCommand
-        {
-            get
-            {
-                return _groupsSetupCommand ?? (_groupsSetupCommand = new RelayCommand(
-                    () => ShowDialog<GroupsViewModel>(new GroupsSetupView())));
-            }
-        }
-
         private RelayCommand _selectBaseGroupCommand;
         public RelayCommand SelectBaseGroupCommand
         {

@@ -62,6 +62,7 @@ namespace VALRELIO.ViewModel
                 SimpleIoc.Default.Register<PatientsViewModel>();
                 SimpleIoc.Default.Register<ModifyDummyNamesViewModel>();
                 SimpleIoc.Default.Register<ExampleViewModel>();
+                SimpleIoc.Default.Register<DialogViewModel>();
                 SimpleIoc.Default.Register<PasswordViewModel>();
                 SimpleIoc.Default.Register<CountdownViewModel>();
                 SimpleIoc.Default.Register<TimingInfoViewModel>();
