@@ -14,6 +14,9 @@ namespace VALRELIO.Contracts.Model
         [DisplayText("Paired Associates")]PA,
         [DisplayText("Free Recall")]FR,
         [DisplayText("Long Delayed Free Recall")]LDFR,
-        Finished
+        Finished,
+        // Image folders only (CheckWmtImages); not subtests.
+        ListPresentation,
+        IRDR
     }
 }

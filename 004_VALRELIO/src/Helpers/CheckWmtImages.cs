@@ -5,7 +5,7 @@ using VALRELIO.Contracts.Model;
 using VALRELIO.Properties;
 using log4net;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 using System.Collections.Generic;
 using System.IO;

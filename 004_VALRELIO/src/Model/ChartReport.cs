@@ -2,7 +2,7 @@ using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.View;
 using log4net;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows;

@@ -1,7 +1,7 @@
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.IO;
 using System.Linq;

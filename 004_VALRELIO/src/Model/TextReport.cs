@@ -3,7 +3,7 @@ using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.View;
 using VALRELIO.ViewModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
