@@ -2,6 +2,7 @@ namespace VALRELIO.View
 {
     using System.Windows;
     using Contracts.Interfaces;
+    using ViewModel;
 
     public partial class RegCodeView : ICloseable
     {
@@ -13,6 +14,11 @@ namespace VALRELIO.View
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             this.PsychNameTextBox.Focus();
+        }
+
+        private void Input_Changed(object sender, RoutedEventArgs e)
+        {
+            (this.DataContext as RegCodeViewModel)?.SubmitCommand.RaiseCanExecuteChanged();
         }
     }
 }

@@ -7,9 +7,9 @@ using VALRELIO.Helpers;
 using log4net;
 using Microsoft.Win32;
 using System.Windows.Input;
-using VALRELIO.Contracts.Models;
+using VALRELIO.Contracts.Model;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace VALRELIO.View
 {

@@ -11,7 +11,7 @@ namespace VALRELIO.View
     using GalaSoft.MvvmLight.Messaging;
     using VALRELIOResources = Resources.Resources;
     using log4net;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     public partial class TestView : IPlugInHost
     {

@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class AboutView
+    {
+        public AboutView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class AddLanguagesView
+    {
+        public AddLanguagesView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

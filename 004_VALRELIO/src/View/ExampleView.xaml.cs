@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class ExampleView
+    {
+        public ExampleView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class GroupsReportView
+    {
+        public GroupsReportView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

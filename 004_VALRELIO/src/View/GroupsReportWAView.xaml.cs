@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class GroupsReportWAView
+    {
+        public GroupsReportWAView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class GroupsSetupView
+    {
+        public GroupsSetupView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

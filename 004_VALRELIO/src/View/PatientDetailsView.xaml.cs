@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class PatientDetailsView
+    {
+        public PatientDetailsView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

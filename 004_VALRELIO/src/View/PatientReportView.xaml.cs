@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class PatientReportView
+    {
+        public PatientReportView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

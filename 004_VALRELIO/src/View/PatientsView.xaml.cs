@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class PatientsView
+    {
+        public PatientsView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

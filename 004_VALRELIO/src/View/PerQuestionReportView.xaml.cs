@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class PerQuestionReportView
+    {
+        public PerQuestionReportView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
