@@ -9,6 +9,7 @@ namespace VALRELIO.View
     using Contracts.Services;
     using GalaSoft.MvvmLight.Ioc;
     using GalaSoft.MvvmLight.Messaging;
+    using Helpers;
     using VALRELIOResources = Resources.Resources;
     using log4net;
     using CommonServiceLocator;

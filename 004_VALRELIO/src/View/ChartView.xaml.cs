@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class ChartView
+    {
+        public ChartView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
