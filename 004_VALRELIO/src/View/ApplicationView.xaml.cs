@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class ApplicationView
+    {
+        public ApplicationView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace VALRELIO.View
+{
+    using Contracts.Interfaces;
+
+    public partial class ChartBuilderView : ICloseable
+    {
+        public ChartBuilderView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

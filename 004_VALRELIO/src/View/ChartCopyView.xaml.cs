@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class ChartCopyView
+    {
+        public ChartCopyView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALRELIO.View
+{
+    public partial class ChartPreviewView
+    {
+        public ChartPreviewView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
