@@ -7,6 +7,7 @@ using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.Helpers;
 using VALRELIO.Model;
+using VALRELIO.Services;
 using VALRELIO.View;
 using CommonServiceLocator;
 using System;
