@@ -127,6 +127,13 @@ namespace VALRELIO.ViewModel
 
                         Language language = _wmtService.GetDefaultLanguage();
 
+                        // CsvHelper reads the header only when asked; the fields below are read by
+                        // their header names.
+                        if (csv.Read())
+                        {
+                            csv.ReadHeader();
+                        }
+
                         while (csv.Read())
                         {
                             // Checked once per row. Rows before the cancel have already been saved
