@@ -19,6 +19,25 @@ namespace VALRELIO.ViewModel
             }
         }
 
+        #region TestResult property
+        public const string TestResultPropertyName = "TestResult";
+
+        private WmtResult _testResult;
+
+        public WmtResult TestResult
+        {
+            get
+            {
+                return _testResult;
+            }
+
+            set
+            {
+                Set(() => TestResult, ref _testResult, value);
+            }
+        }
+        #endregion
+
         #region TimingInfo property
         public const string TimingInfoPropertyName = "TimingInfo";
 
@@ -49,9 +68,9 @@ namespace VALRELIO.ViewModel
                 return _loadedCommand ?? (_loadedCommand = new RelayCommand(
                     () =>
                     {
-                        WmtResult result = WmtResultInstance.Instance.WmtResult;
-                        TimingInfo = result == null ? string.Empty :
-                            string.Format(ValrelioResources.TimingInfoFormatString, result.IRAvgRT, result.DRAvgRT, result.MCAvgRT);
+                        TestResult = WmtResultInstance.Instance.WmtResult;
+                        TimingInfo = _testResult == null ? string.Empty :
+                            string.Format(ValrelioResources.TimingInfoFormatString, _testResult.IRAvgRT, _testResult.DRAvgRT, _testResult.MCAvgRT);
                     }));
             }
         }
