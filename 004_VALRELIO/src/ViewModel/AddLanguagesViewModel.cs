@@ -214,9 +214,6 @@ namespace VALRELIO.ViewModel
 
                 foreach (ZipEntry ze in zip)
                 {
-                    prog = (double)i / (double)numEntries * 100;
-                    zipWithProg.Progress = Convert.ToInt32(prog);
-
                     for (int t = 0; t < 5; t++)
                     {
                         try
@@ -238,6 +235,8 @@ namespace VALRELIO.ViewModel
                         }
                     }
                     i++;
+                    prog = (double)i / (double)numEntries * 100;
+                    zipWithProg.Progress = Convert.ToInt32(prog);
                     if (_cancellationToken.IsCancellationRequested)
                     {
                         try

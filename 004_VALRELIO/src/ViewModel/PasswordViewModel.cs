@@ -125,6 +125,7 @@ namespace VALRELIO.ViewModel
 						IsVisible = false;
 						PasswordResetView passwordResetView = new PasswordResetView();
 						passwordResetView.ShowDialog();
+						IsVisible = true;
 					}));
 			}
 		}
