@@ -38,11 +38,6 @@ namespace VALRELIO.ViewModel
         private readonly IImportService _importService;
         private readonly IKeyHookManager _keyHookManager;
 
-        /// <summary>
-        /// The open test window, closed when the plug-in hands control back.
-        /// </summary>
-        private Window _testView;
-
         #region Patients property
         public const string PatientsPropertyName = "Patients";
 
@@ -188,9 +183,10 @@ namespace VALRELIO.ViewModel
             // the patient's results are shown again.
             Messenger.Default.Register<LeaveTestAdminMessage>(this, message =>
             {
-                if (_testView != null)
+                // The dialog service keeps the window of the dialog it shows, here the test window.
+                if (_dialogService.DialogWindow is TestView && _dialogService.DialogWindow.IsVisible)
                 {
-                    _testView.Close();
+                    _dialogService.DialogWindow.Close();
                 }
                 ShowResult(message.WmtResult);
             });
@@ -274,9 +270,7 @@ namespace VALRELIO.ViewModel
             {
                 _keyHookManager.TrapKeys();
             }
-            _testView = new TestView();
-            ShowDialog<TestViewModel>(_testView);
-            _testView = null;
+            ShowDialog<TestViewModel>(new TestView());
             ShowResult(result);
         }
 
