@@ -36,7 +36,7 @@ namespace VALRELIO.Model
             AddMainHeader();
             var view = new ChartView();
             _section.Blocks.Add(new BlockUIContainer(view));
-            if (ChartService.ChartType == Contracts.Model.ChartType.ZPercentile)
+            if (ChartService.ChartType == Contracts.Model.ChartType.ZScore)
             {
                 _paragraph = new Paragraph(new Run(ZSCORE_NOTE));
                 _paragraph.FontSize = _paragraphFontSize;
