@@ -1,8 +1,9 @@
 using System.Windows;
+using VALRELIO.Contracts.Interfaces;
 
 namespace VALRELIO.View
 {
-    public partial class TimingInfoView : Window
+    public partial class TimingInfoView : Window, ICloseable
     {
 
         public TimingInfoView()
