@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reflection;
+using VALRELIO.Contracts.Model;
+using VALRELIO.Contracts.Services;
+using VALRELIO.ViewModel;
+using Moq;
+using Xunit;
+
+namespace VALRELIO.Tests.ViewModel
+{
+    public class VmPatientsTests
+    {
+        /// <summary>
+        /// The two steps of the OK command, Validate and then AddOrUpdatePatient. The command itself
+        /// also holds the error message box, whose WPF types Mono cannot load.
+        /// </summary>
+        private static List<string> Ok(PatientDetailsViewModel vm)
+        {
+            if (vm.Patient == null) vm.Patient = new Patient();
+            var errors = (List<string>)Call(vm, "Validate");
+            if (errors.Count == 0) Call(vm, "AddOrUpdatePatient");
+            return errors;
+        }
+
+        private static object Call(PatientDetailsViewModel vm, string method)
+        {
+            return typeof(PatientDetailsViewModel).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
+        }
+
+        private static void Fill(PatientDetailsViewModel vm, string first, string last, Diagnosis diagnosis)
+        {
+            vm.SelectedFirstName = first;
+            vm.SelectedLastName = last;
+            vm.SelectedGender = Gender.Female;
+            vm.SelectedYear = 1980;
+            vm.SelectedMonth = Month.May;
+            vm.SelectedDay = 1;
+            vm.SelectedEducation = Education.HighSchool;
+            vm.SelectedDiagnosis = diagnosis;
+            vm.SelectedSubDiagnosis = diagnosis.SubDiagnoses.FirstOrDefault(s => !s.IsSpecify);
+        }
+
+        [Fact]
+        public void DateOfBirth_TodayOrLaterOrIncomplete_IsRefused()
+        {
+            var vm = new NewPatientViewModel(null, null);
+            var diagnosis = new Diagnosis(4, "General medical problem") { IsSpecify = true };
+            Fill(vm, "Ann", "Smith", diagnosis);
+            vm.SelectedSpecify = "asthma";
+            DateTime today = DateTime.Today;
+            vm.SelectedYear = today.Year;
+            vm.SelectedMonth = (Month)today.Month;
+            vm.SelectedDay = today.Day;
+
+            Assert.Equal(new[] { PatientDetailsViewModel.InvalidDateOfBirthString }, Ok(vm));
+            Assert.Null(vm.Patient.FirstName);
+
+            vm.SelectedMonth = Month.NoSelection;
+            Assert.Equal(new[] { PatientDetailsViewModel.InvalidDateOfBirthString }, Ok(vm));
+        }
+
+        [Fact]
+        public void Diagnosis_EnablesSubDiagnosisOrSpecify()
+        {
+            var vm = new NewPatientViewModel(null, null);
+            var injury = new Diagnosis(1, Diagnosis.TBI);
+            var mild = new SubDiagnosis(1, Diagnosis.MildNormal);
+            var other = new SubDiagnosis(2, "Other") { IsSpecify = true };
+            injury.SubDiagnoses.Add(mild);
+            injury.SubDiagnoses.Add(other);
+            var medical = new Diagnosis(4, "General medical problem") { IsSpecify = true };
+
+            vm.SelectedDiagnosis = injury;
+            Assert.Same(injury.SubDiagnoses, vm.SubDiagnoses);
+            Assert.True(vm.IsSubDiagnosisEnabled);
+            Assert.False(vm.IsSpecifyEnabled);
+
+            vm.SelectedSubDiagnosis = other;
+            Assert.True(vm.IsSpecifyEnabled);
+            vm.SelectedSpecify = "text";
+            vm.SelectedSubDiagnosis = mild;
+            Assert.False(vm.IsSpecifyEnabled);
+            Assert.Empty(vm.SelectedSpecify);
+
+            // The sub-diagnosis list drops its selection when the diagnosis changes.
+            vm.SelectedDiagnosis = medical;
+            vm.SelectedSubDiagnosis = null;
+            Assert.False(vm.IsSubDiagnosisEnabled);
+            Assert.True(vm.IsSpecifyEnabled);
+
+            vm.SelectedDiagnosis = null;
+            Assert.False(vm.IsSubDiagnosisEnabled);
+            Assert.False(vm.IsSpecifyEnabled);
+        }
+
+        [Fact]
+        public void SortMode_OrdersThePatientList()
+        {
+            Patient Make(string first, string last, params int[] testYears)
+            {
+                var patient = new Patient { FirstName = first, LastName = last };
+                foreach (int year in testYears)
+                {
+                    patient.WmtResults.Add(new WmtResult(patient, null) { TestDate = new DateTime(year, 1, 1) });
+                }
+                return patient;
+            }
+            Patient none = Make("Al", "Zed"), wide = Make("Bo", "Young", 2019, 2001), mid = Make("Cy", "Abel", 2010, 2015),
+                once = Make("Di", "Moss", 2005);
+            var vm = new MainViewModel(new Mock<IWmtService>().Object, null, null, null)
+            {
+                Patients = new ObservableCollection<Patient> { none, wide, mid, once }
+            };
+
+            vm.SortMode = PatientSortModes.LastName;
+            Assert.Equal(new[] { mid, once, wide, none }, vm.Patients);
+            // Oldest first, compared by each patient's latest test; patients without tests go last.
+            vm.SortMode = PatientSortModes.FirstTestDate;
+            Assert.Equal(new[] { once, mid, wide, none }, vm.Patients);
+            // Newest first, compared by each patient's first test.
+            vm.SortMode = PatientSortModes.LatestTestDate;
+            Assert.Equal(new[] { mid, once, wide, none }, vm.Patients);
+        }
+    }
+}
