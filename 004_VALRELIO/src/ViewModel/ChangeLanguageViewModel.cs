@@ -53,6 +53,7 @@ namespace VALRELIO.ViewModel
             set
             {
                 Set(() => SelectedLanguage, ref _selectedLanguage, value);
+                OKCommand.RaiseCanExecuteChanged();
             }
         }
         #endregion

@@ -433,6 +433,7 @@ namespace VALRELIO.ViewModel
             }
 
             ImportStatus = ImportStatus.Importing;
+            CancelCommand.RaiseCanExecuteChanged();
 
             // FromCurrentSynchronizationContext throws when no synchronization context is present,
             // so this must run on the UI thread.

@@ -31,6 +31,8 @@ namespace VALRELIO.ViewModel
             set
             {              
                 Set(() => SelectedGroup, ref _selectedGroup, value);
+                // This RelayCommand does not re-query WPF on its own.
+                OKCommand.RaiseCanExecuteChanged();
             }
         }
 
