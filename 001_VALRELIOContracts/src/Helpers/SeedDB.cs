@@ -164,6 +164,7 @@ namespace VALRELIO.Contracts.Helpers
 
             Seed();
             PopulateCompGroups();
+            AddDefaultUser();
             SetDBVersion();
         }
 

@@ -11,6 +11,13 @@ namespace VALRELIO.Contracts.Model
         public int Id { get; set; }
         public RoleName RoleName { get; set; }
 
+        /// <summary>
+        /// For EF, which materialises roles through it.
+        /// </summary>
+        protected Role()
+        {
+        }
+
         public Role(RoleName roleName)
         {
             RoleName = roleName;
