@@ -9,9 +9,10 @@ namespace VALRELIO.View
     using Contracts.Services;
     using GalaSoft.MvvmLight.Ioc;
     using GalaSoft.MvvmLight.Messaging;
+    using Helpers;
     using VALRELIOResources = Resources.Resources;
     using log4net;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     public partial class TestView : IPlugInHost
     {

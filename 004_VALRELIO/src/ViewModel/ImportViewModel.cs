@@ -17,8 +17,6 @@ using CsvHelper.TypeConversion;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
-using VALRELIO.CommonModule.Contracts;
-using VALRELIO.CommonModule.Contracts.Services;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
 using VALRELIO.Contracts.Model;
@@ -129,6 +127,13 @@ namespace VALRELIO.ViewModel
 
                         Language language = _wmtService.GetDefaultLanguage();
 
+                        // CsvHelper reads the header only when asked; the fields below are read by
+                        // their header names.
+                        if (csv.Read())
+                        {
+                            csv.ReadHeader();
+                        }
+
                         while (csv.Read())
                         {
                             // Checked once per row. Rows before the cancel have already been saved
@@ -140,7 +145,7 @@ namespace VALRELIO.ViewModel
 
                             currentRow++;
 
-                            CsvDateTimeConverter dateConverter = new CsvDateTimeConverter();
+                            Contracts.Helpers.DateTimeConverter dateConverter = new Contracts.Helpers.DateTimeConverter();
                             CsvDecimalCultureConverter decConverter = new CsvDecimalCultureConverter();
                             CsvDoubleCultureConverter dblConverter = new CsvDoubleCultureConverter();
 
@@ -149,10 +154,10 @@ namespace VALRELIO.ViewModel
                             // leaves earlier rows in place.
                             var lastName = csv.GetField<string>("Last Name");
                             var firstName = csv.GetField<string>("First Name");
-                            var gender = csv.GetField<Gender>("Gender", new CsvGenderConverter());
+                            var gender = csv.GetField<Gender>("Gender", new GenderConverter());
                             var dateOfBirth = csv.GetField<DateTime?>("Date Of Birth", dateConverter);
 
-                            var education = csv.GetField<Education>("Education", new CsvEducationConverter());
+                            var education = csv.GetField<Education>("Education", new EducationConverter());
 
                             var testDate = csv.GetField<DateTime?>("Test Date/Time", dateConverter);
                             var diagnosis = csv.GetField<string>("Diagnosis");
@@ -275,7 +280,7 @@ namespace VALRELIO.ViewModel
                                     {
                                         wmtResult.OralSubtestScores.Add(new OralSubtestScore(LDFR, 2.5m) { Score = ldfrStr });
                                         wmtResult.IsLDFRCompleted = true;
-                                        wmtResult.NextSubtest = WmtSubtestNames.RDLCG;
+                                        wmtResult.NextSubtest = WmtSubtestNames.Finished;
                                     }
 
                                     if (irRtStr != null)
@@ -427,7 +432,7 @@ namespace VALRELIO.ViewModel
                 return;
             }
 
-            ImportStatus = ImportStatus.Running;
+            ImportStatus = ImportStatus.Importing;
 
             // FromCurrentSynchronizationContext throws when no synchronization context is present,
             // so this must run on the UI thread.
@@ -482,7 +487,7 @@ namespace VALRELIO.ViewModel
             try
             {
                 _tokenSource.Cancel();
-                ImportStatus = ImportStatus.Cancelled;
+                ImportStatus = ImportStatus.Canceled;
             }
             catch (Exception ex)
             {
@@ -492,7 +497,7 @@ namespace VALRELIO.ViewModel
 
         private bool CanExecuteCancel()
         {
-            return ImportStatus == ImportStatus.Running &&
+            return ImportStatus == ImportStatus.Importing &&
                    _cancellationToken.CanBeCanceled;
         }
 
@@ -504,11 +509,11 @@ namespace VALRELIO.ViewModel
         {
             if (_cancellationToken.IsCancellationRequested)
             {
-                ImportStatus = ImportStatus.Cancelled;
+                ImportStatus = ImportStatus.Canceled;
             }
             else
             {
-                ImportStatus = ImportStatus.Success;
+                ImportStatus = ImportStatus.Done;
             }
 
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
