@@ -127,6 +127,13 @@ namespace VALRELIO.ViewModel
 
                         Language language = _wmtService.GetDefaultLanguage();
 
+                        // CsvHelper reads the header only when asked; the fields below are read by
+                        // their header names.
+                        if (csv.Read())
+                        {
+                            csv.ReadHeader();
+                        }
+
                         while (csv.Read())
                         {
                             // Checked once per row. Rows before the cancel have already been saved
@@ -426,6 +433,7 @@ namespace VALRELIO.ViewModel
             }
 
             ImportStatus = ImportStatus.Importing;
+            CancelCommand.RaiseCanExecuteChanged();
 
             // FromCurrentSynchronizationContext throws when no synchronization context is present,
             // so this must run on the UI thread.
