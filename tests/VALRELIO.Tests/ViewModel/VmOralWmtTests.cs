@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
+using VALRELIO.Model;
 using VALRELIO.ViewModel;
 using Moq;
 using Xunit;
@@ -14,7 +15,7 @@ namespace VALRELIO.Tests.ViewModel
     /// </summary>
     public class VmOralWmtTests
     {
-        private static OralWmtViewModel Loaded(IWmtService service, params decimal?[] scores)
+        internal static OralWmtViewModel Loaded(IWmtService service, params decimal?[] scores)
         {
             var vm = new OralWmtViewModel(service, null);
             vm.LoadedCommand.Execute(null);
@@ -26,36 +27,14 @@ namespace VALRELIO.Tests.ViewModel
         }
 
         [Fact]
-        public void ValidScores_SavedResultHasRatiosAndFlags()
-        {
-            var patient = new Patient { FirstName = "Ann", LastName = "Smith" };
-            var service = new Mock<IWmtService>();
-            service.Setup(s => s.GetCurrentPatient()).Returns(patient);
-            service.Setup(s => s.AddResult(It.IsAny<WmtResult>())).Returns((WmtResult r) => r);
-
-            // Rows: IR, DR, CNS, MC, PA, FR, LDFR.
-            OralWmtViewModel vm = Loaded(service.Object, 95m, 92.5m, 90m, 85m, 70m, 50m, 47.5m);
-            Assert.Empty(vm.Validate());
-            vm.SaveResult();
-
-            WmtResult saved = (WmtResult)service.Invocations.Single(i => i.Method.Name == "AddResult").Arguments[0];
-            Assert.Same(patient, saved.Patient);
-            Assert.Same(saved, WmtResultInstance.Instance.WmtResult);
-            Assert.Equal(new decimal?[] { 0.95m, 0.925m, 0.9m, 0.85m, 0.7m, 0.5m, 0.475m },
-                new[] { saved.IRScoreRatio, saved.DRScoreRatio, saved.CNSScoreRatio, saved.MCScoreRatio,
-                        saved.PAScoreRatio, saved.FRScoreRatio, saved.LDFRScoreRatio });
-            Assert.True(saved.IsIRCompleted && saved.IsDRCompleted && saved.IsMCCompleted && saved.IsPACompleted
-                        && saved.IsFRCompleted && saved.IsLDFRCompleted);
-            Assert.Equal(WmtSubtestNames.Finished, saved.NextSubtest);
-            Assert.Equal(DateTime.Today, saved.TestDate);
-            Assert.True(saved.PassEasySubtests);
-        }
-
-        [Fact]
-        public void PartialScores_NextSubtestResumesAfterTheLastOne()
+        public void Rows_FollowTheSubtestOrder_AndNextSubtestResumesAfterTheLastScore()
         {
             var result = new WmtResult(null, null);
-            Loaded(new Mock<IWmtService>().Object, 95m).SetNextSubtest(result);
+            OralWmtViewModel vm = Loaded(new Mock<IWmtService>().Object, 95m);
+            Assert.Equal(new[] { WmtSubtestNames.IR, WmtSubtestNames.DR, WmtSubtestNames.CNS, WmtSubtestNames.MC,
+                                 WmtSubtestNames.PA, WmtSubtestNames.FR, WmtSubtestNames.LDFR },
+                vm.OralSubtestScores.Select(o => o.Subtest.SubtestName).ToArray());
+            vm.SetNextSubtest(result);
             Assert.Equal(WmtSubtestNames.DR, result.NextSubtest);
             Assert.True(result.IsIRCompleted);
             Assert.False(result.IsDRCompleted);
@@ -87,6 +66,38 @@ namespace VALRELIO.Tests.ViewModel
             vm = Loaded(service, 95m);
             vm.SelectedMonth = Month.NoSelection;
             Assert.Equal(new[] { OralWmtViewModel.InvalidDate }, vm.Validate());
+        }
+    }
+
+    [Collection("Database")]
+    [Trait("Needs", "Database")]
+    public class VmOralWmtDatabaseTests
+    {
+        public VmOralWmtDatabaseTests(DatabaseFixture db)
+        {
+        }
+
+        [Fact]
+        public void ValidScores_AreSavedInTheDatabase()
+        {
+            IWmtService service = new WmtService();
+            Patient patient = service.AddPatient(new Patient { FirstName = "Ann", LastName = "Smith" });
+
+            // Rows: IR, DR, CNS, MC, PA, FR, LDFR.
+            OralWmtViewModel vm = VmOralWmtTests.Loaded(service, 95m, 92.5m, 90m, 85m, 70m, 50m, 47.5m);
+            Assert.Same(patient, vm.Patient);
+            Assert.Empty(vm.Validate());
+            vm.SaveResult();
+
+            WmtResult saved = ((IWmtService)new WmtService()).GetWmtResultsByPatient(patient).Single();
+            Assert.Equal(new decimal?[] { 0.95m, 0.925m, 0.9m, 0.85m, 0.7m, 0.5m, 0.475m },
+                new[] { saved.IRScoreRatio, saved.DRScoreRatio, saved.CNSScoreRatio, saved.MCScoreRatio,
+                        saved.PAScoreRatio, saved.FRScoreRatio, saved.LDFRScoreRatio });
+            Assert.True(saved.IsIRCompleted && saved.IsDRCompleted && saved.IsMCCompleted && saved.IsPACompleted
+                        && saved.IsFRCompleted && saved.IsLDFRCompleted);
+            Assert.Equal(WmtSubtestNames.Finished, saved.NextSubtest);
+            Assert.Equal(DateTime.Today, saved.TestDate);
+            Assert.True(saved.PassEasySubtests);
         }
     }
 }

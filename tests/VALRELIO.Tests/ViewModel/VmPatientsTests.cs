@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
+using VALRELIO.Model;
 using VALRELIO.ViewModel;
 using Moq;
 using Xunit;
@@ -17,7 +18,7 @@ namespace VALRELIO.Tests.ViewModel
         /// The two steps of the OK command, Validate and then AddOrUpdatePatient. The command itself
         /// also holds the error message box, whose WPF types Mono cannot load.
         /// </summary>
-        private static List<string> Ok(PatientDetailsViewModel vm)
+        internal static List<string> Ok(PatientDetailsViewModel vm)
         {
             if (vm.Patient == null) vm.Patient = new Patient();
             var errors = (List<string>)Call(vm, "Validate");
@@ -30,7 +31,7 @@ namespace VALRELIO.Tests.ViewModel
             return typeof(PatientDetailsViewModel).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
         }
 
-        private static void Fill(PatientDetailsViewModel vm, string first, string last, Diagnosis diagnosis)
+        internal static void Fill(PatientDetailsViewModel vm, string first, string last, Diagnosis diagnosis)
         {
             vm.SelectedFirstName = first;
             vm.SelectedLastName = last;
@@ -123,6 +124,43 @@ namespace VALRELIO.Tests.ViewModel
             // Newest first, compared by each patient's first test.
             vm.SortMode = PatientSortModes.LatestTestDate;
             Assert.Equal(new[] { mid, once, wide, none }, vm.Patients);
+        }
+    }
+
+    [Collection("Database")]
+    [Trait("Needs", "Database")]
+    public class VmPatientsDatabaseTests
+    {
+        public VmPatientsDatabaseTests(DatabaseFixture db)
+        {
+        }
+
+        [Fact]
+        public void AddTwoChangeOneDeleteOther_DatabaseListsTheChangedOne()
+        {
+            IWmtService service = new WmtService();
+            var add = new NewPatientViewModel(service, null);
+            add.LoadedCommand.Execute(null);
+            VmPatientsTests.Fill(add, "Ann", "Smith", add.Diagnoses.First(d => !d.IsSpecify));
+            Assert.Empty(VmPatientsTests.Ok(add));
+            add.LoadedCommand.Execute(null);
+            VmPatientsTests.Fill(add, "Bob", "Jones", add.Diagnoses.First(d => !d.IsSpecify));
+            Assert.Empty(VmPatientsTests.Ok(add));
+
+            // The new patient is the current one, which the change screen loads.
+            var change = new ChangePatientViewModel(service, null);
+            change.LoadedCommand.Execute(null);
+            Assert.Equal("Bob", change.SelectedFirstName);
+            Assert.Equal(Month.May, change.SelectedMonth);
+            change.SelectedLastName = "Brown";
+            change.SelectedYear = 1975;
+            Assert.Empty(VmPatientsTests.Ok(change));
+
+            service.DeletePatient(service.GetAllPatients().Single(p => p.FirstName == "Ann"));
+
+            Patient left = Assert.Single(((IWmtService)new WmtService()).GetAllPatients(), p => p.FirstName == "Ann" || p.FirstName == "Bob");
+            Assert.Equal("Bob Brown", left.FirstName + " " + left.LastName);
+            Assert.Equal(new DateOfBirth(Month.May, 1, 1975).ToString(), left.DateOfBirth.ToString());
         }
     }
 }
