@@ -35,7 +35,7 @@ namespace System.Data.SqlServerCe
             if (path.StartsWith(DataDirectoryMacro, StringComparison.OrdinalIgnoreCase))
             {
                 var dataDirectory = AppDomain.CurrentDomain.GetData("DataDirectory") as string ?? AppDomain.CurrentDomain.BaseDirectory;
-                path = dataDirectory + Path.DirectorySeparatorChar + path.Substring(DataDirectoryMacro.Length).TrimStart('\\', '/');
+                path = Path.Combine(dataDirectory, path.Substring(DataDirectoryMacro.Length).TrimStart('\\', '/'));
             }
             builder.DataSource = path.Replace('\\', Path.DirectorySeparatorChar);
             return builder.ConnectionString;
