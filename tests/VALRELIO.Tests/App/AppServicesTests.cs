@@ -1,3 +1,5 @@
+using System.Linq;
+using VALRELIO.Contracts.Model;
 using VALRELIO.Services;
 using Xunit;
 
@@ -33,6 +35,25 @@ namespace VALRELIO.Tests.App
             Assert.NotNull(other.AuthenticateUser("app-tester", "secret2"));
             Assert.NotNull(other.ResetPassword("app-tester", "secret3"));
             Assert.NotNull(other.AuthenticateUser("app-tester", "secret3"));
+        }
+
+        [Fact]
+        public void GroupsService_BestFitKeepsTheAgeRangeAndPutsTheClosestFirst()
+        {
+            var service = new GroupsService();
+            var result = new WmtResult(null, null) { IRScoreRatio = 0.70m, DRScoreRatio = 0.68m, CNSScoreRatio = 0.72m };
+
+            var adults = service.GetBestFitByEffort(result, AgeRanges.Adults);
+            Assert.InRange(adults.Count, 1, GroupsService.MaxGroupsPerBlock);
+            Assert.All(adults, g => Assert.True(g.IsAdult));
+            Assert.Equal("Simulators instructed to feign", adults[0].Name);
+            Assert.NotNull(adults[0].IR_Z);
+
+            var children = service.GetBestFitByEffort(result, AgeRanges.Children);
+            Assert.Equal(new[] { "Children with poor effort", "Healthy children" }, children.Select(g => g.Name));
+
+            Assert.All(service.GetStandardGroups(result), g => Assert.True(g.IsStd));
+            Assert.True(service.BaseGroup.IsBase);
         }
     }
 }
