@@ -233,7 +233,7 @@ namespace VALRELIO.ViewModel
                                 // without IR adds at most the patient.
                                 if (irStr != null)
                                 {
-                                    var wmtResult = new WmtResult(patToUpdate, null);
+                                    var wmtResult = new WmtResult(patToUpdate, language);
 
                                     wmtResult.OralSubtestScores.Add(new OralSubtestScore(IR, 2.5m) { Score = irStr });
                                     wmtResult.IsIRCompleted = true;
