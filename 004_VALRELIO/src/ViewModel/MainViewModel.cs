@@ -279,6 +279,9 @@ namespace VALRELIO.ViewModel
         /// </summary>
         public void ExportResults(string csvFile)
         {
+            // Loaded into the same context, the diagnoses fill in the patients' Diagnosis and
+            // SubDiagnosis, as the change patient screen does.
+            _wmtService.GetAllDiagnosesSortedById();
             IEnumerable<ExportWmt> rows = _wmtService.GetAllPatients()
                 .SelectMany(p => p.WmtResults)
                 .Select(r => new ExportWmt(r));
