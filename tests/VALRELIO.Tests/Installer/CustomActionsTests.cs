@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Configuration.Install;
 using System.IO;
@@ -10,14 +11,15 @@ using Xunit;
 namespace VALRELIO.Tests.Installer
 {
     /// <summary>
-    /// Skipped under Mono: its DpapiProtectedConfigurationProvider throws NotSupportedException.
+    /// Skipped under Mono, which can't protect a configuration section (README, installer section).
     /// </summary>
     public sealed class DpapiFactAttribute : FactAttribute
     {
         public DpapiFactAttribute()
         {
             if (Type.GetType("Mono.Runtime") != null)
-                Skip = "DPAPI configuration protection is not implemented in Mono";
+                Skip = "Mono can't protect config sections: Configuration.Save() throws XmlException (Root element is missing) " +
+                    "and its DataProtectionConfigurationProvider throws NotSupportedException (DPAPI unimplemented)";
         }
     }
 
@@ -31,26 +33,33 @@ namespace VALRELIO.Tests.Installer
             }
         }
 
-        [DpapiFact]
-        public void InstallAndCommit_ProtectConnectionStrings_ThatStillReadBack()
+        private static string NewDir()
         {
             var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [DpapiFact]
+        public void InstallAndCommit_ProtectConnectionStrings_OfTheBuiltConfig_ThatStillReadBack()
+        {
+            var dir = NewDir();
             var exe = Path.Combine(dir, "VALRELIO.exe");
-            File.Copy(Assembly.GetExecutingAssembly().Location, exe);
-            File.WriteAllText(exe + ".config", "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><connectionStrings>" +
-                "<add name=\"SqlCEConnString\" connectionString=\"Data Source=x.sdf\" providerName=\"System.Data.SqlServerCe.4.0\" /></connectionStrings></configuration>");
+            var built = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "VALRELIO.exe");
+            File.Copy(built, exe);
+            File.Copy(built + ".config", exe + ".config");
             try
             {
-                var actions = new CustomActions { Context = new InstallContext(null, new[] { "targetdir=" + dir }) };
+                var expected = ConfigurationManager.OpenExeConfiguration(exe).ConnectionStrings.ConnectionStrings["SqlCEConnString"].ConnectionString;
+                var actions = new CustomActions { Context = new InstallContext(null, new[] { "/targetdir=" + dir }) };
                 var state = new Hashtable();
                 actions.Install(state);
                 actions.Commit(state);
 
                 var section = ConfigurationManager.OpenExeConfiguration(exe).ConnectionStrings;
                 Assert.True(section.SectionInformation.IsProtected);
-                Assert.Equal("Data Source=x.sdf", section.ConnectionStrings["SqlCEConnString"].ConnectionString);
-                Assert.DoesNotContain("x.sdf", File.ReadAllText(exe + ".config"));
+                Assert.Equal(expected, section.ConnectionStrings["SqlCEConnString"].ConnectionString);
+                Assert.DoesNotContain("Valrelio.sdf", File.ReadAllText(exe + ".config"));
             }
             finally
             {
@@ -63,6 +72,29 @@ namespace VALRELIO.Tests.Installer
         {
             var host = new Host { Context = new InstallContext(null, new[] { "UpgradeCode={1234}" }) };
             host.BeforeUninstall(new Hashtable());
+        }
+
+        /// <summary>
+        /// OnBeforeUninstall deletes only after the Yes of its question and the uninstall-code box,
+        /// so its deletion step is called directly: read-only and missing files included.
+        /// </summary>
+        [Fact]
+        public void UninstallDeletion_RemovesTheNamedFiles_ReadOnlyIncluded()
+        {
+            var dir = NewDir();
+            var files = new List<string> { Path.Combine(dir, "VALRELIO_Config.txt"), Path.Combine(dir, "VALRELIO_Config2.txt"), Path.Combine(dir, "VALRELIO_Config_Temp.txt") };
+            File.WriteAllText(files[0], "a");
+            File.WriteAllText(files[1], "b");
+            File.SetAttributes(files[1], FileAttributes.ReadOnly);
+            try
+            {
+                typeof(CustomActions).GetMethod("DeleteFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new CustomActions(), new object[] { files });
+                Assert.Empty(Directory.GetFiles(dir));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
