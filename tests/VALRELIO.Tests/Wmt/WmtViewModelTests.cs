@@ -143,6 +143,23 @@ namespace VALRELIO.Tests.Wmt
         }
 
         [Fact]
+        public void InstructionScreens_MarkTheirSubtestToResumeAt_AndAllButIRSaveIt()
+        {
+            var screens = new Dictionary<InstructionsViewModel, WmtSubtestNames>
+            {
+                { new IRInstructionsViewModel(), WmtSubtestNames.IR }, { new DRInstructionsViewModel(), WmtSubtestNames.DR },
+                { new MCInstructionsViewModel(), WmtSubtestNames.MC }, { new PAInstructionsViewModel(), WmtSubtestNames.PA },
+                { new FRInstructionsViewModel(), WmtSubtestNames.FR }, { new LDFRInstructionsViewModel(), WmtSubtestNames.LDFR }
+            };
+            foreach (var screen in screens)
+            {
+                screen.Key.SetNextSubtestCommand.Execute(null);
+                Assert.Equal(screen.Value, _result.NextSubtest);
+            }
+            Assert.Equal(5, _service.Updates);
+        }
+
+        [Fact]
         public void ViewModelLocator_InsideTheProgram_KeepsItsNavigationService()
         {
             var hostNavigation = new FrameNavigationService();
