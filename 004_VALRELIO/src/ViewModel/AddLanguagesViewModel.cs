@@ -252,7 +252,6 @@ namespace VALRELIO.ViewModel
                                 + "OperationCanceledException was unhandled by user "
                                 + "code error might be raised here.",
                             exc);
-                            continue;
                         }
                         return -1;
                     }

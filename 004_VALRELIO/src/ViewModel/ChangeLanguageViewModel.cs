@@ -11,8 +11,8 @@ using VALRELIO.Helpers;
 namespace VALRELIO.ViewModel
 {
     /// <summary>
-    /// Picks the default test language. OK saves it and then checks that the language's image
-    /// files are all in place.
+    /// Picks the default test language. OK saves it only if the language's image files are all
+    /// in place.
     /// </summary>
     public class ChangeLanguageViewModel : ViewModelBase
     {
@@ -81,21 +81,13 @@ namespace VALRELIO.ViewModel
                 return _okCommand ?? (_okCommand = new RelayCommand<ICloseable>(
                     (v) =>
                     {
+                        // A language whose images are missing is refused and the dialog stays open.
+                        if (!AllImagesPresent(_selectedLanguage))
+                        {
+                            ShowMissingImages();
+                            return;
+                        }
                         _wmtService.SetDefaultLanguage(_selectedLanguage);
-                        bool allImagesPresent;
-                        try
-                        {
-                            allImagesPresent = new CheckWmtImages(_selectedLanguage).AllImagesPresent();
-                        }
-                        catch (System.IO.IOException)
-                        {
-                            // A missing image folder counts as missing images.
-                            allImagesPresent = false;
-                        }
-                        if (!allImagesPresent)
-                        {
-                            _dialogService.ShowMessageBox(CheckWmtImages.ErrorMessage, "Missing Images", MessageBoxButton.OK, MessageBoxImage.Warning);
-                        }
                         if (v != null) v.Close();
                     },
                     (v) => _selectedLanguage != null));
@@ -115,6 +107,24 @@ namespace VALRELIO.ViewModel
             }
         }
         #endregion
+
+        private static bool AllImagesPresent(Language language)
+        {
+            try
+            {
+                return new CheckWmtImages(language).AllImagesPresent();
+            }
+            catch (System.IO.IOException)
+            {
+                // A missing image folder counts as missing images.
+                return false;
+            }
+        }
+
+        private void ShowMissingImages()
+        {
+            _dialogService.ShowMessageBox(CheckWmtImages.ErrorMessage, "Missing Images", MessageBoxButton.OK, MessageBoxImage.Warning);
+        }
 
         public ChangeLanguageViewModel(IWmtService wmtService, IValrelioDialogService dialogService)
         {

@@ -137,16 +137,18 @@ namespace VALRELIO.ViewModel
                         // SelectedLanguage later does not alter names already staged.
                         NewName.Language = _selectedLanguage;
 
-                        AddedDummyNames.Add(NewName);
-
-                        // If adding a previously removed name, drop it from the to-delete list...
-                        var dum = (DeletedDummyNames.Where((d) => d.Name == _newName.Name).SingleOrDefault());
+                        // If adding a previously removed saved name, drop it from the to-delete list and show it again...
+                        var dum = (DeletedDummyNames.Where((d) => d.Name == _newName.Name && d.Id != 0).SingleOrDefault());
                         if (dum != null)
                         {
                             DeletedDummyNames.Remove(dum);
                         }
+                        else
+                        {
+                            AddedDummyNames.Add(NewName);
+                        }
 
-                        DummyNames.Add(NewName);
+                        DummyNames.Add(dum ?? NewName);
                         // A fresh object ensures later edits to the input do not change the
                         // instance just staged.
                         NewName = new WmtDummyName();
@@ -196,12 +198,8 @@ namespace VALRELIO.ViewModel
                     ?? (_okCommand = new RelayCommand<ICloseable>(
                         (v) =>
                         {
-                            // Additions are applied before deletions, and a single SaveChanges at
-                            // the end commits both.
-                            foreach (DummyName addName in AddedDummyNames)
-                            {
-                                _wmtService.AddDummyName(addName);
-                            }
+                            // Deletions are applied before additions, so that FindDummyName cannot
+                            // match a name only just added; a single SaveChanges at the end commits both.
                             foreach (DummyName delName in DeletedDummyNames)
                             {
                                 var dn = _wmtService.FindDummyName(delName);
@@ -210,6 +208,10 @@ namespace VALRELIO.ViewModel
                                     _wmtService.RemoveDummyName(dn);
                                 }
 
+                            }
+                            foreach (DummyName addName in AddedDummyNames)
+                            {
+                                _wmtService.AddDummyName(addName);
                             }
                             _wmtService.SaveChanges();
 
