@@ -13,6 +13,7 @@ using Xunit;
 
 namespace VALRELIO.Tests.Wmt
 {
+    [Collection("Database")]
     public class WmtViewModelTests : IDisposable
     {
         private class WmtService : IWmtService
