@@ -118,6 +118,7 @@ namespace VALRELIO.Tests.Languages
         private string MakeImages(string language)
         {
             string dir = Path.Combine(StringConstants.BaseWmtAppDataImagesPath, language);
+            Assert.False(Directory.Exists(dir), "A real image pack stands in " + dir + "; the test would delete it.");
             foreach (var name in new[] { "DRInstructions", "FRInstructions", "IRDRInstructions", "IRInstructions", "LDFRInstructions",
                 "ListPresentationInstructions", "ListPresentationInstructions2", "MCInstructions", "MCTestInstructions", "PAInstructions", "Password" })
             {
