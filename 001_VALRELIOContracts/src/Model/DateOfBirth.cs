@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.Data.Entity.Core.Objects;
 
 namespace VALRELIO.Contracts.Model
 {
@@ -82,8 +83,9 @@ namespace VALRELIO.Contracts.Model
                 return true;
             }
 
-            // If run-time types are not exactly the same, return false.
-            if (GetType() != other.GetType())
+            // If run-time types are not exactly the same, return false. A date loaded from the
+            // database is an EF proxy of DateOfBirth, which counts as the same type.
+            if (ObjectContext.GetObjectType(GetType()) != ObjectContext.GetObjectType(other.GetType()))
             {
                 return false;
             }

@@ -297,6 +297,7 @@ namespace VALRELIO.ViewModel
                                     {
                                         wmtResult.MCAvgRT = mcRtStr;
                                     }
+                                    wmtResult.CalculateScore();
                                     patToUpdate.WmtResults.Add(wmtResult);
                                     
                                     // Saved per row, so a later failure or cancel does not undo
@@ -322,7 +323,7 @@ namespace VALRELIO.ViewModel
                 // shown. The method still returns true.
                 string msg = "Error Importing: The conversion cannot be performed.  Verify the data you're importing has the same date and time format as your computer";
                 Log.Error(msg, ex);
-                _dialogService.ShowErrorMessage(msg, ex);
+                DispatcherHelper.CheckBeginInvokeOnUI(() => _dialogService.ShowErrorMessage(msg, ex));
             }
             return true;
 
