@@ -334,11 +334,14 @@ namespace VALRELIO.ViewModel
                                                       if (group.IsSelected)
                                                       {
                                                           group.IsSelected = true;
-                                                          service.Add(group);
+                                                          // The service list holds one entry per Id; a
+                                                          // group kept there through a clear is not added
+                                                          // again.
+                                                          if (!service.Contains(group))
+                                                          {
+                                                              service.Add(group);
+                                                          }
 
-                                                          // The service list must hold one entry per Id.
-                                                          // Checking a group that is already in it adds a
-                                                          // second entry and makes SingleOrDefault throw.
                                                           CompGroup listGroup = service.Where(g => g.Id == group.Id).SingleOrDefault();
 
                                                           if (listGroup != null)
@@ -390,13 +393,9 @@ namespace VALRELIO.ViewModel
                                               }
 
 
-                                              // After this, SelectedGroups and the service's
-                                              // SelectedGroups are the same collection instance,
-                                              // so any later SelectedGroups.Clear() in this class,
-                                              // including the fit commands and
-                                              // ClearSelectionsCommand, also empties the service's
-                                              // list.
-                                              _groupsService.SelectedGroups = _selectedGroups;
+                                              // A copy, so that clearing the shown list leaves the
+                                              // service's report groups in place.
+                                              _groupsService.SelectedGroups = new ObservableCollection<CompGroup>(_selectedGroups);
                                           }));
             }
         }
@@ -461,8 +460,7 @@ namespace VALRELIO.ViewModel
         }
 
         /// <summary>
-        /// Each fit command only empties SelectedGroups. After ShowSelectedCommand, this also
-        /// empties the service's report groups.
+        /// Each fit command only empties SelectedGroups.
         /// </summary>
         public RelayCommand BestFitCommand
         {
