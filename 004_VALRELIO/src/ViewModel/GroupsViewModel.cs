@@ -283,6 +283,8 @@ namespace VALRELIO.ViewModel
                                                       // rejects the change.
                                                       _groupsService.ChartGroupsType = ChartGroupsType.CustomSelections;
 
+                                                      // A group kept there through a clear is held once.
+                                                      service.Remove(group);
                                                       if (group.IsSelected)
                                                       {
                                                         // ChartGroups holds at most 5 groups. With 4 held,

@@ -42,7 +42,7 @@ namespace VALRELIO.Tests.App
             var select = new SelectBaseGroupViewModel(service);
             select.LoadedCommand.Execute(null);
             Assert.Equal("Healthy adults", select.SelectedGroup.Name);
-            Assert.Contains(select.SelectedGroup, select.Groups);
+            Assert.Same(select.Groups.Single(g => g.IsBase), select.SelectedGroup);
             result.SetZScores(service.BaseGroup);
             Assert.Equal(-29m / 3m, result.IR_Z.Value, 10);
 
