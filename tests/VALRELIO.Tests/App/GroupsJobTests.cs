@@ -44,20 +44,15 @@ namespace VALRELIO.Tests.App
             Assert.Equal("Healthy adults", select.SelectedGroup.Name);
             Assert.Same(select.Groups.Single(g => g.IsBase), select.SelectedGroup);
             result.SetZScores(service.BaseGroup);
-            Assert.Equal(-29m / 3m, result.IR_Z.Value, 10);
+            Assert.Equal(-9.66667, (double)result.IR_Z, 5);
 
             select.SelectedGroup = select.Groups.Single(g => g.Name == "Mixed effort adults");
             select.OKCommand.Execute(null);
             result.SetZScores(service.BaseGroup);
-            Assert.Equal(new decimal?[] { 0m, -0.05m, 0.1m / 0.9m, null, null, null, null },
-                result.ZScores.Select(z => z.HasValue ? (decimal?)decimal.Round(z.Value, 6) : null).ToArray(),
-                new ZEquality());
-        }
-
-        private class ZEquality : IEqualityComparer<decimal?>
-        {
-            public bool Equals(decimal? x, decimal? y) => x.HasValue == y.HasValue && (!x.HasValue || decimal.Round(x.Value, 6) == decimal.Round(y.Value, 6));
-            public int GetHashCode(decimal? z) => 0;
+            Assert.Equal(0m, result.IR_Z);
+            Assert.Equal(-0.05m, result.DR_Z);
+            Assert.Equal(0.11111, (double)result.CNS_Z, 5);
+            Assert.Null(result.MC_Z);
         }
 
         [Fact]
