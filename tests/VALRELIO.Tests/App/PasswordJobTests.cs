@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Security;
+using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Services;
@@ -68,6 +69,14 @@ namespace VALRELIO.Tests.App
             User stored = next.GetAllUsers().Single(u => u.Username == User.DEFAULT_USERNAME);
             Assert.NotNull(stored.Salt);
             Assert.DoesNotContain("second2", stored.PasswordHash);
+
+            // The shared database's Default user goes back to its seeded state.
+            stored.Salt = stored.PasswordHash = null;
+            using (var context = new ValrelioContext())
+            {
+                context.Entry(stored).State = System.Data.Entity.EntityState.Modified;
+                context.SaveChanges();
+            }
         }
     }
 
