@@ -22,7 +22,7 @@ namespace VALRELIO.ViewModel {
 			get {
 				return _loadedCommand ?? (_loadedCommand = new RelayCommand( () => {
 						var p = WmtResultInstance.Instance.WmtResult.Patient;
-						TestResults = _wmtService.GetWmtResultsByPatient(p).ToObservableCollection();
+						TestResults = _wmtService.GetWmtResultsByPatient(p).Select(_wmtService.LoadSubtestScores).ToObservableCollection();
 						// Yields null if the current result is not in the patient's list, which
 						// leaves print and preview enabled.
 						SelectedTestResult = _testResults.Where(tr => tr.Id == WmtResultInstance.Instance.WmtResult.Id).FirstOrDefault();
