@@ -26,12 +26,15 @@ namespace VALRELIO.Tests.Reports
     [Trait("Needs", "Database")]
     public class ReportsTests
     {
+        private readonly IGroupsService _groups = new GroupsService();
+
         public ReportsTests(DatabaseFixture db)
         {
-            // The locator's registrations stop at MainViewModel under Mono (its dialog service is WPF).
-            new ViewModelLocator();
-            if (!SimpleIoc.Default.IsRegistered<GroupsViewModel>())
-                SimpleIoc.Default.Register<GroupsViewModel>();
+            // As ViewModelLocator registers it; its own registrations stop at MainViewModel under Mono.
+            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
+            if (SimpleIoc.Default.IsRegistered<GroupsViewModel>())
+                SimpleIoc.Default.Unregister<GroupsViewModel>();
+            SimpleIoc.Default.Register(() => new GroupsViewModel(_groups));
         }
 
         [Fact]
@@ -44,7 +47,7 @@ namespace VALRELIO.Tests.Reports
                 IRScoreRatio = 0.95m, DRScoreRatio = 0.9m, MCScoreRatio = 0.65m, PAScoreRatio = 0.45m, IsMCCompleted = true
             });
             wmt.AddResult(new WmtResult(patient, null) { IRScoreRatio = 1m });
-            var groups = ServiceLocator.Current.GetInstance<IGroupsService>();
+            var groups = _groups;
             WmtResultInstance.Instance.WmtResult = result;
             var vm = new ReportBuilderViewModel(new WmtService(), groups, null, null);
 
@@ -100,7 +103,7 @@ namespace VALRELIO.Tests.Reports
         [Fact]
         public void ChartBuilder_BestFit_DrawsTheResultsZScoresAndTheGroups()
         {
-            var groups = ServiceLocator.Current.GetInstance<IGroupsService>();
+            var groups = _groups;
             var chartService = new ChartService { ChartType = ChartType.ZScore, IsShowRegression = true };
             var chart = new ChartViewModel(groups, chartService);
             var builder = new ChartBuilderViewModel(groups, chartService, null, null);
