@@ -90,7 +90,7 @@ namespace VALRELIO.Model
                 IQueryable<Patient> patEnum = context.Patients
                     .Include(p => p.WmtResults.Select(wr => wr.Responses))
                     .Include(p => p.WmtResults.Select(wr => wr.Language));
-                foreach (Patient pat in context.Patients)
+                foreach (Patient pat in patEnum)
                 {
                     collectPatient.Add(pat);
                 }

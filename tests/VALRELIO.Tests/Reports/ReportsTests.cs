@@ -49,7 +49,9 @@ namespace VALRELIO.Tests.Reports
             wmt.AddResult(new WmtResult(patient, null) { IRScoreRatio = 1m });
             var groups = _groups;
             WmtResultInstance.Instance.WmtResult = result;
-            var vm = new ReportBuilderViewModel(new WmtService(), groups, null, null);
+            IWmtService session = new WmtService();
+            session.GetAllPatients();
+            var vm = new ReportBuilderViewModel(session, groups, null, null);
 
             vm.LoadedCommand.Execute(null);
 
@@ -57,6 +59,7 @@ namespace VALRELIO.Tests.Reports
             WmtResult selected = vm.SelectedTestResult;
             Assert.Equal(result.Id, selected.Id);
             Assert.Same(selected, WmtResultInstance.Instance.WmtResult);
+            Assert.Equal(patient.FullName, vm.Patient.FullName);
             // TextReport warns at MC <= 70, PA <= 50, MC more than 10 below PA, and when CNS is missing.
             Assert.Equal(65m, selected.MCPcent);
             Assert.Equal(45m, selected.PAPcent);
@@ -82,13 +85,17 @@ namespace VALRELIO.Tests.Reports
             wmt.AddResult(result);
             WmtResultInstance.Instance.WmtResult = result;
 
-            var builder = new PerQuestionReportBuilderViewModel(new WmtService(), null, null);
+            // The main window lists the patients through the same service before a report opens.
+            IWmtService session = new WmtService();
+            session.GetAllPatients();
+            var builder = new PerQuestionReportBuilderViewModel(session, null, null);
             builder.LoadedCommand.Execute(null);
             var view = new PerQuestionReportViewModel();
             view.LoadedCommand.Execute(null);
 
             WmtResult shown = view.TestResult;
             Assert.Same(builder.SelectedTestResult, shown);
+            Assert.Equal(new[] { patient.FullName, "English" }, new[] { shown.Patient.FullName, shown.Language.FriendlyName });
             WmtResponse answer = shown.Responses.Single();
             Assert.Equal(q.QNum, answer.WmtQ.QNum);
             Assert.Equal(new object[] { WmtQItemType.Prompt, WmtQItemType.Foil, WmtQItemType.Target, false },
