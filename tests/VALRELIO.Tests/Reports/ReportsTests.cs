@@ -47,11 +47,10 @@ namespace VALRELIO.Tests.Reports
                 IRScoreRatio = 0.95m, DRScoreRatio = 0.9m, MCScoreRatio = 0.65m, PAScoreRatio = 0.45m, IsMCCompleted = true
             });
             wmt.AddResult(new WmtResult(patient, null) { IRScoreRatio = 1m });
-            var groups = _groups;
             WmtResultInstance.Instance.WmtResult = result;
             IWmtService session = new WmtService();
             session.GetAllPatients();
-            var vm = new ReportBuilderViewModel(session, groups, null, null);
+            var vm = new ReportBuilderViewModel(session, _groups, null, null);
 
             vm.LoadedCommand.Execute(null);
 
@@ -69,7 +68,7 @@ namespace VALRELIO.Tests.Reports
             CompGroup group = vm.GroupsViewModel.Groups.Last();
             group.IsSelected = true;
             vm.GroupsViewModel.ShowSelectedCommand.Execute(null);
-            Assert.Equal(new[] { group }, groups.SelectedGroups);
+            Assert.Equal(new[] { group }, _groups.SelectedGroups);
         }
 
         [Fact]
@@ -110,22 +109,21 @@ namespace VALRELIO.Tests.Reports
         [Fact]
         public void ChartBuilder_BestFit_DrawsTheResultsZScoresAndTheGroups()
         {
-            var groups = _groups;
             var chartService = new ChartService { ChartType = ChartType.ZScore, IsShowRegression = true };
-            var chart = new ChartViewModel(groups, chartService);
-            var builder = new ChartBuilderViewModel(groups, chartService, null, null);
+            var chart = new ChartViewModel(_groups, chartService);
+            var builder = new ChartBuilderViewModel(_groups, chartService, null, null);
             var result = new WmtResult(new Patient { FirstName = "Cha", LastName = "Rt" }, null) { IRScoreRatio = 0.9m, DRScoreRatio = 0.8m };
             WmtResultInstance.Instance.WmtResult = result;
 
             builder.BestFitCommand.Execute(null);
 
             PlotModelEx model = chart.PlotModel;
-            Assert.Equal(groups.ChartDisplayNote, model.Subtitle);
+            Assert.Equal(_groups.ChartDisplayNote, model.Subtitle);
             Assert.StartsWith("Groups shown are the closest", model.Subtitle);
             var series = model.Series.Cast<LineSeries>().ToList();
-            Assert.Equal(new[] { result.Patient.FullName }.Concat(groups.ChartGroups.Select(g => g.Name)).Concat(new[] { "Regression" }),
+            Assert.Equal(new[] { result.Patient.FullName }.Concat(_groups.ChartGroups.Select(g => g.Name)).Concat(new[] { "Regression" }),
                 series.Select(s => s.Title));
-            Assert.Equal(GroupsService.MaxGroupsPerBlock, groups.ChartGroups.Count);
+            Assert.Equal(GroupsService.MaxGroupsPerBlock, _groups.ChartGroups.Count);
             // Against the base group "Healthy adults": IR 99.5 (SD 1.5), DR 99 (SD 2).
             Assert.Equal(new[] { 1.0, 2.0 }, series[0].Points.Select(p => p.X));
             Assert.Equal(new[] { -6.333333, -9.5 }, series[0].Points.Select(p => Math.Round(p.Y, 6)));
