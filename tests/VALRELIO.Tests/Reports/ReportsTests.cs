@@ -164,7 +164,10 @@ namespace VALRELIO.Tests.Reports
             Assert.Equal(new[] { new DataPoint(1, 3) }, lines[0].Points);
             Assert.Equal(new[] { new DataPoint(1, 2) }, lines[1].Points);
         }
+    }
 
+    public class PlotModelExTests
+    {
         [Fact]
         public void PlotModelEx_MovesToAnotherView_WhereOxyPlotsModelRefuses()
         {
