@@ -1,7 +1,7 @@
 namespace VALRELIO.Helpers
 {
     /// <summary>
-    /// Placeholder for an import helper; the import itself is done in ImportViewModel.
+    /// The type of ImportViewModel's _importCsv field; ImportViewModel reads the CSV file itself.
     /// </summary>
     public class ImportCsv
     {
