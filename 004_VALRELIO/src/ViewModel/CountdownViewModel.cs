@@ -14,6 +14,8 @@ namespace VALRELIO.ViewModel
     /// </summary>
     public class CountdownViewModel : ViewModelBase
     {
+        private const int DelayMinutes = 30;
+
         private readonly DispatcherTimer _timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
 
         public string Title
@@ -23,25 +25,6 @@ namespace VALRELIO.ViewModel
                 return ValrelioResources.CountdownWindowTitle;
             }
         }
-
-        #region DelayMinutes property
-        public const string DelayMinutesPropertyName = "DelayMinutes";
-
-        private int _delayMinutes = 30;
-
-        public int DelayMinutes
-        {
-            get
-            {
-                return _delayMinutes;
-            }
-
-            set
-            {
-                Set(() => DelayMinutes, ref _delayMinutes, value);
-            }
-        }
-        #endregion
 
         #region TimeRemaining property
         public const string TimeRemainingPropertyName = "TimeRemaining";
@@ -62,25 +45,6 @@ namespace VALRELIO.ViewModel
         }
         #endregion
 
-        #region IsRunning property
-        public const string IsRunningPropertyName = "IsRunning";
-
-        private bool _isRunning;
-
-        public bool IsRunning
-        {
-            get
-            {
-                return _isRunning;
-            }
-
-            set
-            {
-                Set(() => IsRunning, ref _isRunning, value);
-            }
-        }
-        #endregion
-
         #region Commands
         private RelayCommand _startCommand;
         public RelayCommand StartCommand
@@ -90,8 +54,7 @@ namespace VALRELIO.ViewModel
                 return _startCommand ?? (_startCommand = new RelayCommand(
                     () =>
                     {
-                        TimeRemaining = TimeSpan.FromMinutes(_delayMinutes);
-                        IsRunning = true;
+                        TimeRemaining = TimeSpan.FromMinutes(DelayMinutes);
                         _timer.Start();
                     }));
             }
@@ -106,24 +69,7 @@ namespace VALRELIO.ViewModel
                     () =>
                     {
                         _timer.Stop();
-                        IsRunning = false;
                     }));
-            }
-        }
-
-        public RelayCommand LoadedCommand
-        {
-            get
-            {
-                return StartCommand;
-            }
-        }
-
-        public RelayCommand ClosingCommand
-        {
-            get
-            {
-                return StopCommand;
             }
         }
 
