@@ -473,9 +473,7 @@ namespace VALRELIO.ViewModel
                     () =>
                     {
                         // Not modal, so the main window stays usable during the delay.
-                        var viewModel = ServiceLocator.Current.GetInstance<CountdownViewModel>();
-                        var view = new CountdownView { DataContext = viewModel };
-                        _dialogService.ShowWindow(viewModel, view);
+                        _dialogService.ShowWindow(ServiceLocator.Current.GetInstance<CountdownViewModel>(), new CountdownView());
                     }));
             }
         }
