@@ -31,11 +31,6 @@ namespace VALRELIO.ViewModel
         #region Private Variables
 
         /// <summary>
-        /// The status the last submit returned; the main window shows it.
-        /// </summary>
-        public LicenseStatus LicenseStatus { get; private set; }
-
-        /// <summary>
         /// The <see cref="PsychName" /> property's name.
         /// </summary>
         public const string PsychNamePropertyName = "PsychName";
@@ -256,6 +251,10 @@ namespace VALRELIO.ViewModel
             }
         }
 
+        /// <summary>
+        /// The status the last submit returned; the main window shows it.
+        /// </summary>
+        public LicenseStatus LicenseStatus { get; private set; }
 
         #endregion Public Variables
 
