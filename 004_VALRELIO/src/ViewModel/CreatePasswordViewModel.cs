@@ -36,9 +36,9 @@ namespace VALRELIO.ViewModel
 				return _okCommand ?? (_okCommand = new RelayCommand<Window>(
 					(window) =>
 					{
-						// The Default user exists without a password, so the new one is set as a
-						// reset, then sign-in is tried with it.
-						this.AuthenticationService.ResetPassword(User.DEFAULT_USERNAME, ConfirmPassword);
+						// The Default user is seeded without a password; CreateUser gives it this
+						// one, then sign-in is tried with it.
+						this.AuthenticationService.CreateUser(User.DEFAULT_USERNAME, ConfirmPassword);
 						if (Authenticate(ConfirmPassword))
 						{
 							ICloseable closeableWindow = window as ICloseable;

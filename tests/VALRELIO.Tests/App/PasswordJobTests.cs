@@ -44,7 +44,7 @@ namespace VALRELIO.Tests.App
             Assert.Null(auth.GetAllUsers().Single(u => u.Username == User.DEFAULT_USERNAME).PasswordHash);
             var create = new CreatePasswordViewModel { AuthenticationService = auth };
             Assert.True(create.CanExecuteCreateCommand(new Entries { Password = Secure("first1"), Password2 = Secure("first1") }));
-            auth.ResetPassword(User.DEFAULT_USERNAME, create.ConfirmPassword);
+            auth.CreateUser(User.DEFAULT_USERNAME, create.ConfirmPassword);
             Assert.True(create.Authenticate(create.ConfirmPassword));
 
             var login = new PasswordViewModel { AuthenticationService = auth };
