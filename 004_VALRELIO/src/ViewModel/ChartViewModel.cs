@@ -19,8 +19,8 @@ namespace VALRELIO.ViewModel
     /// </summary>
     public class ChartViewModel : ViewModelBase
     {
-        protected readonly IGroupsService _groupsService;
-        protected readonly IChartService _chartService;
+        private readonly IGroupsService _groupsService;
+        private readonly IChartService _chartService;
 
         private static readonly string[] SubtestLabels = { "", "IR", "DR", "CNS", "MC", "PA", "FR", "LDFR" };
 
