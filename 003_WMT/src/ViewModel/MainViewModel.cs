@@ -67,14 +67,14 @@ namespace WMT.ViewModel
         /// </summary>
         public MainViewModel()
         {
-            // Any NavigateToPasswordMessage shows the abort password panel over the current
-            // screen, outside the indexed sequence; _currViewModelIndex is left unchanged, so after
-            // a cancel indexed navigation continues from where it was.
+            // Any NavigateToPasswordMessage jumps straight to the password screen and shows the
+            // abort panel, outside the indexed sequence; _currViewModelIndex is left unchanged, so
+            // indexed navigation continues from where it was.
             Messenger.Default.Register<NavigateToPasswordMessage>(this, (message) =>
                 {
                     IsShowAbortTestAdmin = true;
+                    CurrentViewModel = PasswordViewModel;
                     WmtResult.IsAbortTestAdmin = true;
-                    WmtResultInstance.Instance.HoldAbortViewFocus = true;
                     if (!WmtService.FastMode)
                         FeedbackSound.PlayAbort();
                 });
