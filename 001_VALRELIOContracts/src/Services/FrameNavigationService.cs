@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,40 +11,20 @@ namespace VALRELIO.Contracts.Services
     /// Navigates the Frame named "MainFrame" in the main window to the page configured for a key.
     /// Keys are added with Configure; the keys navigated to are kept so GoBack can return.
     /// </summary>
-    public class FrameNavigationService : IFrameNavigationService, INotifyPropertyChanged
+    public class FrameNavigationService : IFrameNavigationService
     {
         #region Private Fields
 
-        public const string FrameName = "MainFrame";
+        private const string FrameName = "MainFrame";
 
         private readonly Dictionary<string, Uri> _pagesByKey = new Dictionary<string, Uri>();
         private readonly List<string> _history = new List<string>();
-        private string _currentPageKey;
 
         #endregion Private Fields
 
         #region Public Properties
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public string CurrentPageKey
-        {
-            get
-            {
-                return _currentPageKey;
-            }
-
-            private set
-            {
-                if (_currentPageKey == value)
-                {
-                    return;
-                }
-
-                _currentPageKey = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("CurrentPageKey"));
-            }
-        }
+        public string CurrentPageKey { get; private set; }
 
         public object Parameter { get; private set; }
 
