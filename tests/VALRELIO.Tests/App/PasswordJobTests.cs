@@ -21,14 +21,14 @@ namespace VALRELIO.Tests.App
         {
         }
 
-        internal static SecureString Secure(string s)
+        private static SecureString Secure(string s)
         {
             var secure = new SecureString();
             foreach (var c in s) secure.AppendChar(c);
             return secure;
         }
 
-        internal class Entries : IConfirmPassword
+        private class Entries : IConfirmPassword
         {
             public SecureString Password { get; set; }
             public SecureString Password2 { get; set; }
@@ -43,6 +43,8 @@ namespace VALRELIO.Tests.App
             // App start: the seeded Default user has no password, so the create-password window opens.
             Assert.Null(auth.GetAllUsers().Single(u => u.Username == User.DEFAULT_USERNAME).PasswordHash);
             var create = new CreatePasswordViewModel { AuthenticationService = auth };
+            Assert.False(create.CanExecuteCreateCommand(new Entries { Password = Secure("first1"), Password2 = Secure("first2") }));
+            Assert.Equal("Passwords Do Not Match", create.MismatchText);
             Assert.True(create.CanExecuteCreateCommand(new Entries { Password = Secure("first1"), Password2 = Secure("first1") }));
             auth.ResetPassword(User.DEFAULT_USERNAME, create.ConfirmPassword);
             Assert.True(create.Authenticate(create.ConfirmPassword));
