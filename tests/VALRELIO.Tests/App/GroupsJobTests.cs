@@ -34,7 +34,9 @@ namespace VALRELIO.Tests.App
             var service = new GroupsService();
             List<CompGroup> adults = service.GetBestFitByEffort(result, AgeRanges.Adults);
             Assert.Equal("Mixed effort adults", adults[0].Name);
+            Assert.All(adults, g => Assert.True(g.IsAdult));
             Assert.Equal(0m, adults[0].IR_Z);
+            Assert.All(service.GetStandardGroups(result), g => Assert.True(g.IsStd));
             var both = service.GetBestFitByEffort(result, AgeRanges.Both);
             Assert.Contains(both, g => !g.IsAdult);
 
