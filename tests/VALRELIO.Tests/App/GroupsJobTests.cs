@@ -121,6 +121,8 @@ namespace VALRELIO.Tests.App
             CompGroup near = Group("near", Efforts.Poor, 82, 80, 80, 72, 58, 41, 40);
             CompGroup noMem = Group("noMem", Efforts.Good, 80, 80, 80);
 
+            Assert.Equal(new[] { "near", "far", "noMem" }, Sorted(new BestFitSorter(result), noMem, far, near));
+            Assert.True(near.WA < far.WA);
             Assert.Equal(new[] { "near", "far", null }, Sorted(new EffortSorter(result), null, far, near));
             Assert.Equal(new[] { "near", "far", "noMem" }, Sorted(new EasyMemSorter(result), noMem, far, near));
             // IR below 82.5: poor-effort groups last, however close, even after those lacking FR and LDFR.

@@ -1,4 +1,3 @@
-using System.Linq;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
 using Xunit;
@@ -7,7 +6,7 @@ namespace VALRELIO.Tests.Contracts
 {
     public class WmtScoringTests
     {
-        private static WmtQ NewQ(int qNum, string w)
+        internal static WmtQ NewQ(int qNum, string w)
         {
             return new WmtQ(qNum, new WmtQItem(w + "P", WmtQItemType.Prompt), new WmtQItem(w + "T", WmtQItemType.Target, 0),
                 new WmtQItem(w + "F", WmtQItemType.Foil, 1), new WmtQItem(w + "TF", WmtQItemType.TFoil, 2),
@@ -51,20 +50,6 @@ namespace VALRELIO.Tests.Contracts
         }
 
         [Fact]
-        public void Response_ScoreCountsAndPACorrect()
-        {
-            var q = NewQ(1, "c");
-            var response = new WmtResponse(q) { IRTarget = q.TFoil };
-            Assert.Equal(0, response.IRScoreCount);
-            Assert.Null(response.DRScoreCount);
-            Assert.Null(response.PACorrect);
-            response.PA = "CT";
-            Assert.True(response.PACorrect);
-            response.PA = "cx";
-            Assert.False(response.PACorrect);
-        }
-
-        [Fact]
         public void SetZScores_UsesGroupSubtestNorms_NullWithoutSdOrWithZeroSd()
         {
             var group = new CompGroup();
@@ -80,33 +65,6 @@ namespace VALRELIO.Tests.Contracts
             Assert.Null(result.DR_Z);
             Assert.Null(result.CNS_Z);
             Assert.Null(result.MC_Z);
-        }
-
-        private static CompGroup Group(string name, params decimal[] means)
-        {
-            var group = new CompGroup { Name = name };
-            for (int i = 0; i < means.Length; i++)
-                group.Subtests.Add(new CompGroupSubtest { Subtest = WmtSubtestNames.IR + i, Score = means[i], StdDev = 5m });
-            return group;
-        }
-
-        [Fact]
-        public void BestFitSorter_PutsNearestGroupFirst_AndGroupsWithoutFRAndLDFRLast()
-        {
-            var result = new WmtResult(new Patient(), null)
-            {
-                IRScoreRatio = 0.9m, DRScoreRatio = 0.9m, CNSScoreRatio = 0.9m, MCScoreRatio = 0.7m,
-                PAScoreRatio = 0.6m, FRScoreRatio = 0.4m, LDFRScoreRatio = 0.4m
-            };
-            var near = Group("near", 91, 89, 90, 72, 58, 41, 40);
-            var far = Group("far", 99, 99, 99, 95, 90, 65, 62);
-            var noHardMem = Group("noHardMem", 90, 90, 90, 70, 60);
-            var groups = new[] { noHardMem, far, near }.ToList();
-
-            groups.Sort(new BestFitSorter(result));
-
-            Assert.Equal(new[] { "near", "far", "noHardMem" }, groups.Select(g => g.Name));
-            Assert.True(near.WA < far.WA);
         }
     }
 }

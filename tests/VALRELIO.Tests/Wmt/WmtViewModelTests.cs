@@ -7,6 +7,7 @@ using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
+using VALRELIO.Tests.Contracts;
 using WMT.Helpers;
 using WMT.ViewModel;
 using Xunit;
@@ -62,23 +63,14 @@ namespace VALRELIO.Tests.Wmt
             SimpleIoc.Default.Register<IWmtService>(() => _service);
             _result = new WmtResult(new Patient(), new WmtLanguage(1, "English", true, new ObservableCollection<DummyName>()));
             WmtResultInstance.Instance.WmtResult = _result;
-            _service.Qs.Add(NewQ(1, "a"));
-            _service.Qs.Add(NewQ(2, "b"));
+            _service.Qs.Add(WmtScoringTests.NewQ(1, "a"));
+            _service.Qs.Add(WmtScoringTests.NewQ(2, "b"));
             Messenger.Default.Register<NavigateSubtestMessage>(this, m => _navigations++);
         }
 
         public void Dispose()
         {
             Messenger.Default.Unregister(this);
-        }
-
-        private static WmtQ NewQ(int qNum, string w)
-        {
-            return new WmtQ(qNum, new WmtQItem(w + "P", WmtQItemType.Prompt), new WmtQItem(w + "T", WmtQItemType.Target, 0),
-                new WmtQItem(w + "F", WmtQItemType.Foil, 1), new WmtQItem(w + "TF", WmtQItemType.TFoil, 2),
-                new WmtQItem(w + "DF", WmtQItemType.DFoil, 3), new WmtQItem(w + "DTF", WmtQItemType.DTFoil, 4),
-                new WmtQItem(w + "B", WmtQItemType.Bizarre, 5), new WmtQItem(w + "E1", WmtQItemType.Extra1, 6),
-                new WmtQItem(w + "E2", WmtQItemType.Extra2, 7), true, false);
         }
 
         /// <summary>
