@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using CommonServiceLocator;
-using GalaSoft.MvvmLight.Ioc;
 using Moq;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
@@ -28,10 +26,7 @@ namespace VALRELIO.Tests.Languages
 
         public DummyNamesLanguageTests(DatabaseFixture db)
         {
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
-            if (SimpleIoc.Default.IsRegistered<IWmtService>())
-                SimpleIoc.Default.Unregister<IWmtService>();
-            SimpleIoc.Default.Register<IWmtService>(() => _service);
+            Locator.Register<IWmtService>(() => _service);
         }
 
         private ModifyDummyNamesViewModel LoadedDummyNames()

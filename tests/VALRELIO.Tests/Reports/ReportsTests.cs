@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonServiceLocator;
-using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using Moq;
 using OxyPlot;
@@ -31,10 +29,7 @@ namespace VALRELIO.Tests.Reports
         public ReportsTests(DatabaseFixture db)
         {
             // As ViewModelLocator registers it; its own registrations stop at MainViewModel under Mono.
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
-            if (SimpleIoc.Default.IsRegistered<GroupsViewModel>())
-                SimpleIoc.Default.Unregister<GroupsViewModel>();
-            SimpleIoc.Default.Register(() => new GroupsViewModel(_groups));
+            Locator.Register(() => new GroupsViewModel(_groups));
         }
 
         [Fact]

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using CommonServiceLocator;
-using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
@@ -40,10 +38,7 @@ namespace VALRELIO.Tests.Wmt
         private static WmtResult HandOver(IWmtService service, WmtResult result)
         {
             service.FastMode = true;
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
-            if (SimpleIoc.Default.IsRegistered<IWmtService>())
-                SimpleIoc.Default.Unregister<IWmtService>();
-            SimpleIoc.Default.Register<IWmtService>(() => service);
+            Locator.Register(() => service);
             WmtResultInstance.Instance.WmtResult = result;
             return result;
         }

@@ -57,10 +57,7 @@ namespace VALRELIO.Tests.Wmt
 
         public WmtViewModelTests()
         {
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
-            if (SimpleIoc.Default.IsRegistered<IWmtService>())
-                SimpleIoc.Default.Unregister<IWmtService>();
-            SimpleIoc.Default.Register<IWmtService>(() => _service);
+            Locator.Register<IWmtService>(() => _service);
             _result = new WmtResult(new Patient(), new WmtLanguage(1, "English", true, new ObservableCollection<DummyName>()));
             WmtResultInstance.Instance.WmtResult = _result;
             _service.Qs.Add(WmtScoringTests.NewQ(1, "a"));
@@ -156,9 +153,7 @@ namespace VALRELIO.Tests.Wmt
         public void ViewModelLocator_InsideTheProgram_KeepsItsNavigationService()
         {
             var hostNavigation = new FrameNavigationService();
-            if (SimpleIoc.Default.IsRegistered<IFrameNavigationService>())
-                SimpleIoc.Default.Unregister<IFrameNavigationService>();
-            SimpleIoc.Default.Register<IFrameNavigationService>(() => hostNavigation);
+            Locator.Register<IFrameNavigationService>(() => hostNavigation);
 
             new ViewModelLocator();
             ViewModelLocator.Cleanup();
