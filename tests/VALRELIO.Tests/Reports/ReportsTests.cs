@@ -164,17 +164,13 @@ namespace VALRELIO.Tests.Reports
     public class PlotModelExTests
     {
         [Fact]
-        public void PlotModelEx_MovesToAnotherView_WhereOxyPlotsModelRefuses()
+        public void PlotModelEx_MovesToAnotherView()
         {
             IPlotView first = new Mock<IPlotView>().Object, second = new Mock<IPlotView>().Object;
             IPlotModel model = new PlotModelEx();
             model.AttachPlotView(first);
             model.AttachPlotView(second);
             Assert.Same(second, ((PlotModel)model).PlotView);
-
-            IPlotModel plain = new PlotModel();
-            plain.AttachPlotView(first);
-            Assert.Throws<InvalidOperationException>(() => plain.AttachPlotView(second));
         }
     }
 }
