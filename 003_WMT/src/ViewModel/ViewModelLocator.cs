@@ -87,8 +87,9 @@ namespace WMT.ViewModel
 
 
         /// <summary>
-        /// Cleans up all the resources: the view models are dropped and stop listening, so the next
-        /// locator builds them again for the current WmtResult.
+        /// Cleans up all the resources.
+        /// The view models are dropped and stop listening, so the next locator builds them again
+        /// for the current WmtResult.
         /// </summary>
         public static void Cleanup()
         {
