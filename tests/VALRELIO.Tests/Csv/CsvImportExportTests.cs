@@ -1,8 +1,6 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using CsvHelper;
 using GalaSoft.MvvmLight.Threading;
@@ -41,8 +39,6 @@ namespace VALRELIO.Tests.Csv
             }
         }
 
-        private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
         private static string Tag()
         {
             return Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -71,15 +67,15 @@ namespace VALRELIO.Tests.Csv
             IWmtService service = new WmtService();
             var vm = new ImportViewModel(service, new ImportService { CsvFile = file }, null) { Patients = service.GetAllPatients() };
             var source = new CancellationTokenSource();
-            typeof(ImportViewModel).GetField("_view", Private).SetValue(vm, view);
-            typeof(ImportViewModel).GetField("_tokenSource", Private).SetValue(vm, source);
-            typeof(ImportViewModel).GetField("_cancellationToken", Private).SetValue(vm, source.Token);
+            NonPublic.Set(vm, "_view", view);
+            NonPublic.Set(vm, "_tokenSource", source);
+            NonPublic.Set(vm, "_cancellationToken", source.Token);
             vm.ImportStatus = ImportStatus.Importing;
             vm.PropertyChanged += (s, e) => { if (e.PropertyName == ImportViewModel.ProgressPropertyName) onProgress?.Invoke(vm); };
             DispatcherHelper.Reset();
             DispatcherHelper.Initialize();
-            Assert.True((bool)typeof(ImportViewModel).GetMethod("ImportFromCsv", Private).Invoke(vm, new object[] { source.Token, null }));
-            typeof(ImportViewModel).GetMethod("TaskFinished", Private).Invoke(vm, null);
+            Assert.True((bool)NonPublic.Call(vm, "ImportFromCsv", source.Token, null));
+            NonPublic.Call(vm, "TaskFinished");
             return vm;
         }
 
@@ -174,7 +170,7 @@ namespace VALRELIO.Tests.Csv
         {
             string folder = Path.Combine(_db.Directory, "Backup");
             Directory.CreateDirectory(folder);
-            var settings = (ApplicationSettingsBase)typeof(WmtService).Assembly.GetType("VALRELIO.Properties.Settings").GetProperty("Default").GetValue(null);
+            var settings = NonPublic.ProgramSettings;
             settings["ValrelioBackupFolder"] = folder;
             IWmtService service = new WmtService();
             service.GetAllPatients();

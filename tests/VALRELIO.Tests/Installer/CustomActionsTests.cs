@@ -88,7 +88,7 @@ namespace VALRELIO.Tests.Installer
             File.SetAttributes(files[1], FileAttributes.ReadOnly);
             try
             {
-                typeof(CustomActions).GetMethod("DeleteFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new CustomActions(), new object[] { files });
+                NonPublic.Call(new CustomActions(), "DeleteFiles", files);
                 Assert.Empty(Directory.GetFiles(dir));
             }
             finally

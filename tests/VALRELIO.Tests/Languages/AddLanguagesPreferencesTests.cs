@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Ionic.Zip;
@@ -54,19 +52,14 @@ namespace VALRELIO.Tests.Languages
             return pack;
         }
 
-        private object Call(string method, params object[] args)
-        {
-            return typeof(AddLanguagesViewModel).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_vm, args);
-        }
-
         private long Unzip(ZipWithProgress pack)
         {
             var source = new CancellationTokenSource();
-            typeof(AddLanguagesViewModel).GetField("_tokenSource", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_vm, source);
-            typeof(AddLanguagesViewModel).GetField("_cancellationToken", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_vm, source.Token);
+            NonPublic.Set(_vm, "_tokenSource", source);
+            NonPublic.Set(_vm, "_cancellationToken", source.Token);
             _vm.UnzipStatus = UnzipStatus.Unzipping;
-            long result = (long)Call("UnzipAsync", source.Token, null, pack);
-            Call("TasksFinished", new List<Task<long>> { Task.FromResult(result) });
+            long result = (long)NonPublic.Call(_vm, "UnzipAsync", source.Token, null, pack);
+            NonPublic.Call(_vm, "TasksFinished", new List<Task<long>> { Task.FromResult(result) });
             return result;
         }
 
@@ -107,7 +100,7 @@ namespace VALRELIO.Tests.Languages
         [Fact]
         public void Preferences_OkSavesBothFoldersAndCreatesThem()
         {
-            var settings = (ApplicationSettingsBase)typeof(PreferencesViewModel).Assembly.GetType("VALRELIO.Properties.Settings").GetProperty("Default").GetValue(null);
+            var settings = NonPublic.ProgramSettings;
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             var vm = new PreferencesViewModel();
             vm.WmtBackupFolder = Path.Combine(dir, "Backup", "WMT");

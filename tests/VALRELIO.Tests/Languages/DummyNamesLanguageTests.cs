@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Moq;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
@@ -62,7 +61,7 @@ namespace VALRELIO.Tests.Languages
             Assert.Same(vm.SelectedLanguage, added.Language);
 
             // OK's AddDummyName first draws the name's image with WPF, which Mono has not; this is its database part.
-            var context = (ValrelioContext)typeof(WmtService).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_service);
+            var context = (ValrelioContext)NonPublic.Get(_service, "context");
             context.DummyNames.Add(added);
             _service.SaveChanges();
             Assert.Contains("Lang Memory Test", Names(vm.SelectedLanguage));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Reflection;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.Model;
@@ -21,14 +20,9 @@ namespace VALRELIO.Tests.ViewModel
         internal static List<string> Ok(PatientDetailsViewModel vm)
         {
             if (vm.Patient == null) vm.Patient = new Patient();
-            var errors = (List<string>)Call(vm, "Validate");
-            if (errors.Count == 0) Call(vm, "AddOrUpdatePatient");
+            var errors = (List<string>)NonPublic.Call(vm, "Validate");
+            if (errors.Count == 0) NonPublic.Call(vm, "AddOrUpdatePatient");
             return errors;
-        }
-
-        private static object Call(PatientDetailsViewModel vm, string method)
-        {
-            return typeof(PatientDetailsViewModel).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vm, null);
         }
 
         internal static void Fill(PatientDetailsViewModel vm, string first, string last, Diagnosis diagnosis)
