@@ -10,6 +10,7 @@ using VALRELIO.Contracts.Services;
 using VALRELIO.Tests.Contracts;
 using WMT.Helpers;
 using WMT.ViewModel;
+using Moq;
 using Xunit;
 
 namespace VALRELIO.Tests.Wmt
@@ -17,51 +18,18 @@ namespace VALRELIO.Tests.Wmt
     [Collection("Database")]
     public class WmtViewModelTests : IDisposable
     {
-        private class WmtService : IWmtService
-        {
-            public List<WmtQ> Qs = new List<WmtQ>();
-            public int Updates;
-            public bool FastMode { get; set; } = true;
-            public ObservableCollection<WmtQ> GetQsSortedByQNum() { return new ObservableCollection<WmtQ>(Qs); }
-            public T UpdateEntity<T>(T entity) where T : class { Updates++; return entity; }
-            public Language GetDefaultLanguage() { throw new NotImplementedException(); }
-            public bool BackupDB() { throw new NotImplementedException(); }
-            public WmtResult AddResult(WmtResult result) { throw new NotImplementedException(); }
-            public WmtResult LoadSubtestScores(WmtResult result) { throw new NotImplementedException(); }
-            public WmtResponse GetResponseByQ(WmtResult result, WmtQ q) { throw new NotImplementedException(); }
-            public List<WmtQ> GetQsSortedList() { throw new NotImplementedException(); }
-            public ObservableCollection<WmtQItem> GetQItemsSortedByMC(WmtQ q) { throw new NotImplementedException(); }
-            public void AddResponse(WmtResponse resp) { throw new NotImplementedException(); }
-            public ObservableCollection<Patient> GetAllPatients() { throw new NotImplementedException(); }
-            public void SetCurrentPatient(Patient patient) { throw new NotImplementedException(); }
-            public Patient GetCurrentPatient() { throw new NotImplementedException(); }
-            public Patient AddPatient(Patient patient) { throw new NotImplementedException(); }
-            public Patient GetPreviouslySelectedPatient() { throw new NotImplementedException(); }
-            public Patient RevertToPreviouslySelectedPatient() { throw new NotImplementedException(); }
-            public Patient GetPatientFromDB(Patient patient) { throw new NotImplementedException(); }
-            public ObservableCollection<Diagnosis> GetAllDiagnosesSortedById() { throw new NotImplementedException(); }
-            public ObservableCollection<DummyName> GetDummyNames(Language language) { throw new NotImplementedException(); }
-            public List<WmtResult> GetWmtResultsByPatient(Patient patient) { throw new NotImplementedException(); }
-            public Patient DeletePatient(Patient pat) { throw new NotImplementedException(); }
-            public int SaveChanges() { throw new NotImplementedException(); }
-            public DummyName FindDummyName(DummyName dummyName) { throw new NotImplementedException(); }
-            public DummyName AddDummyName(DummyName dummyName) { throw new NotImplementedException(); }
-            public DummyName RemoveDummyName(DummyName dummyName) { throw new NotImplementedException(); }
-            public ObservableCollection<Language> GetAllLanguages() { throw new NotImplementedException(); }
-            public Language SetDefaultLanguage(Language defaultLanguage) { throw new NotImplementedException(); }
-        }
-
-        private readonly WmtService _service = new WmtService();
+        private readonly Mock<IWmtService> _service = new Mock<IWmtService>();
+        private readonly List<WmtQ> _qs = new List<WmtQ> { WmtScoringTests.NewQ(1, "a"), WmtScoringTests.NewQ(2, "b") };
         private readonly WmtResult _result;
         private int _navigations;
 
         public WmtViewModelTests()
         {
-            Locator.Register<IWmtService>(() => _service);
+            _service.Setup(s => s.FastMode).Returns(true);
+            _service.Setup(s => s.GetQsSortedByQNum()).Returns(() => new ObservableCollection<WmtQ>(_qs));
+            Locator.Register(() => _service.Object);
             _result = new WmtResult(new Patient(), new WmtLanguage(1, "English", true, new ObservableCollection<DummyName>()));
             WmtResultInstance.Instance.WmtResult = _result;
-            _service.Qs.Add(WmtScoringTests.NewQ(1, "a"));
-            _service.Qs.Add(WmtScoringTests.NewQ(2, "b"));
             Messenger.Default.Register<NavigateSubtestMessage>(this, m => _navigations++);
         }
 
@@ -90,7 +58,7 @@ namespace VALRELIO.Tests.Wmt
         public void IRDR_RecordsIRThenDRAnswersAndTimes_SavesAndMovesOn()
         {
             var vm = new IRDRViewModel();
-            var q1 = _service.Qs[0];
+            var q1 = _qs[0];
 
             vm.LoadNextCommand.Execute(null);
             Assert.Same(q1.Prompt, vm.LeftWord);
@@ -106,7 +74,7 @@ namespace VALRELIO.Tests.Wmt
 
             Assert.True(_result.IsIRCompleted);
             Assert.Equal(WmtSubtestNames.DR, _result.NextSubtest);
-            Assert.Equal(1, _service.Updates);
+            _service.Verify(s => s.UpdateEntity(_result), Times.Once);
             Assert.Equal(1, _navigations);
             var r1 = _result.Responses.Single(r => r.WmtQ == q1);
             Assert.Same(q1.Prompt, r1.IRPrompt);
@@ -146,7 +114,7 @@ namespace VALRELIO.Tests.Wmt
                 screen.Key.SetNextSubtestCommand.Execute(null);
                 Assert.Equal(screen.Value, _result.NextSubtest);
             }
-            Assert.Equal(5, _service.Updates);
+            _service.Verify(s => s.UpdateEntity(_result), Times.Exactly(5));
         }
 
         [Fact]
@@ -182,7 +150,7 @@ namespace VALRELIO.Tests.Wmt
                 Assert.Equal(run, _navigations);
                 Assert.Same(shown[0], shown[3]);
                 Assert.EndsWith("BlankListPresImage.png", shown[0].Prompt.CurrentImageUriString);
-                Assert.Equal(_service.Qs, shown.Skip(1).Take(2));
+                Assert.Equal(_qs, shown.Skip(1).Take(2));
                 Assert.EndsWith("1_aT.png", shown[1].Target.CurrentImageUriString);
             }
         }
