@@ -34,7 +34,9 @@ namespace VALRELIO.Tests.App
             var service = new GroupsService();
             List<CompGroup> adults = service.GetBestFitByEffort(result, AgeRanges.Adults);
             Assert.Equal("Mixed effort adults", adults[0].Name);
+            Assert.All(adults, g => Assert.True(g.IsAdult));
             Assert.Equal(0m, adults[0].IR_Z);
+            Assert.All(service.GetStandardGroups(result), g => Assert.True(g.IsStd));
             var both = service.GetBestFitByEffort(result, AgeRanges.Both);
             Assert.Contains(both, g => !g.IsAdult);
 
@@ -119,6 +121,8 @@ namespace VALRELIO.Tests.App
             CompGroup near = Group("near", Efforts.Poor, 82, 80, 80, 72, 58, 41, 40);
             CompGroup noMem = Group("noMem", Efforts.Good, 80, 80, 80);
 
+            Assert.Equal(new[] { "near", "far", "noMem" }, Sorted(new BestFitSorter(result), noMem, far, near));
+            Assert.True(near.WA < far.WA);
             Assert.Equal(new[] { "near", "far", null }, Sorted(new EffortSorter(result), null, far, near));
             Assert.Equal(new[] { "near", "far", "noMem" }, Sorted(new EasyMemSorter(result), noMem, far, near));
             // IR below 82.5: poor-effort groups last, however close, even after those lacking FR and LDFR.

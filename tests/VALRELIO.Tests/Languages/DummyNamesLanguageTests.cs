@@ -1,8 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using CommonServiceLocator;
-using GalaSoft.MvvmLight.Ioc;
 using Moq;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Interfaces;
@@ -28,10 +25,7 @@ namespace VALRELIO.Tests.Languages
 
         public DummyNamesLanguageTests(DatabaseFixture db)
         {
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
-            if (SimpleIoc.Default.IsRegistered<IWmtService>())
-                SimpleIoc.Default.Unregister<IWmtService>();
-            SimpleIoc.Default.Register<IWmtService>(() => _service);
+            Locator.Register<IWmtService>(() => _service);
         }
 
         private ModifyDummyNamesViewModel LoadedDummyNames()
@@ -67,7 +61,7 @@ namespace VALRELIO.Tests.Languages
             Assert.Same(vm.SelectedLanguage, added.Language);
 
             // OK's AddDummyName first draws the name's image with WPF, which Mono has not; this is its database part.
-            var context = (ValrelioContext)typeof(WmtService).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_service);
+            var context = (ValrelioContext)NonPublic.Get(_service, "context");
             context.DummyNames.Add(added);
             _service.SaveChanges();
             Assert.Contains("Lang Memory Test", Names(vm.SelectedLanguage));

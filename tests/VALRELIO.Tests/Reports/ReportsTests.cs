@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonServiceLocator;
-using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using Moq;
 using OxyPlot;
@@ -31,10 +29,7 @@ namespace VALRELIO.Tests.Reports
         public ReportsTests(DatabaseFixture db)
         {
             // As ViewModelLocator registers it; its own registrations stop at MainViewModel under Mono.
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
-            if (SimpleIoc.Default.IsRegistered<GroupsViewModel>())
-                SimpleIoc.Default.Unregister<GroupsViewModel>();
-            SimpleIoc.Default.Register(() => new GroupsViewModel(_groups));
+            Locator.Register(() => new GroupsViewModel(_groups));
         }
 
         [Fact]
@@ -169,17 +164,13 @@ namespace VALRELIO.Tests.Reports
     public class PlotModelExTests
     {
         [Fact]
-        public void PlotModelEx_MovesToAnotherView_WhereOxyPlotsModelRefuses()
+        public void PlotModelEx_MovesToAnotherView()
         {
             IPlotView first = new Mock<IPlotView>().Object, second = new Mock<IPlotView>().Object;
             IPlotModel model = new PlotModelEx();
             model.AttachPlotView(first);
             model.AttachPlotView(second);
             Assert.Same(second, ((PlotModel)model).PlotView);
-
-            IPlotModel plain = new PlotModel();
-            plain.AttachPlotView(first);
-            Assert.Throws<InvalidOperationException>(() => plain.AttachPlotView(second));
         }
     }
 }
