@@ -69,9 +69,12 @@ namespace WMT.ViewModel
         {
             // Any NavigateToPasswordMessage jumps straight to the password screen and shows the
             // abort panel, outside the indexed sequence; _currViewModelIndex is left unchanged, so
-            // indexed navigation continues from where it was.
+            // indexed navigation continues from where it was, and a cancel puts back the screen
+            // that was left.
             Messenger.Default.Register<NavigateToPasswordMessage>(this, (message) =>
                 {
+                    if (!IsShowAbortTestAdmin)
+                        _escKeyFromThisVM = CurrentViewModel;
                     IsShowAbortTestAdmin = true;
                     CurrentViewModel = PasswordViewModel;
                     WmtResult.IsAbortTestAdmin = true;
@@ -82,6 +85,7 @@ namespace WMT.ViewModel
                 {
                     IsShowAbortTestAdmin = false;
                     WmtResult.IsAbortTestAdmin = false;
+                    CurrentViewModel = _escKeyFromThisVM;
                 });
 
             // Index positions depend on FastMode: with FastMode off the list has 19 entries, and
