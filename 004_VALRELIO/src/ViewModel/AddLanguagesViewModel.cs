@@ -11,6 +11,7 @@ namespace VALRELIO.ViewModel
     using Ionic.Zip;
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.Threading;
     using log4net;
     using Microsoft.Win32;
     using ContractsModel = Contracts.Model;
@@ -54,6 +55,14 @@ namespace VALRELIO.ViewModel
             set
             {
                 Set(() => UnzipStatus, ref _unzipStatus, value);
+
+                // The unzip tasks set the status too, and these RelayCommands don't re-query on
+                // their own.
+                DispatcherHelper.CheckBeginInvokeOnUI(() =>
+                {
+                    this.BrowseCommand.RaiseCanExecuteChanged();
+                    this.CancelCommand.RaiseCanExecuteChanged();
+                });
             }
         }
 

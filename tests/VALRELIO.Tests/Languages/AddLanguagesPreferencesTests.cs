@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using GalaSoft.MvvmLight.Threading;
 using Ionic.Zip;
 using Moq;
 using VALRELIO.Contracts.Interfaces;
@@ -27,6 +28,8 @@ namespace VALRELIO.Tests.Languages
 
         public AddLanguagesTests(DatabaseFixture db)
         {
+            DispatcherHelper.Reset();
+            DispatcherHelper.Initialize();
             _vm = new AddLanguagesViewModel();
         }
 
@@ -85,6 +88,8 @@ namespace VALRELIO.Tests.Languages
         public void Cancel_StopsTheUnzipAfterTheCurrentFile()
         {
             ZipWithProgress pack = MakePack();
+            bool cancelEnabled = false;
+            _vm.CancelCommand.CanExecuteChanged += (s, e) => cancelEnabled |= _vm.CancelCommand.CanExecute(null);
             pack.PropertyChanged += (s, e) => _vm.CancelCommand.Execute(null);
 
             Assert.Equal(-1, Unzip(pack));
@@ -92,6 +97,7 @@ namespace VALRELIO.Tests.Languages
             Assert.Equal(33, pack.Progress);
             Assert.Equal(UnzipStatus.Unzipping, pack.UnzipStatus);
             Assert.Equal(UnzipStatus.Canceled, _vm.UnzipStatus);
+            Assert.True(cancelEnabled);
         }
     }
 
