@@ -1,6 +1,7 @@
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
 using VALRELIO.View;
+using VALRELIO.ViewModel;
 using log4net;
 using CommonServiceLocator;
 using System.Collections.Generic;
@@ -34,6 +35,8 @@ namespace VALRELIO.Model
         {
             _section = new Section();
             AddMainHeader();
+            // The chart view is laid out off screen, so its Loaded never runs.
+            ServiceLocator.Current.GetInstance<ChartViewModel>().UpdatePlot();
             var view = new ChartView();
             _section.Blocks.Add(new BlockUIContainer(view));
             if (ChartService.ChartType == Contracts.Model.ChartType.ZScore)
