@@ -11,13 +11,13 @@ namespace VALRELIO.Contracts.Helpers
         public override object ConvertFromString(string text, IReaderRow row, MemberMapData memberMapData)
         {
             DateTime result;
-            // Month first, then day, then a four-digit year; month and day may have one or two
-            // digits. Else the current culture's date, with or without time, as ExportWmt writes
-            // it. Any other text returns null rather than throwing.
+            // The current culture's date, with or without time, as ExportWmt writes it. Else month
+            // first, then day, then a four-digit year; month and day may have one or two digits.
+            // Any other text returns null rather than throwing.
             string[] formats = new string[] { "MM/dd/yyyy", "M/dd/yyyy", "MM/d/yyyy", "M/d/yyyy"};
 
-            if(DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out result)
-                || DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out result))
+            if(DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out result)
+                || DateTime.TryParseExact(text, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
             {
                 return result;
             } else

@@ -286,6 +286,7 @@ namespace VALRELIO.Model
             }
 
             // Returns true whenever it gets this far; file errors surface as exceptions.
+            System.IO.Directory.CreateDirectory(Settings.Default.ValrelioBackupFolder);
             System.IO.File.Copy(dbPath, backupPathWR, true);
             return true;
         }

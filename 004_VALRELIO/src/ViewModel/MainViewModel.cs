@@ -351,7 +351,7 @@ namespace VALRELIO.ViewModel
                     () =>
                     {
                         if (_selectedPatient == null) return;
-                        if (_dialogService.ShowMessageBox("Delete " + _selectedPatient.FullName + " and all of the patient's test results?",
+                        if (_dialogService.ShowMessageBox("Delete " + _selectedPatient.FullName + "? The patient's test results are not deleted: they stay in the database, linked to no patient.",
                                 "Delete Patient", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
                         {
                             return;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -86,8 +87,27 @@ namespace VALRELIO.Tests.Csv
             return service.GetAllPatients().SingleOrDefault(p => p.LastName == lastName && p.FirstName == firstName);
         }
 
-        [Fact]
-        public void ExportedResults_ImportBackAsTheSamePatientsAndScores()
+        /// <summary>
+        /// Once in the culture the tests run in, once in a day-first one.
+        /// </summary>
+        [Theory]
+        [InlineData(null)]
+        [InlineData("en-GB")]
+        public void ExportedResults_ImportBackAsTheSamePatientsAndScores(string culture)
+        {
+            CultureInfo current = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = culture == null ? current : new CultureInfo(culture);
+            try
+            {
+                ExportAndImportBack();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = current;
+            }
+        }
+
+        private void ExportAndImportBack()
         {
             string tag = Tag();
             IWmtService service = new WmtService();
@@ -169,7 +189,6 @@ namespace VALRELIO.Tests.Csv
         public void BackupDB_Twice_KeepsBothCopies()
         {
             string folder = Path.Combine(_db.Directory, "Backup");
-            Directory.CreateDirectory(folder);
             var settings = NonPublic.ProgramSettings;
             settings["ValrelioBackupFolder"] = folder;
             IWmtService service = new WmtService();
