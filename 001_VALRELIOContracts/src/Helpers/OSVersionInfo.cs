@@ -3,7 +3,7 @@ using System;
 namespace VALRELIO.Contracts.Helpers
 {
     /// <summary>
-    /// The name of the running Windows version, e.g. "Windows XP"; off Windows the platform name.
+    /// "Windows XP" on Windows XP; elsewhere the platform name.
     /// </summary>
     public class OSVersionInfo
     {
@@ -13,20 +13,8 @@ namespace VALRELIO.Contracts.Helpers
         {
             var os = Environment.OSVersion;
             var name = os.Platform.ToString();
-            if (os.Platform == PlatformID.Win32NT)
-            {
-                var v = os.Version;
-                if (v.Major == 5 && v.Minor >= 1)
-                    name = "Windows XP";
-                else if (v.Major == 6 && v.Minor == 0)
-                    name = "Windows Vista";
-                else if (v.Major == 6 && v.Minor == 1)
-                    name = "Windows 7";
-                else if (v.Major == 6 && v.Minor >= 2 || v.Major == 10)
-                    name = "Windows 8 or later";
-                else
-                    name = "Windows NT " + v.Major + "." + v.Minor;
-            }
+            if (os.Platform == PlatformID.Win32NT && os.Version.Major == 5 && os.Version.Minor >= 1)
+                name = "Windows XP";
             return new OSVersionInfo { Name = name };
         }
     }

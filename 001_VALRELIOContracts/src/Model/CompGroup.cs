@@ -125,7 +125,10 @@ namespace VALRELIO.Contracts.Model
             LDFR_Z = GetZ(result.LDFRPcent, LDFR, LDFR_SD);
         }
 
-        private static decimal? GetZ(decimal? value, decimal? mean, decimal? sd)
+        /// <summary>
+        /// ZScoreHelper's z-score as a decimal.
+        /// </summary>
+        public static decimal? GetZ(decimal? value, decimal? mean, decimal? sd)
         {
             var z = ZScoreHelper.GetZScore(value, mean, sd);
             return z.HasValue ? (decimal?)z.Value : null;

@@ -31,16 +31,16 @@ namespace WMT.View
             var fast = vm.WmtService.FastMode;
             var hidden = fast ? R.QuickHiddenOpacity : R.HiddenOpacity;
             var storyboard = new Storyboard();
-            storyboard.Children.Add(Opacity(PromptImage, new DiscreteDoubleKeyFrame(1, TimeSpan.Zero),
+            storyboard.Children.Add(OpacityAnimation(PromptImage, new DiscreteDoubleKeyFrame(1, TimeSpan.Zero),
                 new DiscreteDoubleKeyFrame(hidden, fast ? R.QuickHidePromptKeyTime : R.HidePromptKeyTime)));
-            storyboard.Children.Add(Opacity(TargetImage, new DiscreteDoubleKeyFrame(hidden, TimeSpan.Zero),
+            storyboard.Children.Add(OpacityAnimation(TargetImage, new DiscreteDoubleKeyFrame(hidden, TimeSpan.Zero),
                 new DiscreteDoubleKeyFrame(1, fast ? R.QuickShowTargetKeyTime : R.ShowTargetKeyTime),
                 new DiscreteDoubleKeyFrame(hidden, fast ? R.QuickHideTargetKeyTime : R.HideTargetKeyTime)));
             storyboard.Completed += (s, e) => ShowNext();
             storyboard.Begin(this);
         }
 
-        private static DoubleAnimationUsingKeyFrames Opacity(UIElement element, params DoubleKeyFrame[] keyFrames)
+        private static DoubleAnimationUsingKeyFrames OpacityAnimation(UIElement element, params DoubleKeyFrame[] keyFrames)
         {
             var animation = new DoubleAnimationUsingKeyFrames();
             foreach (var keyFrame in keyFrames)

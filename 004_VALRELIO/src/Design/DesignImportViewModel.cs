@@ -6,7 +6,7 @@ namespace VALRELIO.Design
     {
         public ImportStatus ImportStatus
         {
-            // Read-only and fixed at Completed. No import runs here.
+            // Read-only and fixed at Done. No import runs here.
             get { return ImportStatus.Done; }
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.Entity;
 using System.Linq;
-using System.Reflection;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
@@ -28,7 +27,6 @@ namespace VALRELIO.Services
 
         #region Private Fields
 
-        private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private readonly ValrelioContext context;
         private ChartGroupsType _chartGroupsType = ChartGroupsType.NoSelectedGroups;
         private CompGroup _baseGroup;

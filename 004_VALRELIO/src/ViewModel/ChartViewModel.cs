@@ -138,17 +138,11 @@ namespace VALRELIO.ViewModel
             }
             return ToPoints(new[]
             {
-                Z(group.IR, baseGroup.IR, baseGroup.IR_SD), Z(group.DR, baseGroup.DR, baseGroup.DR_SD),
-                Z(group.CNS, baseGroup.CNS, baseGroup.CNS_SD), Z(group.MC, baseGroup.MC, baseGroup.MC_SD),
-                Z(group.PA, baseGroup.PA, baseGroup.PA_SD), Z(group.FR, baseGroup.FR, baseGroup.FR_SD),
-                Z(group.LDFR, baseGroup.LDFR, baseGroup.LDFR_SD)
+                CompGroup.GetZ(group.IR, baseGroup.IR, baseGroup.IR_SD), CompGroup.GetZ(group.DR, baseGroup.DR, baseGroup.DR_SD),
+                CompGroup.GetZ(group.CNS, baseGroup.CNS, baseGroup.CNS_SD), CompGroup.GetZ(group.MC, baseGroup.MC, baseGroup.MC_SD),
+                CompGroup.GetZ(group.PA, baseGroup.PA, baseGroup.PA_SD), CompGroup.GetZ(group.FR, baseGroup.FR, baseGroup.FR_SD),
+                CompGroup.GetZ(group.LDFR, baseGroup.LDFR, baseGroup.LDFR_SD)
             });
-        }
-
-        private static decimal? Z(decimal? value, decimal? mean, decimal? sd)
-        {
-            double? z = ZScoreHelper.GetZScore(value, mean, sd);
-            return z.HasValue ? (decimal?)z.Value : null;
         }
 
         /// <summary>

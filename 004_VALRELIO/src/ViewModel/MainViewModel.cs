@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows;
 using CommonServiceLocator;
 using CsvHelper;
@@ -29,8 +28,6 @@ namespace VALRELIO.ViewModel
     /// </summary>
     public class MainViewModel : ViewModelBase
     {
-        private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-
         private const string LicensedToString = "Licensed Exclusively To ";
 
         private readonly IWmtService _wmtService;

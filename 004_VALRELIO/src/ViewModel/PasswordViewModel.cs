@@ -125,7 +125,6 @@ namespace VALRELIO.ViewModel
 						IsVisible = false;
 						PasswordResetView passwordResetView = new PasswordResetView();
 						passwordResetView.ShowDialog();
-						IsVisible = true;
 					}));
 			}
 		}

@@ -27,7 +27,7 @@ namespace VALRELIO.Tests.Installer
     {
         private class Host : CustomActions
         {
-            public void BeforeUninstall(IDictionary savedState)
+            public void RunBeforeUninstall(IDictionary savedState)
             {
                 OnBeforeUninstall(savedState);
             }
@@ -71,7 +71,7 @@ namespace VALRELIO.Tests.Installer
         public void BeforeUninstall_WithUpgradeCode_AsksNothing()
         {
             var host = new Host { Context = new InstallContext(null, new[] { "UpgradeCode={1234}" }) };
-            host.BeforeUninstall(new Hashtable());
+            host.RunBeforeUninstall(new Hashtable());
         }
 
         /// <summary>
