@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GalaSoft.MvvmLight.Messaging;
 using VALRELIO.Contracts.Helpers;
 using VALRELIO.Contracts.Model;
 using VALRELIO.Contracts.Services;
@@ -82,13 +81,12 @@ namespace VALRELIO.Tests.App
             vm.IsChartGroups = false;
             Assert.Equal(new[] { a.Id, b.Id }, vm.Groups.Where(g => g.IsSelected).Select(g => g.Id));
 
-            // The chart builder's best fit, as ChartBuilderViewModel.BestFitCommand sends it.
-            var result = new WmtResult(null, null) { IRScoreRatio = 0.9m, DRScoreRatio = 0.9m, CNSScoreRatio = 0.9m, MCScoreRatio = 0.8m };
+            // The chart builder's best fit for the shared result, with this groups panel.
+            WmtResultInstance.Instance.WmtResult = new WmtResult(null, null) { IRScoreRatio = 0.9m, DRScoreRatio = 0.9m, CNSScoreRatio = 0.9m, MCScoreRatio = 0.8m };
             vm.IsChartGroups = true;
-            Messenger.Default.Send(new ClearChartMessage());
-            service.ChartGroups = service.GetBestFitByWeightedAverages(result, AgeRanges.Adults);
-            service.ChartGroupsType = ChartGroupsType.BestFit;
-            Messenger.Default.Send(new BestFitChartMessage());
+            service.SelectedAgeRange = AgeRanges.Adults;
+            Locator.Register(() => vm);
+            new ChartBuilderViewModel(service, new ChartService(), null, null).BestFitCommand.Execute(null);
             Assert.Equal(service.ChartGroups.Select(g => g.Id).OrderBy(i => i), vm.Groups.Where(g => g.IsSelected).Select(g => g.Id));
             Assert.Equal("Groups shown are the closest matches to the patient's scores.", service.ChartDisplayNote);
         }

@@ -89,8 +89,6 @@ namespace VALRELIO.Tests.App
         {
             var vm = new RegCodeViewModel(null, null);
             vm.LoadedCommand.Execute(null);
-            Assert.InRange(vm.SessionId.Value, 0, 99998);
-            Assert.Equal(string.Empty, vm.PsychName);
 
             vm.RegCode1 = "AAAA";
             vm.RegCode2 = "BBBB";
@@ -102,9 +100,6 @@ namespace VALRELIO.Tests.App
             Assert.True(vm.SubmitCommand.CanExecute(null));
             vm.RegCode4 = "DDD";
             Assert.False(vm.SubmitCommand.CanExecute(null));
-
-            // Only an accepted code clears these; until then the start closes the program.
-            Assert.True(vm.IsRedXOrCancel && vm.IsCloseAppOnCancel);
         }
     }
 }

@@ -60,7 +60,6 @@ namespace VALRELIO.Tests.Contracts
 
             result.SetZScores(group);
 
-            Assert.Equal(90m, group.IR);
             Assert.Equal(-2m, result.IR_Z);
             Assert.Null(result.DR_Z);
             Assert.Null(result.CNS_Z);

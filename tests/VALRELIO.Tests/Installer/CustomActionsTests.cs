@@ -67,11 +67,27 @@ namespace VALRELIO.Tests.Installer
             }
         }
 
+        /// <summary>
+        /// Only the licence files that the test makes are removed afterwards.
+        /// </summary>
         [Fact]
-        public void BeforeUninstall_WithUpgradeCode_AsksNothing()
+        public void BeforeUninstall_WithUpgradeCode_KeepsTheLicenceFiles()
         {
-            var host = new Host { Context = new InstallContext(null, new[] { "UpgradeCode={1234}" }) };
-            host.RunBeforeUninstall(new Hashtable());
+            var dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VALRELIO");
+            Directory.CreateDirectory(dir);
+            var files = new List<string> { Path.Combine(dir, "VALRELIO_Config.txt"), Path.Combine(dir, "VALRELIO_Config2.txt"), Path.Combine(dir, "VALRELIO_Config_Temp.txt") };
+            var made = files.FindAll(f => !File.Exists(f));
+            made.ForEach(f => File.WriteAllText(f, "a"));
+            try
+            {
+                var host = new Host { Context = new InstallContext(null, new[] { "UpgradeCode={1234}" }) };
+                host.RunBeforeUninstall(new Hashtable());
+                Assert.All(files, f => Assert.True(File.Exists(f)));
+            }
+            finally
+            {
+                made.ForEach(File.Delete);
+            }
         }
 
         /// <summary>

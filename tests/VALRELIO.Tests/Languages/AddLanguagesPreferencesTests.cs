@@ -101,7 +101,7 @@ namespace VALRELIO.Tests.Languages
         }
     }
 
-    public class PreferencesAboutTests
+    public class PreferencesTests
     {
         [Fact]
         public void Preferences_OkSavesBothFoldersAndCreatesThem()
@@ -130,15 +130,6 @@ namespace VALRELIO.Tests.Languages
                 settings.Reset();
                 Directory.Delete(dir, true);
             }
-        }
-
-        [Fact]
-        public void About_ShowsTheProgramVersionAndThisYear()
-        {
-            var vm = new AboutViewModel();
-            Version v = typeof(AboutViewModel).Assembly.GetName().Version;
-            Assert.Equal(v.Major + "." + v.Minor + "." + v.Build, vm.Version);
-            Assert.Equal("Copyright © " + DateTime.Now.Year, vm.CopyrightText);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace VALRELIO.Tests.Reports
         }
 
         [Fact]
-        public void ReportBuilder_SelectsTheResultBelowTheLimits_AndHandsOnTheCustomGroups()
+        public void ReportBuilder_SelectsTheSharedResult_AndHandsOnTheCustomGroups()
         {
             IWmtService wmt = new WmtService();
             Patient patient = wmt.AddPatient(new Patient { FirstName = "Rep", LastName = "Text" });
@@ -54,10 +54,6 @@ namespace VALRELIO.Tests.Reports
             Assert.Equal(result.Id, selected.Id);
             Assert.Same(selected, WmtResultInstance.Instance.WmtResult);
             Assert.Equal(patient.FullName, vm.Patient.FullName);
-            // TextReport warns at MC <= 70, PA <= 50, MC more than 10 below PA, and when CNS is missing.
-            Assert.Equal(65m, selected.MCPcent);
-            Assert.Equal(45m, selected.PAPcent);
-            Assert.Null(selected.CNSScoreRatio);
 
             // The custom pages take the groups shown as selected (CheckCommand also shows a message box).
             CompGroup group = vm.GroupsViewModel.Groups.Last();

@@ -45,8 +45,10 @@ namespace VALRELIO.Tests.Wmt
 
         /// <summary>
         /// Runs IR or DR, answering each trial right except the prompt trials of the given questions.
+        /// Each trial shows the prompt against its foil or the target against its target foil (the
+        /// delayed foils in DR), on the side the question gives.
         /// </summary>
-        private void RecognitionRun(IRDRViewModel vm, params int[] wrongPrompts)
+        private void RecognitionRun(IRDRViewModel vm, bool isDR, params int[] wrongPrompts)
         {
             int before = _navigations;
             for (int i = 0; i < 100 && _navigations == before; i++)
@@ -55,9 +57,13 @@ namespace VALRELIO.Tests.Wmt
                 if (_navigations > before)
                     break;
                 WmtQ q = vm.SelectedQ;
-                bool leftIsRight = vm.LeftWord == q.Prompt || vm.LeftWord == q.Target;
-                bool wrong = wrongPrompts.Contains(q.QNum) && (vm.LeftWord == q.Prompt || vm.RightWord == q.Prompt);
-                vm.SaveResponseCommand.Execute(leftIsRight != wrong ? vm.LeftWord : vm.RightWord);
+                bool isPrompt = vm.LeftWord == q.Prompt || vm.RightWord == q.Prompt;
+                WmtQItem right = isPrompt ? q.Prompt : q.Target;
+                WmtQItem foil = isPrompt ? (isDR ? q.DFoil : q.Foil) : (isDR ? q.DTFoil : q.TFoil);
+                bool isLeft = isPrompt ? q.IsPromptLeft : q.IsTargetLeft;
+                Assert.Equal(isLeft ? new[] { right, foil } : new[] { foil, right }, new[] { vm.LeftWord, vm.RightWord });
+                bool wrong = isPrompt && wrongPrompts.Contains(q.QNum);
+                vm.SaveResponseCommand.Execute(wrong ? foil : right);
                 Assert.Equal(!wrong, vm.IsResponseCorrect);
             }
         }
@@ -74,7 +80,7 @@ namespace VALRELIO.Tests.Wmt
             for (int i = 0; i < 2 * 23; i++)
                 list.LoadNextCommand.Execute(null);
             new IRInstructionsViewModel().SetNextSubtestCommand.Execute(null);
-            RecognitionRun(new IRDRViewModel(), 1);
+            RecognitionRun(new IRDRViewModel(), false, 1);
             Assert.Equal(4, _navigations);
 
             // Started again from the main window, as after a restart: the unfinished result is
@@ -83,7 +89,7 @@ namespace VALRELIO.Tests.Wmt
             result = HandOver(second, second.LoadSubtestScores(second.GetWmtResultsByPatient(patient).Single()));
             Assert.Equal(WmtSubtestNames.DR, result.NextSubtest);
             new DRInstructionsViewModel().SetNextSubtestCommand.Execute(null);
-            RecognitionRun(new IRDRViewModel(), 2, 3);
+            RecognitionRun(new IRDRViewModel(), true, 2, 3);
             new MCInstructionsViewModel().SetNextSubtestCommand.Execute(null);
             new PAInstructionsViewModel().SetNextSubtestCommand.Execute(null);
 

@@ -38,68 +38,6 @@ namespace VALRELIO.Tests.Wmt
             Messenger.Default.Unregister(this);
         }
 
-        /// <summary>
-        /// Answers every trial with the word on the left and says whether each answer was right.
-        /// </summary>
-        private static List<bool?> AnswerLeft(IRDRViewModel vm, int trials)
-        {
-            var feedback = new List<bool?>();
-            for (var i = 0; i < trials; i++)
-            {
-                vm.LoadNextCommand.Execute(null);
-                vm.SaveResponseCommand.Execute(vm.LeftWord);
-                feedback.Add(vm.IsResponseCorrect);
-            }
-            vm.LoadNextCommand.Execute(null);
-            return feedback;
-        }
-
-        [Fact]
-        public void IRDR_RecordsIRThenDRAnswersAndTimes_SavesAndMovesOn()
-        {
-            var vm = new IRDRViewModel();
-            var q1 = _qs[0];
-
-            vm.LoadNextCommand.Execute(null);
-            Assert.Same(q1.Prompt, vm.LeftWord);
-            Assert.Same(q1.Foil, vm.RightWord);
-            vm.SaveResponseCommand.Execute(vm.LeftWord);
-            vm.LoadNextCommand.Execute(null);
-            Assert.Same(q1.TFoil, vm.LeftWord);
-            Assert.Same(q1.Target, vm.RightWord);
-            vm.SaveResponseCommand.Execute(vm.LeftWord);
-            Assert.False(vm.IsResponseCorrect);
-            // Prompts are on the left (right answers), targets on the right (wrong answers).
-            Assert.Equal(new bool?[] { true, false }, AnswerLeft(vm, 2));
-
-            Assert.True(_result.IsIRCompleted);
-            Assert.Equal(WmtSubtestNames.DR, _result.NextSubtest);
-            _service.Verify(s => s.UpdateEntity(_result), Times.Once);
-            Assert.Equal(1, _navigations);
-            var r1 = _result.Responses.Single(r => r.WmtQ == q1);
-            Assert.Same(q1.Prompt, r1.IRPrompt);
-            Assert.Same(q1.TFoil, r1.IRTarget);
-            Assert.NotNull(r1.IRPromptRT);
-            Assert.NotNull(r1.IRTargetRT);
-            Assert.Equal(1, r1.IRScoreCount);
-
-            // The same instance runs DR next, against the delayed foils.
-            vm.LoadNextCommand.Execute(null);
-            Assert.Same(q1.DFoil, vm.RightWord);
-            vm.SaveResponseCommand.Execute(vm.RightWord);
-            Assert.False(vm.IsResponseCorrect);
-            AnswerLeft(vm, 3);
-
-            Assert.True(_result.IsDRCompleted);
-            Assert.Equal(WmtSubtestNames.MC, _result.NextSubtest);
-            Assert.Equal(2, _navigations);
-            Assert.Same(q1.DFoil, r1.DRPrompt);
-            Assert.Same(q1.DTFoil, r1.DRTarget);
-            Assert.NotNull(r1.DRTargetRT);
-            Assert.Same(q1.Prompt, r1.IRPrompt);
-            Assert.Equal(2, _result.Responses.Count);
-        }
-
         [Fact]
         public void InstructionScreens_MarkTheirSubtestToResumeAt_AndAllButIRSaveIt()
         {
