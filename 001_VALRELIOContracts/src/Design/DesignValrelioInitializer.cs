@@ -13,10 +13,13 @@ namespace VALRELIO.Contracts.Design
             try
             {
                 // Single-user mode with immediate rollback ends other sessions so the drop and
-                // recreate can run. ALTER DATABASE is not allowed inside a transaction, so no
-                // transaction is opened. Any ']' in the name is doubled to keep the bracketed
-                // identifier valid.
-                context.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, "ALTER DATABASE [" + context.Database.Connection.Database.Replace("]", "]]") + "] SET SINGLE_USER WITH ROLLBACK IMMEDIATE");
+                // recreate can run; a database not yet there has none, and the base creates it.
+                // ALTER DATABASE is not allowed inside a transaction, so no transaction is opened.
+                // Any ']' in the name is doubled to keep the bracketed identifier valid.
+                if (context.Database.Exists())
+                {
+                    context.Database.ExecuteSqlCommand(TransactionalBehavior.DoNotEnsureTransaction, "ALTER DATABASE [" + context.Database.Connection.Database.Replace("]", "]]") + "] SET SINGLE_USER WITH ROLLBACK IMMEDIATE");
+                }
             }
             catch (Exception ex)
             {

@@ -112,7 +112,7 @@ namespace VALRELIO.Contracts.Helpers
 
             // Averages within 0.1 of each other count as tied, and the group with more counted
             // scores ranks first. Otherwise, or when counts are equal, the higher average sorts
-            // later. An exact tie returns 1, never 0.
+            // later. An exact tie returns 0.
             var x_weightedAvg = x.SetWeightedAvgValidityAndMemory(_result);
             var y_weightedAvg = y.SetWeightedAvgValidityAndMemory(_result);
 
@@ -128,12 +128,12 @@ namespace VALRELIO.Contracts.Helpers
             }
 
             //differnece is either greater or less than 0
-            if (weightedAvgDifference >= 0.0f)
+            if (weightedAvgDifference > 0.0f)
             {
                 return 1;
             }
 
-            return -1;
+            return weightedAvgDifference < 0.0f ? -1 : 0;
         }
 
         public BestFitSorter(WmtResult result) : base(result)

@@ -12,7 +12,7 @@ namespace VALRELIO.Contracts.Helpers
 
         /// <summary>
         /// A group lacking both FR and LDFR (null or not positive) sorts after one that has either.
-        /// x is checked first, so when both lack them the result is 1, not 0.
+        /// Two groups that both lack them tie.
         /// </summary>
         protected int CompareMissingHardMem(CompGroup x, CompGroup y)
         {
@@ -20,8 +20,8 @@ namespace VALRELIO.Contracts.Helpers
             {
                 if (x.LDFR == null || x.LDFR.Value <= 0)
                 {
-                    // x missing FR and LDFR
-                    return 1;
+                    // x missing FR and LDFR; a y missing them too ties
+                    return (y.FR == null || y.FR.Value <= 0) && (y.LDFR == null || y.LDFR.Value <= 0) ? 0 : 1;
                 }
             }
 
@@ -43,8 +43,8 @@ namespace VALRELIO.Contracts.Helpers
             {
                 if (x.PA == null || x.PA.Value <= 0)
                 {
-                    // x missing MC and PA
-                    return 1;
+                    // x missing MC and PA; a y missing them too ties
+                    return (y.MC == null || y.MC.Value <= 0) && (y.PA == null || y.PA.Value <= 0) ? 0 : 1;
                 }
             }
 

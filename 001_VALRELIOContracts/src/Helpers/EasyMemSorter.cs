@@ -37,10 +37,16 @@ namespace VALRELIO.Contracts.Helpers
             yMCDif = GetDifferenceAndCount(_result.MCPcent, y.MC, ref yScoreCount);
             yPADiff = GetDifferenceAndCount(_result.PAPcent, y.PA, ref yScoreCount);
 
-            // The signed differences are summed before Abs, then divided by the number of pairs
-            // used. For example, MC +6 and PA -2 give |4| / 2 = 2.
-            var xMemDifAvg = Math.Abs(xMCDif + xPADiff) / xScoreCount;
-            var yMemDifAvg = Math.Abs(yMCDif + yPADiff) / yScoreCount;
+            // A group with no pair usable against the patient's scores sorts after one with a pair.
+            if (xScoreCount == 0 || yScoreCount == 0)
+            {
+                return yScoreCount.CompareTo(xScoreCount);
+            }
+
+            // The absolute differences are summed, then divided by the number of pairs used. For
+            // example, MC +6 and PA -2 give (6 + 2) / 2 = 4.
+            var xMemDifAvg = (Math.Abs(xMCDif) + Math.Abs(xPADiff)) / xScoreCount;
+            var yMemDifAvg = (Math.Abs(yMCDif) + Math.Abs(yPADiff)) / yScoreCount;
 
             var memDifAvg = xMemDifAvg - yMemDifAvg;
 
@@ -60,12 +66,12 @@ namespace VALRELIO.Contracts.Helpers
             }
 
             //differnece is either greater or less than 0
-            if (memDifAvg >= 0.0f)
+            if (memDifAvg > 0.0f)
             {
                 return 1;
             }
 
-            return -1;
+            return memDifAvg < 0.0f ? -1 : 0;
         }
 
         public EasyMemSorter(WmtResult result) : base(result)

@@ -18,16 +18,16 @@ namespace VALRELIO.Contracts.Helpers
                 return -1;
             }
 
-            // The lower absolute summed difference sorts first. Equal totals return 1, never 0.
+            // The lower summed absolute difference sorts first. Equal totals tie.
             var xTotalScore = CalculateDifferenceSum(x);
             var yTotalScore = CalculateDifferenceSum(y);
 
             if (xTotalScore < yTotalScore) { return -1; }
-            return 1;
+            return xTotalScore > yTotalScore ? 1 : 0;
         }
 
         /// <summary>
-        /// Signed differences can cancel: IR +5 and DR -5 sum to 0, the same as an exact match.
+        /// Each difference counts by its size: IR +5 and DR -5 sum to 10, not to an exact match's 0.
         /// </summary>
         private double CalculateDifferenceSum(CompGroup group)
         {
@@ -35,7 +35,7 @@ namespace VALRELIO.Contracts.Helpers
             var drDif = GetDifference(_result.DRPcent, group.DR);
             var cnsDif = GetDifference(_result.CNSPcent, group.CNS);
 
-            return Math.Abs(irDif + drDif+ cnsDif);
+            return Math.Abs(irDif) + Math.Abs(drDif) + Math.Abs(cnsDif);
         }
 
         public EffortSorter(WmtResult result) : base(result)

@@ -84,10 +84,16 @@ namespace VALRELIO.Contracts.Helpers
             yFRDif = GetDifferenceAndCount(_result.FRPcent, y.FR, ref yScoreCount);
             yLDFRDif = GetDifferenceAndCount(_result.LDFRPcent, y.LDFR, ref yScoreCount);
 
-            // For example, FR -3 and LDFR +7 give |4| / 2 = 2. Within 0.1 the group with more
+            // A group with no pair usable against the patient's scores sorts after one with a pair.
+            if (xScoreCount == 0 || yScoreCount == 0)
+            {
+                return yScoreCount.CompareTo(xScoreCount);
+            }
+
+            // For example, FR -3 and LDFR +7 give (3 + 7) / 2 = 5. Within 0.1 the group with more
             // usable scores wins. Otherwise the larger average sorts later.
-            var xMemDifAvg = Math.Abs(xFRDif + xLDFRDif) / xScoreCount;
-            var yMemDifAvg = Math.Abs(yFRDif + yLDFRDif) / yScoreCount;
+            var xMemDifAvg = (Math.Abs(xFRDif) + Math.Abs(xLDFRDif)) / xScoreCount;
+            var yMemDifAvg = (Math.Abs(yFRDif) + Math.Abs(yLDFRDif)) / yScoreCount;
 
             var memDifAvg = xMemDifAvg - yMemDifAvg;
 
@@ -105,12 +111,12 @@ namespace VALRELIO.Contracts.Helpers
             }
 
             //differnece is either greater or less than 0
-            if (memDifAvg >= 0.0f)
+            if (memDifAvg > 0.0f)
             {
                 return 1;
             }
 
-            return -1;
+            return memDifAvg < 0.0f ? -1 : 0;
         }
 
         public HardMemSorter(WmtResult result) : base(result)

@@ -13,7 +13,8 @@ namespace VALRELIO.Contracts.Helpers
             var temp = collection.OrderBy(x => x).ToList();
             for (int i = 0; i < temp.Count(); i++)
             {
-                collection.Move(collection.IndexOf(temp[i]), i);
+                // Searched from i, so a copy of a repeated item already placed before i is left there
+                collection.Move(collection.ToList().IndexOf(temp[i], i), i);
             }
 
         }

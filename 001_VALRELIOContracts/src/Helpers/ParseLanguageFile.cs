@@ -153,7 +153,7 @@ namespace VALRELIO.Contracts.Helpers
                     if (sLine != null)
                     {
                         int x = 0;
-                        for (int i = 0; i < 4; i++)
+                        for (int i = 0; i < 4 && sLine != null; i++)
                         {
                             sLine = Regex.Replace(sLine, @"\t", " ");
                             lineWords = DefineWords.Split(sLine).Where(s => s != string.Empty).ToArray();

@@ -416,6 +416,8 @@ namespace VALRELIO.Contracts.Helpers
                 var qLeft = wmtQs.Count - q.QNum + 1;
                 int moreNeeded;
 
+                // A null ratio aims at no correct answers, not at the previous subtest's target.
+                corRaw = 0;
                 if (ir != null)
                 {
                     // IR, DR, FR and LDFR record two answers per question (prompt and target), so
@@ -428,6 +430,7 @@ namespace VALRELIO.Contracts.Helpers
                 irScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, irScore, out var irPromptCorrect);
                 irScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, irScore, out var irTargetCorrect);
 
+                corRaw = 0;
                 if (dr != null)
                 {
                     corRaw = Convert.ToInt32(dr * wmtQs.Count * qCorrectIncre1);
@@ -435,18 +438,21 @@ namespace VALRELIO.Contracts.Helpers
                 drScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, drScore, out var drPromptCorrect);
                 drScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, drScore, out var drTargetCorrect);
 
+                corRaw = 0;
                 if (mc != null)
                 {
                     corRaw = Convert.ToInt32(mc * wmtQs.Count);
                 }
                 mcScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, mcScore, out var mcCorrect);
 
+                corRaw = 0;
                 if (pa != null)
                 {
                     corRaw = Convert.ToInt32(pa * wmtQs.Count);
                 }
                 paScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, paScore, out var paCorrect);
 
+                corRaw = 0;
                 if (fr != null)
                 {
                     corRaw = Convert.ToInt32(fr * wmtQs.Count * qCorrectIncre1);
@@ -459,6 +465,7 @@ namespace VALRELIO.Contracts.Helpers
                 frScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, frScore, out var frTargetCorrect);
                 var frTargetNumCorrect = SetFRCount(frTargetCorrect);
 
+                corRaw = 0;
                 if (ldfr != null)
                 {
                     corRaw = Convert.ToInt32(ldfr * wmtQs.Count * qCorrectIncre1);
@@ -1034,7 +1041,7 @@ namespace VALRELIO.Contracts.Helpers
         private static WmtQItem RandomIncorrectMCItem(WmtQ q)
         {
             //pick random incorrect mc from these
-            var incorrectMCs = new[] {q.Target, q.Foil, q.DFoil, q.DTFoil, q.Bizarre, q.Extra1, q.Extra2};
+            var incorrectMCs = new[] {q.TFoil, q.Foil, q.DFoil, q.DTFoil, q.Bizarre, q.Extra1, q.Extra2};
 
             var i = RandomSingleton.Instance.Next(incorrectMCs.Length);
             return incorrectMCs[i];
@@ -1133,11 +1140,11 @@ namespace VALRELIO.Contracts.Helpers
                     }
                     else
                     {
-                        var randomPA = RandomIncorrectPA();
+                        randomPATextNullable = RandomIncorrectPA();
                     }
 
                     AddResponse(result, wmtQs[q], RandomTrueOrFalse(), RandomTrueOrFalse(), RandomTrueOrFalse(), RandomTrueOrFalse(), q1MC, q1Pa,
-                        RandomNullableInt(3), RandomNullableInt(3), RandomNullableInt(3), RandomNullableInt(3), randomMCTextNullable, null,
+                        RandomNullableInt(3), RandomNullableInt(3), RandomNullableInt(3), RandomNullableInt(3), randomMCTextNullable, randomPATextNullable,
                         RandomSingleton.Instance.Next(1000), RandomSingleton.Instance.Next(900), RandomSingleton.Instance.Next(700), RandomSingleton.Instance.Next(800),
                         RandomSingleton.Instance.Next(600));
                 }

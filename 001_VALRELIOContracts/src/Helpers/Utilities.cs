@@ -16,7 +16,7 @@ namespace VALRELIO.Contracts.Helpers
                 while (File.Exists(dstNext))
                 {
                     count++;
-                    dstNext = existingBackup.Insert(existingBackup.IndexOf(Path.GetExtension(existingBackup)), "-(" + count + ")");
+                    dstNext = existingBackup.Insert(existingBackup.Length - Path.GetExtension(existingBackup).Length, "-(" + count + ")");
                 }
                 File.Copy(newFileName, dstNext);
             }

@@ -34,6 +34,7 @@ namespace VALRELIO.Contracts.Helpers
             catch (Exception ex)
             {
                 Log.Error("Error", ex);
+                throw;
             }
         }
 

@@ -60,7 +60,7 @@ namespace VALRELIO.Contracts.Model
                 {
                     return "?";
                 }
-                return _result.Patient.DateOfBirth.ToDateTime().ToString(NoTimeFormat);
+                return _result.Patient.DateOfBirth.ToDateTime().ToString(NoTimeFormat, Culture);
             }
         }
         public Education Education
@@ -75,11 +75,11 @@ namespace VALRELIO.Contracts.Model
                 // only the date.
                 if (_result.TestDate.TimeOfDay.TotalSeconds == 0.0)
                 {
-                    return _result.TestDate.ToString(NoTimeFormat);
+                    return _result.TestDate.ToString(NoTimeFormat, Culture);
                 }
                 else
                 {
-                    return _result.TestDate.ToString(DateAndTimeFormat);
+                    return _result.TestDate.ToString(DateAndTimeFormat, Culture);
                 }
             }
         }

@@ -65,9 +65,7 @@ namespace VALRELIO.Contracts.Model
 
         public OralSubtestScore(WmtSubtest subtest, decimal subtestDivisor)
         {
-            // The + binds before ??, so a null subtest logs "START subtest:" and never the word
-            // "null".
-            Log.Debug("START subtest:" + subtest ?? "null");
+            Log.Debug("START subtest:" + (subtest?.ToString() ?? "null"));
             Subtest = subtest;
             SubtestDivisor = subtestDivisor;
             Log.Debug("END");

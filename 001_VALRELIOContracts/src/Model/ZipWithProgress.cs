@@ -53,7 +53,7 @@ namespace VALRELIO.Contracts.Model
         #endregion Progress Property
 
         #region Status Property
-        public const string StatusPropertyName = "Status";
+        public const string StatusPropertyName = "UnzipStatus";
         private UnzipStatus _unzipStatus;
         public UnzipStatus UnzipStatus
         {

@@ -51,7 +51,7 @@ namespace WMT.Design
             this.SelectedQIndex = 0;
             // One item of each type lets every item style be rendered in the designer.
             this.SelectedQ = new WmtQ(1, 
-                new WmtQItem("DOG", WmtQItemType.Target), 
+                new WmtQItem("DOG", WmtQItemType.Prompt), 
                 new WmtQItem("CAT", WmtQItemType.Target, 2), 
                 new WmtQItem("FOIL", WmtQItemType.Foil, 3), 
                 new WmtQItem("T FOIL", WmtQItemType.TFoil, 1), 

@@ -75,8 +75,9 @@ namespace WMT.ViewModel
                                             () =>
                                             {
                                                 // Picks an image on load only if the constructor
-                                                // could not, so a name chosen earlier is kept.
-                                                if (string.IsNullOrEmpty(_imageUriString))
+                                                // could not, so a name chosen earlier is kept;
+                                                // with no names the image stays empty.
+                                                if (string.IsNullOrEmpty(_imageUriString) && DummyNames != null && DummyNames.Count > 0)
                                                     ImageUriString = DummyNames.PickRandom().GetImageUriString();
                                             }));
             }

@@ -786,16 +786,25 @@ namespace WMT.ViewModel
                             vm =>
                             {
 
-                                // IndexOf finds the first occurrence, so with a view model that
-                                // appears more than once, such as ListPresentationViewModel, this
-                                // always moves to the screen after its first position. Called with
-                                // the last entry, i equals Count and the indexer throws;
-                                // CanExecute checks only membership, not position.
-                                int i = ViewModelList.IndexOf(vm) + 1;
-                                CurrentViewModel = ViewModelList[i];
+                                // Moves on from the screen after vm and keeps the index there, so
+                                // indexed navigation goes on from it. CanExecute is false for the
+                                // last entry.
+                                _currViewModelIndex = NextViewIndex(vm);
+                                CurrentViewModel = ViewModelList[_currViewModelIndex];
                             },
-                            vm => vm != null && ViewModelList.Contains(vm)));
+                            vm => vm != null && ViewModelList.Contains(vm) && NextViewIndex(vm) < ViewModelList.Count));
             }
+        }
+
+        /// <summary>
+        /// The position after vm: after the current index where vm is the screen there, since a view
+        /// model such as ListPresentationViewModel appears more than once; else after its first
+        /// occurrence.
+        /// </summary>
+        private int NextViewIndex(ValrelioViewModelBase vm)
+        {
+            bool isAtCurrentIndex = _currViewModelIndex >= 0 && _currViewModelIndex < ViewModelList.Count && ViewModelList[_currViewModelIndex] == vm;
+            return (isAtCurrentIndex ? _currViewModelIndex : ViewModelList.IndexOf(vm)) + 1;
         }
 
         public RelayCommand<ValrelioViewModelBase> DisplayNextIndexedViewCommand

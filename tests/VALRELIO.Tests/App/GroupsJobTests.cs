@@ -136,6 +136,27 @@ namespace VALRELIO.Tests.App
         }
 
         [Fact]
+        public void Sorters_TieAGroupWithItself_AddUnsignedDistances_AndPutGroupsWithNoUsableScoreLast()
+        {
+            var result = new WmtResult(null, null)
+            {
+                IRScoreRatio = 0.8m, DRScoreRatio = 0.8m, CNSScoreRatio = 0.8m, PAScoreRatio = 0.6m, FRScoreRatio = 0.4m, LDFRScoreRatio = 0.4m
+            };
+            CompGroup g = Group("g", Efforts.Good, 80, 80, 80, 70, 60, 40, 40);
+            CompGroup noMem = Group("noMem", Efforts.Good, 80, 80, 80);
+            foreach (var sorter in new IComparer<CompGroup>[] { new BestFitSorter(result), new EffortSorter(result), new EasyMemSorter(result), new HardMemSorter(result) })
+            {
+                Assert.Equal(0, sorter.Compare(g, g));
+                Assert.Equal(0, sorter.Compare(noMem, noMem));
+            }
+
+            // IR 10 above and DR 10 below the patient is 20 away, not an exact match.
+            Assert.Equal(new[] { "close", "offsetting" }, Sorted(new EffortSorter(result), Group("offsetting", Efforts.Good, 90, 70, 80), Group("close", Efforts.Good, 82, 80, 80)));
+            // The patient has no MC score, so a group with only MC has nothing to compare.
+            Assert.Equal(new[] { "g", "mcOnly" }, Sorted(new EasyMemSorter(result), Group("mcOnly", Efforts.Good, 80, 80, 80, 70), g));
+        }
+
+        [Fact]
         public void Cutoffs_AtEachBoundary()
         {
             var r = new WmtResult(null, null);

@@ -56,6 +56,17 @@ namespace VALRELIO.Tests.Wmt
         }
 
         [Fact]
+        public void DummyNames_ForALanguageWithoutNames_LoadsWithAnEmptyImage()
+        {
+            _service.Setup(s => s.GetDummyNames(_result.Language)).Returns(new ObservableCollection<DummyName>());
+            var vm = new DummyNamesViewModel();
+
+            vm.LoadedCommand.Execute(null);
+
+            Assert.Equal(string.Empty, vm.ImageUriString);
+        }
+
+        [Fact]
         public void ViewModelLocator_InsideTheProgram_KeepsItsNavigationService()
         {
             var hostNavigation = new FrameNavigationService();
