@@ -69,8 +69,12 @@ namespace VALRELIO.Helpers
                 })
             {
                 var directory = new DirectoryInfo(folderSubtest.Folder);
+                if (!directory.Exists)
+                {
+                    Log.Error("Images folder: " + folderSubtest.Folder + " does not exist");
+                    return false;
+                }
 
-                // A missing subtest folder throws from GetFiles instead of returning false.
                 var pngFiles = GetPngFiles(folderSubtest.Folder);
                 // The count check runs before the per-file lookups.
                 if (!HasMinImageCount(folderSubtest, pngFiles)) return false;

@@ -61,7 +61,11 @@ namespace VALRELIO.Model
                     {
                         builder.Append(" x" + intrusion.Count.ToString());
                     }
-                    builder.Append(", ");
+
+                    if (intrusion.Count > 0)
+                    {
+                        builder.Append(", ");
+                    }
                 }
                 AddIntrusionParagraph(builder.ToString().TrimEnd(new char[] { ',', ' ' }));
             }

@@ -138,13 +138,12 @@ namespace VALRELIO.Model
         }
 
         /// <summary>
-        /// The patient becomes current before saving, so after a DbUpdateException the selection
-        /// has already moved and the entity is still staged as Added in the context.
+        /// The patient becomes current once it is saved. After a DbUpdateException the selection
+        /// stays as it was and the patient is no longer staged in the context.
         /// </summary>
         Patient IWmtService.AddPatient(Patient patient)
         {
             var ptnt = context.Patients.Add(patient);
-            SetCurrentPatient(ptnt);
             try
             {
                 context.SaveChanges();
@@ -152,9 +151,11 @@ namespace VALRELIO.Model
             catch (DbUpdateException e)
             {
                 Log.Error("AddPatient dbupdate exception", e);
+                context.Entry(ptnt).State = EntityState.Detached;
                 ptnt = null;
                 throw;
             }
+            SetCurrentPatient(ptnt);
             var patRslt = _selectedPatient;
             return ptnt;
         }
@@ -246,7 +247,7 @@ namespace VALRELIO.Model
 
         /// <summary>
         /// When no row matches, nothing is removed and null is returned, but SaveChanges still runs
-        /// and flushes other pending changes.
+        /// and flushes other pending changes. Afterwards no patient is current.
         /// </summary>
         public Patient DeletePatient(Patient pat)
         {
@@ -260,7 +261,7 @@ namespace VALRELIO.Model
                 }
 
                 context.SaveChanges();
-                SetCurrentPatient(null);
+                _selectedPatient = null;
                 return ptnt;
             }
             catch (Exception e)
@@ -387,50 +388,53 @@ namespace VALRELIO.Model
         /// <summary>
         /// Both flag changes run in one transaction. It is committed only if afterwards there are
         /// still 18 languages with exactly one default, and rolled back otherwise. Save errors are
-        /// logged, not rethrown, so the requested language is returned either way.
+        /// logged, not rethrown, so the requested language is returned either way. When the
+        /// language check fails beforehand, nothing is changed and null is returned.
         /// </summary>
         public Language SetDefaultLanguage(Language defaultLanguage)
         {
             Language currDefault = GetDefaultLanguage();  //returns null if there are errors
+            if (currDefault == null) return null;
 
-            //Begin the transaction
-            context.Database.BeginTransaction();
+            //Begin the transaction; disposing it rolls back whatever is not committed
+            using (context.Database.BeginTransaction())
+            {
+                //Set both that IsDefault is false for the previous default language and
+                //that the new default language IsDefault to true
+                context.Languages.Where(l => l.Id == currDefault.Id).Single().IsDefault = false;
+                currDefault.IsDefault = false;
+                try
+                {
+                    context.SaveChanges();
+                }
+                catch (Exception e)
+                {
+                    Log.Error("Error Removing IsDefault from previous default language", e);
+                }
+                // Single throws if no language has the requested Id.
+                context.Languages.Where(l => l.Id == defaultLanguage.Id).Single().IsDefault = true;
 
-            //Set both that IsDefault is false for the previous default language and
-            //that the new default language IsDefault to true
-            context.Languages.Where(l => l.Id == currDefault.Id).Single().IsDefault = false;
-            currDefault.IsDefault = false;
-            try
-            {
-                context.SaveChanges();
-            }
-            catch (Exception e)
-            {
-                Log.Error("Error Removing IsDefault from previous default language", e);
-            }
-            // Single throws if no language has the requested Id.
-            context.Languages.Where(l => l.Id == defaultLanguage.Id).Single().IsDefault = true;
+                try
+                {
+                    context.SaveChanges();
+                }
+                catch (Exception e)
+                {
+                    Log.Error("Error Setting IsDefault to new default language", e);
+                }
 
-            try
-            {
-                context.SaveChanges();
-            }
-            catch (Exception e)
-            {
-                Log.Error("Error Setting IsDefault to new default language", e);
-            }
+                if (VerifyNoErrorsWithLanguages())
+                {
 
-            if (VerifyNoErrorsWithLanguages())
-            {
+                    context.Database.CurrentTransaction.Commit();
+                }
+                else
+                {
 
-                context.Database.CurrentTransaction.Commit();
+                    context.Database.CurrentTransaction.Rollback();
+                }
+                return defaultLanguage;
             }
-            else
-            {
-
-                context.Database.CurrentTransaction.Rollback();
-            }
-            return defaultLanguage;
         }
 
         /// <summary>

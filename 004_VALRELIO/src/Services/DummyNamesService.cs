@@ -38,8 +38,7 @@ namespace VALRELIO.Services
         public ObservableCollection<DummyName> GetAll()
         {
             var namesList = new ObservableCollection<DummyName>();
-            // On a database error the error is logged and the names read so far are returned. An
-            // empty collection can mean no names or a failure.
+            // A database error is logged and rethrown, so an empty collection means no names.
             try
             {
                 foreach (var dummyName in context.DummyNames)
@@ -50,6 +49,7 @@ namespace VALRELIO.Services
             catch (Exception ex)
             {
                 Log.Error("Error in GetAll of DummyNamesService",ex);
+                throw;
             }
             return namesList;
         }
@@ -58,7 +58,7 @@ namespace VALRELIO.Services
         {
             var namesList = new ObservableCollection<DummyName>();
             // Languages are matched by Name, not by key. The query runs only in the foreach below,
-            // so its errors are caught there.
+            // so its errors are caught, logged and rethrown there.
             var query = from dn in context.DummyNames
                                                             where dn.Language.Name == language.Name 
                                                             select dn; 
@@ -72,6 +72,7 @@ namespace VALRELIO.Services
             catch (Exception ex)
             {
                 Log.Error("Error in GetAllByLanguage of DummyNamesService", ex);
+                throw;
             }
             return namesList;
         }

@@ -102,7 +102,7 @@ namespace VALRELIO.ViewModel
                         DeletedDummyNames.Add(_selectedDummyName);
 
                         // If removing a name we previously added, drop it from the to-add list
-                        var dum = (AddedDummyNames.Where((d) => d.Name == _selectedDummyName.Name).SingleOrDefault());
+                        var dum = (AddedDummyNames.Where((d) => d == _selectedDummyName).SingleOrDefault());
                         if (dum != null)
                         {
                             AddedDummyNames.Remove(dum);
@@ -138,7 +138,7 @@ namespace VALRELIO.ViewModel
                         NewName.Language = _selectedLanguage;
 
                         // If adding a previously removed saved name, drop it from the to-delete list and show it again...
-                        var dum = (DeletedDummyNames.Where((d) => d.Name == _newName.Name && d.Id != 0).SingleOrDefault());
+                        var dum = (DeletedDummyNames.Where((d) => d.Name == _newName.Name && d.Id != 0).FirstOrDefault());
                         if (dum != null)
                         {
                             DeletedDummyNames.Remove(dum);

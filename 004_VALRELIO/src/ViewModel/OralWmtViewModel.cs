@@ -236,7 +236,9 @@ namespace VALRELIO.ViewModel
 				}
 			}
 
-			if (SelectedYear == null || SelectedMonth == Month.NoSelection || SelectedDay == null)
+			if (SelectedYear == null || SelectedMonth == Month.NoSelection || SelectedDay == null
+				|| SelectedYear < 1 || SelectedYear > 9999 || SelectedDay < 1
+				|| SelectedDay > DateTime.DaysInMonth(SelectedYear.Value, (int)SelectedMonth))
 			{
 				_errors.Add(InvalidDate);
 			}

@@ -121,10 +121,11 @@ namespace VALRELIO.ViewModel
 					() =>
 					{
 						// The sign-in window is hidden first. The reset dialog then opens modally
-						// and blocks here until it closes.
+						// and blocks here until it closes; then the sign-in window shows again.
 						IsVisible = false;
 						PasswordResetView passwordResetView = new PasswordResetView();
 						passwordResetView.ShowDialog();
+						IsVisible = true;
 					}));
 			}
 		}

@@ -482,10 +482,11 @@ namespace VALRELIO.ViewModel
              SelectedYear != null)
          {
             // A birth date of today or later is rejected; only dates strictly before today pass.
-            // The Month value is passed as the month number, so it must cast to 1 through 12. The
-            // three parts must also form a real date, or the DateTime constructor throws, for
-            // example day 31 in a 30-day month.
-            if (new DateTime((int)SelectedYear, (int)SelectedMonth, (int)SelectedDay) >= DateTime.Today)
+            // The Month value is passed as the month number, so it must cast to 1 through 12. Parts
+            // that form no real date, for example day 31 in a 30-day month, are rejected too.
+            if (SelectedYear < 1 || SelectedYear > 9999 || SelectedDay < 1
+                || SelectedDay > DateTime.DaysInMonth((int)SelectedYear, (int)SelectedMonth)
+                || new DateTime((int)SelectedYear, (int)SelectedMonth, (int)SelectedDay) >= DateTime.Today)
             {
                Errors.Add(InvalidDateOfBirthString);
             }

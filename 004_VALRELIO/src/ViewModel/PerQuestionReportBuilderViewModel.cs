@@ -59,9 +59,10 @@ namespace VALRELIO.ViewModel {
 								msg += "\r\n" + e.InnerException.Message;
 }
 							Log.Error("Error Creating Report", e);
+							// The failure is shown and the builder stays open, without a preview.
+							_dialogService.ShowErrorMessage("Error Creating Report", e);
+							return;
 						}
-						// A failure in CreateReport is only logged, so the preview dialog still
-						// opens and the caller closes either way.
 						_dialogService.ShowDialog(new ReportView());
 						if (v != null) v.Close();
 					},

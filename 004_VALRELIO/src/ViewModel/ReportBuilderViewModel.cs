@@ -418,9 +418,7 @@ namespace VALRELIO.ViewModel
                                               // All of that patient's results are listed.
                                               Patient patient = WmtResultInstance.Instance.WmtResult.Patient;
                                               TestResults = _wmtService.GetWmtResultsByPatient(patient).ToObservableCollection();
-                                              // Matched by Id rather than by reference. The setter
-                                              // needs a match, because it reads the result's
-                                              // Patient.
+                                              // Matched by Id rather than by reference.
                                               SelectedTestResult = TestResults.Where(tr => tr.Id == WmtResultInstance.Instance.WmtResult.Id).FirstOrDefault();
                                               // Done last so the radio flags show the service's
                                               // stored range; this writes the same range back to
@@ -483,7 +481,7 @@ namespace VALRELIO.ViewModel
                     ?? (_previewCommand = new RelayCommand<ICloseable>(
                     v =>
                     {
-                        // A failed build is only logged; the preview dialog still opens.
+                        // A failed build is logged and shown; the builder then stays open, without a preview.
                         try
                         {
                             CreateReport();
@@ -491,6 +489,8 @@ namespace VALRELIO.ViewModel
                         catch (Exception ex)
                         {
                             Log.Error("Error Creating Report", ex);
+                            _dialogService.ShowErrorMessage("Error Creating Report", ex);
+                            return;
                         }
 
                         _dialogService.ShowDialog(new ReportView());

@@ -33,9 +33,11 @@ namespace VALRELIO.ViewModel
 
             set
             {
-                // The value must not be null, because the next line reads its Patient. Selecting a
-                // result also makes it the application-wide WmtResultInstance result.
+                // A null value, as when the list drops its selection, leaves Patient and the shared
+                // result as they are. Selecting a result also makes it the application-wide
+                // WmtResultInstance result.
                 Set(() => SelectedTestResult, ref _selectedTestResult, value);
+                if (_selectedTestResult == null) return;
                 Patient = _selectedTestResult.Patient;
                 WmtResultInstance.Instance.WmtResult = _selectedTestResult;
             }

@@ -92,9 +92,10 @@ namespace VALRELIO.ViewModel
                 SimpleIoc.Default.Register<PerQuestionReportViewModel>();
                 SimpleIoc.Default.Register<PerQuestionReportBuilderViewModel>();
             }
-            catch (TargetInvocationException)
+            catch (TargetInvocationException ex)
             {
                 // This happens in a Windows Forms or Console app, since there is no App.
+                Log.Error("ViewModelLocator.cs Exception", ex);
             }
             catch (Exception ex)
             {

@@ -96,6 +96,11 @@ namespace VALRELIO.Tests.Languages
             Remove(vm, "Lang Unsaved");
             Add(vm, "Lang Unsaved");
             Assert.Equal("Lang Unsaved", vm.AddedDummyNames.Single().Name);
+            // A name added twice, then one of them removed, stays staged once.
+            Add(vm, "Lang Unsaved");
+            vm.SelectedDummyName = vm.DummyNames.Last();
+            vm.RemoveNameCommand.Execute(null);
+            Assert.Equal("Lang Unsaved", vm.AddedDummyNames.Single().Name);
 
             var view = new Mock<ICloseable>();
             vm.CancelCommand.Execute(view.Object);
@@ -160,6 +165,20 @@ namespace VALRELIO.Tests.Languages
                 _service.SetDefaultLanguage(before);
             }
             Assert.Equal(before.Name, new WmtService().GetDefaultLanguage().Name);
+
+            // With no default language stored, the check fails and nothing is changed.
+            before.IsDefault = false;
+            _service.SaveChanges();
+            try
+            {
+                Assert.Null(_service.SetDefaultLanguage(vm.Languages.Single(l => l.Name == "Danish")));
+            }
+            finally
+            {
+                before.IsDefault = true;
+                _service.SaveChanges();
+            }
+            Assert.Equal(before.Name, new WmtService().GetDefaultLanguage().Name);
         }
 
         [Fact]
@@ -175,6 +194,8 @@ namespace VALRELIO.Tests.Languages
                 File.WriteAllBytes(word, new byte[0]);
                 Assert.False(new CheckWmtImages(danish).AllImagesPresent());
                 File.Delete(word);
+                Assert.False(new CheckWmtImages(danish).AllImagesPresent());
+                Directory.Delete(Path.Combine(dir, "MC\\"), true);
                 Assert.False(new CheckWmtImages(danish).AllImagesPresent());
                 File.Delete(Path.Combine(dir, "Instructions\\", "Password.png"));
                 Assert.False(new CheckWmtImages(danish).AllImagesPresent());

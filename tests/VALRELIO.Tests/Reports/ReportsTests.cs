@@ -54,6 +54,9 @@ namespace VALRELIO.Tests.Reports
             Assert.Equal(result.Id, selected.Id);
             Assert.Same(selected, WmtResultInstance.Instance.WmtResult);
             Assert.Equal(patient.FullName, vm.Patient.FullName);
+            // The list drops its selection when its results are replaced.
+            vm.SelectedTestResult = null;
+            Assert.Same(selected, WmtResultInstance.Instance.WmtResult);
 
             // The custom pages take the groups shown as selected (CheckCommand also shows a message box).
             CompGroup group = vm.GroupsViewModel.Groups.Last();

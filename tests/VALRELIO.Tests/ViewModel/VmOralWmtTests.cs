@@ -66,6 +66,9 @@ namespace VALRELIO.Tests.ViewModel
             vm = Loaded(service, 95m);
             vm.SelectedMonth = Month.NoSelection;
             Assert.Equal(new[] { OralWmtViewModel.InvalidDate }, vm.Validate());
+            vm.SelectedMonth = Month.Apr;
+            vm.SelectedDay = 31;
+            Assert.Equal(new[] { OralWmtViewModel.InvalidDate }, vm.Validate());
         }
     }
 

@@ -55,6 +55,9 @@ namespace VALRELIO.Tests.ViewModel
 
             vm.SelectedMonth = Month.NoSelection;
             Assert.Equal(new[] { PatientDetailsViewModel.InvalidDateOfBirthString }, Ok(vm));
+            vm.SelectedMonth = Month.Apr;
+            vm.SelectedDay = 31;
+            Assert.Equal(new[] { PatientDetailsViewModel.InvalidDateOfBirthString }, Ok(vm));
         }
 
         [Fact]
@@ -150,7 +153,10 @@ namespace VALRELIO.Tests.ViewModel
             change.SelectedYear = 1975;
             Assert.Empty(VmPatientsTests.Ok(change));
 
-            service.DeletePatient(service.GetAllPatients().Single(p => p.FirstName == "Ann"));
+            Patient ann = service.GetAllPatients().Single(p => p.FirstName == "Ann");
+            service.SetCurrentPatient(ann);
+            service.DeletePatient(ann);
+            Assert.Null(service.GetCurrentPatient());
 
             Patient left = Assert.Single(((IWmtService)new WmtService()).GetAllPatients(), p => p.FirstName == "Ann" || p.FirstName == "Bob");
             Assert.Equal("Bob Brown", left.FirstName + " " + left.LastName);
