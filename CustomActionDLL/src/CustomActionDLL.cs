@@ -51,13 +51,12 @@ namespace CustomActionDLL
         {
             base.Commit(savedState);
 
-            List<String> list = new List<String> { "connectionStrings" };
             // Only the connectionStrings section of VALRELIO.exe's configuration is encrypted. It needs
             // the "targetdir" parameter passed to the custom action; if that is missing,
             // Path.Combine throws.
             EncryptConfig.Instance.EncryptConfigSections(
                 Path.Combine(Context.Parameters["targetdir"], "VALRELIO.exe"),
-                list
+                new List<String> { "connectionStrings" }
             );
         }
 
