@@ -27,7 +27,7 @@ namespace VALRELIO.Contracts.Model
         {
             // Assumes the Month enum values run 1 to 12 in calendar order, matching
             // DateTime.Month.
-            Month = (Month)(int)dateTime.Month;
+            Month = (Month)dateTime.Month;
             Day = dateTime.Day;
             Year = dateTime.Year;
         }
