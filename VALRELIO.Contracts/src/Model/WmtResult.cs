@@ -388,15 +388,15 @@ namespace VALRELIO.Contracts.Model
 				// one of them is at or below 0.825, and the boundary value counts as failing.
 				if(!_irScoreRatio.HasValue || !_drScoreRatio.HasValue || !_cnsScoreRatio.HasValue)
 					return null;
-				var flag = false;
+				var isBelowCutoff = false;
 				var effortScoreCutoff = .825m;
 				if(_irScoreRatio.HasValue && _irScoreRatio.Value <= effortScoreCutoff)
-					flag = true;
+					isBelowCutoff = true;
 				else if (_drScoreRatio.HasValue && _drScoreRatio.Value <= effortScoreCutoff)
-					flag = true;
+					isBelowCutoff = true;
 				else if (_cnsScoreRatio.HasValue && _cnsScoreRatio.Value <= effortScoreCutoff)
-					flag = true;
-				return !flag;
+					isBelowCutoff = true;
+				return !isBelowCutoff;
 			}
 		}
 
