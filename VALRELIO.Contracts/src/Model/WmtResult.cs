@@ -962,8 +962,8 @@ namespace VALRELIO.Contracts.Model
 			int? totalScore = null;
 			foreach(var response in Responses)
 			{
-				var wmtResponse = response.IRScoreCount;
-				if(wmtResponse != null)
+				var scoreCount = response.IRScoreCount;
+				if(scoreCount != null)
 				{
 					if(totalScore == null)
 						totalScore = 0;
@@ -991,8 +991,8 @@ namespace VALRELIO.Contracts.Model
 			int? totalScore = null;
 			foreach(var response in Responses)
 			{
-				var wmtResponse = response.DRScoreCount;
-				if(wmtResponse != null)
+				var scoreCount = response.DRScoreCount;
+				if(scoreCount != null)
 				{
 					if(totalScore == null)
 						totalScore = 0;
