@@ -441,22 +441,22 @@ namespace VALRELIO.Contracts.Model
 
 		public bool? IRWorseThanChance
 		{
-			get { return GetEffortChanceString(_irScoreRatio); }
+			get { return IsWorseThanChance(_irScoreRatio); }
 		}
 
 		public bool? DRWorseThanChance
 		{
-			get { return GetEffortChanceString(_drScoreRatio); }
+			get { return IsWorseThanChance(_drScoreRatio); }
 		}
 
 		public bool? CNSWorseThanChance
 		{
-			get { return GetEffortChanceString(_cnsScoreRatio); }
+			get { return IsWorseThanChance(_cnsScoreRatio); }
 		}
 		/// <summary>
 		/// Returns true when the ratio is at or below 0.35, and null when the subtest has no ratio.
 		/// </summary>
-		private bool? GetEffortChanceString(decimal? scoreRatio)
+		private bool? IsWorseThanChance(decimal? scoreRatio)
 		{
 			if(scoreRatio.HasValue)
 			{
