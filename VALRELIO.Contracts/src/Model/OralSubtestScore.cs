@@ -46,8 +46,8 @@ namespace VALRELIO.Contracts.Model
                 }
                 // A SubtestDivisor of 0 throws DivideByZeroException. The divisor is NotMapped, so
                 // it must be set again after loading from the database.
-                decimal? div = Score % SubtestDivisor;
-                if (div == null || div != 0)
+                decimal? remainder = Score % SubtestDivisor;
+                if (remainder == null || remainder != 0)
                 {
                     Log.Debug(Subtest.FullSubtestName + ImpossibleScore);
                     return Subtest.FullSubtestName + ImpossibleScore;
