@@ -8,7 +8,6 @@ namespace VALRELIO.Contracts.Helpers
     {
         public static void RenameFileToAppended(string existingBackup)
         {
-            string newFileName = existingBackup;
             if (File.Exists(existingBackup))
             {
                 var dstNext = existingBackup;
@@ -18,7 +17,7 @@ namespace VALRELIO.Contracts.Helpers
                     count++;
                     dstNext = existingBackup.Insert(existingBackup.Length - Path.GetExtension(existingBackup).Length, "-(" + count + ")");
                 }
-                File.Copy(newFileName, dstNext);
+                File.Copy(existingBackup, dstNext);
             }
         }
     }
