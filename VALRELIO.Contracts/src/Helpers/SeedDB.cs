@@ -397,7 +397,7 @@ namespace VALRELIO.Contracts.Helpers
         /// </summary>
         public void AddTestResult(Patient pat, decimal? ir, decimal? dr, decimal? mc, decimal? pa, decimal? fr, decimal? ldfr, int? qCount = null, decimal? cnsPcent = null)
         {
-            int qCorrectIncre1 = 2;
+            int answersPerQ = 2;
             int corRaw = 0;
             int irScore = 0;
             int drScore = 0;
@@ -423,7 +423,7 @@ namespace VALRELIO.Contracts.Helpers
                     // IR, DR, FR and LDFR record two answers per question (prompt and target), so
                     // the target raw score is ratio × questions × 2. Example: 0.9 × 20 questions ×
                     // 2 = 36. MC and PA record one answer per question and omit the factor of 2.
-                    corRaw = Convert.ToInt32(ir * wmtQs.Count * qCorrectIncre1);
+                    corRaw = Convert.ToInt32(ir * wmtQs.Count * answersPerQ);
                 }
                 // Both calls pass the same qLeft, and the score returned by the first call is fed
                 // into the second.
@@ -433,7 +433,7 @@ namespace VALRELIO.Contracts.Helpers
                 corRaw = 0;
                 if (dr != null)
                 {
-                    corRaw = Convert.ToInt32(dr * wmtQs.Count * qCorrectIncre1);
+                    corRaw = Convert.ToInt32(dr * wmtQs.Count * answersPerQ);
                 }
                 drScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, drScore, out var drPromptCorrect);
                 drScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, drScore, out var drTargetCorrect);
@@ -455,7 +455,7 @@ namespace VALRELIO.Contracts.Helpers
                 corRaw = 0;
                 if (fr != null)
                 {
-                    corRaw = Convert.ToInt32(fr * wmtQs.Count * qCorrectIncre1);
+                    corRaw = Convert.ToInt32(fr * wmtQs.Count * answersPerQ);
                 }
                 frScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, frScore, out var frPromptCorrect);
                 // FR and LDFR store a count rather than a flag, so each correct or wrong decision
@@ -468,7 +468,7 @@ namespace VALRELIO.Contracts.Helpers
                 corRaw = 0;
                 if (ldfr != null)
                 {
-                    corRaw = Convert.ToInt32(ldfr * wmtQs.Count * qCorrectIncre1);
+                    corRaw = Convert.ToInt32(ldfr * wmtQs.Count * answersPerQ);
                 }
                 ldfrScore = PickSingleResponse(qLeft, corRaw, out moreNeeded, ldfrScore, out var ldfrPromptCorrect);
                 var ldfrPromptNumCorrect = SetFRCount(ldfrPromptCorrect);
