@@ -1125,16 +1125,16 @@ namespace VALRELIO.Contracts.Helpers
 
                 for (var q = 0; q < wmtQs.Count; q++)
                 {
-                    var q1MC = RandomTrueOrFalse();
-                    var q1Pa = RandomTrueOrFalse();
+                    var mcCorrect = RandomTrueOrFalse();
+                    var paCorrect = RandomTrueOrFalse();
                     WmtQItem randomMCTextNullable = null;
                     string randomPATextNullable = null;
-                    if (!q1MC)
+                    if (!mcCorrect)
                     {
                         randomMCTextNullable = RandomIncorrectMCItem(wmtQs[q]);
                     }
 
-                    if (q1Pa)
+                    if (paCorrect)
                     {
                         randomPATextNullable = RandomCorrectPA(wmtQs[q]);
                     }
@@ -1143,7 +1143,7 @@ namespace VALRELIO.Contracts.Helpers
                         randomPATextNullable = RandomIncorrectPA();
                     }
 
-                    AddResponse(result, wmtQs[q], RandomTrueOrFalse(), RandomTrueOrFalse(), RandomTrueOrFalse(), RandomTrueOrFalse(), q1MC, q1Pa,
+                    AddResponse(result, wmtQs[q], RandomTrueOrFalse(), RandomTrueOrFalse(), RandomTrueOrFalse(), RandomTrueOrFalse(), mcCorrect, paCorrect,
                         RandomNullableInt(3), RandomNullableInt(3), RandomNullableInt(3), RandomNullableInt(3), randomMCTextNullable, randomPATextNullable,
                         RandomSingleton.Instance.Next(1000), RandomSingleton.Instance.Next(900), RandomSingleton.Instance.Next(700), RandomSingleton.Instance.Next(800),
                         RandomSingleton.Instance.Next(600));
