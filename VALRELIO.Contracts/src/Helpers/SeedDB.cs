@@ -1014,11 +1014,11 @@ namespace VALRELIO.Contracts.Helpers
         /// <summary>
         /// Sub-diagnoses are numbered from 1 in array order. An empty array adds none.
         /// </summary>
-        private static void AddSubDiagnoses(Diagnosis diagnosis, string[] stringArr)
+        private static void AddSubDiagnoses(Diagnosis diagnosis, string[] subDiagnosisNames)
         {
-            for (int i = 0; i < stringArr.Length; i++)
+            for (int i = 0; i < subDiagnosisNames.Length; i++)
             {
-                diagnosis.SubDiagnoses.Add(new SubDiagnosis(i + 1, stringArr[i]));
+                diagnosis.SubDiagnoses.Add(new SubDiagnosis(i + 1, subDiagnosisNames[i]));
             }
         }
 
