@@ -61,13 +61,13 @@ namespace VALRELIO.Contracts.Helpers
                             lineWords[j] = lineWords[j].Replace("\"", "");
                         }
 
-                        var intList = new List<int>();
+                        var namedWordPositions = new List<int>();
 
                         if (lineWords.Length >= 15)
                         {
                             for (int e = 9; e < 15; e++)
                             {
-                                intList.Add(Int32.Parse(lineWords[e]));
+                                namedWordPositions.Add(Int32.Parse(lineWords[e]));
                             }
                         }
 
@@ -87,7 +87,7 @@ namespace VALRELIO.Contracts.Helpers
                         int ind = 1;
                         while (ind < 9)
                         {
-                            if (intList.Contains(ind + 1))
+                            if (namedWordPositions.Contains(ind + 1))
                             {
                                 ind++;
                                 continue;
@@ -99,7 +99,7 @@ namespace VALRELIO.Contracts.Helpers
 
                         while (ind < 9)
                         {
-                            if (!intList.Contains(ind + 1))
+                            if (!namedWordPositions.Contains(ind + 1))
                             {
                                 q.Extra2 = new WmtQItem(lineWords[ind], WmtQItemType.Extra2);
                             }
