@@ -7,7 +7,7 @@ namespace VALRELIO.Contracts.Helpers
         /// positions of Target, Bizarre, Foil, TFoil, DFoil and DTFoil. The words of each line stand
         /// in multiple-choice order (the English set as seeded by SeedDB).
         /// </summary>
-        private static int[][] SetDefaultIndices()
+        private static int[][] GetDefaultIndices()
         {
             return new[]
             {

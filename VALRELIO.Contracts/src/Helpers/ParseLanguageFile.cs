@@ -19,7 +19,7 @@ namespace VALRELIO.Contracts.Helpers
 
         public static ObservableCollection<WmtQ> GetQs(string Language, string InputFilePath = @"F:\Neuro Office\VALRELIO-MVVM-Plugins\wmt\wmt\Language Files\Originals\EnglishWords.wmt")
         {
-            var qDefault = SetDefaultIndices();
+            var qDefault = GetDefaultIndices();
 
             ObservableCollection<WmtQ> qsToReturn = new ObservableCollection<WmtQ>();
 
