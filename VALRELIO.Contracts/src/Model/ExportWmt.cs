@@ -129,8 +129,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.IRScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
 
@@ -140,8 +139,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.DRScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
         public string CNS
@@ -150,8 +148,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.CNSScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
         public string MC
@@ -160,8 +157,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.MCScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
         public string PA
@@ -170,8 +166,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.PAScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
         public string FR
@@ -180,8 +175,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.FRScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
         public string LDFR
@@ -190,8 +184,7 @@ namespace VALRELIO.Contracts.Model
             {
                 int shiftPointsToLeft = 100;
                 var result = _result.LDFRScoreRatio;
-                var rslt = result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result * shiftPointsToLeft).ToString(_scoreFormat);
             }
         }
 
@@ -201,8 +194,7 @@ namespace VALRELIO.Contracts.Model
             {
                 var result = _result.IRAvgRT;
                 // Response times export unscaled. For example, 1.234 becomes "1.23".
-                var rslt = result == null ? string.Empty : ((decimal) result).ToString(_rtFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal) result).ToString(_rtFormat);
             }
         }
 
@@ -211,8 +203,7 @@ namespace VALRELIO.Contracts.Model
             get
             {
                 var result = _result.DRAvgRT;
-                var rslt = result == null ? string.Empty : ((decimal)result).ToString(_rtFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result).ToString(_rtFormat);
             }
         }
         public string MCAvgRT
@@ -220,8 +211,7 @@ namespace VALRELIO.Contracts.Model
             get
             {
                 var result = _result.MCAvgRT;
-                var rslt = result == null ? string.Empty : ((decimal)result).ToString(_rtFormat);
-                return rslt;
+                return result == null ? string.Empty : ((decimal)result).ToString(_rtFormat);
             }
         }
 
