@@ -781,38 +781,38 @@ namespace VALRELIO.Contracts.Helpers
 
                 // The weight matches the range: 40 items × 2.5 = 100 for IR, DR, CNS, FR and LDFR,
                 // and 20 items × 5 = 100 for MC and PA.
-                var irOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.IR), 2.5m)
+                var irOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.IR), SubtestDivisors.OutOf40)
                 {
                     Score = decimalsOutOf40.PickRandom()
                 };
 
-                var drOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.DR), 2.5m)
+                var drOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.DR), SubtestDivisors.OutOf40)
                 {
                     Score = decimalsOutOf40.PickRandom()
                 };
 
-                var cnsOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), 2.5m)
+                var cnsOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), SubtestDivisors.OutOf40)
                 {
                     Score = decimalsOutOf40.PickRandom()
                 };
 
-                var mcOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.MC), 5)
+                var mcOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.MC), SubtestDivisors.OutOf20)
                 {
                     Score = decimalsOutOf20.PickRandom()
                 };
 
-                var paOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.PA), 5)
+                var paOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.PA), SubtestDivisors.OutOf20)
                 {
                     Score = decimalsOutOf20.PickRandom()
                 };
 
 
-                var frOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.FR), 2.5m)
+                var frOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.FR), SubtestDivisors.OutOf40)
                 {
                     Score = decimalsOutOf40.PickRandom()
                 };
 
-                var ldfrOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.LDFR), 2.5m)
+                var ldfrOralScore = new OralSubtestScore(new WmtSubtest(WmtSubtestNames.LDFR), SubtestDivisors.OutOf40)
                 {
                     Score = decimalsOutOf40.PickRandom()
                 };
@@ -841,7 +841,7 @@ namespace VALRELIO.Contracts.Helpers
             decimalsOutOf40 = new List<decimal?>();
             decimalsOutOf40.AddRange(new decimal?[5]);
 
-            for (decimal i = 0; i <= 100; i += 2.5m)
+            for (decimal i = 0; i <= 100; i += SubtestDivisors.OutOf40)
             {
                 decimalsOutOf40.Add(i);
             }
@@ -850,7 +850,7 @@ namespace VALRELIO.Contracts.Helpers
             decimalsOutOf20 = new List<decimal?>();
             decimalsOutOf20.AddRange(new decimal?[3]);
 
-            for (decimal i = 0; i <= 100; i += 5)
+            for (decimal i = 0; i <= 100; i += SubtestDivisors.OutOf20)
             {
                 decimalsOutOf20.Add(i);
             }
