@@ -22,8 +22,8 @@ namespace VALRELIO.Contracts.Helpers
                 return -1;
             }
 
-            var xMemDif = 0.0; var xMCDif = 0.0; var xPADiff = 0.0;
-            var yMemDif = 0.0; var yMCDif = 0.0; var yPADiff = 0.0;
+            var xMCDif = 0.0; var xPADiff = 0.0;
+            var yMCDif = 0.0; var yPADiff = 0.0;
             int xScoreCount = 0; int yScoreCount = 0;
 
             var missingEasyMem = CompareMissingEasyMem(x, y);

@@ -23,8 +23,8 @@ namespace VALRELIO.Contracts.Helpers
                 return -1;
             }
 
-            var xMemDif = 0.0; var xFRDif = 0.0; var xLDFRDif = 0.0;
-            var yMemDif = 0.0; var yFRDif = 0.0; var yLDFRDif = 0.0;
+            var xFRDif = 0.0; var xLDFRDif = 0.0;
+            var yFRDif = 0.0; var yLDFRDif = 0.0;
             int xScoreCount = 0; int yScoreCount = 0;
 
             //calculating percentages to give effort a grade BEFORE using effort to sort comp groups
