@@ -299,9 +299,9 @@ namespace WMT.ViewModel
                                                   // long-delay counts already in WmtResult stay
                                                   // untouched.
                                                   CopyResponses(TempResult.Responses.ToList(), new List<string>{"FRPrompt", "FRTarget"});
-                                                  foreach (var FRIntrusions in TempResult.FRIntrusions)
+                                                  foreach (var intrusion in TempResult.FRIntrusions)
                                                   {
-                                                        WmtResult.FRIntrusions.Add(FRIntrusions);
+                                                        WmtResult.FRIntrusions.Add(intrusion);
                                                   }
 
                                             
@@ -323,9 +323,9 @@ namespace WMT.ViewModel
                                               else
                                               {
                                                   CopyResponses(TempResult.Responses.ToList(), new List<string> { "LDFRPrompt", "LDFRTarget" });
-                                                  foreach (var LDFRIntrusions in TempResult.LDFRIntrusions)
+                                                  foreach (var intrusion in TempResult.LDFRIntrusions)
                                                   {
-                                                        WmtResult.LDFRIntrusions.Add(LDFRIntrusions);
+                                                        WmtResult.LDFRIntrusions.Add(intrusion);
                                                   }
 
                                             
