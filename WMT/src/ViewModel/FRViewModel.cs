@@ -171,30 +171,30 @@ namespace WMT.ViewModel
                                                                     string type = WmtResult.IsFRCompleted ? "LDFR" : "FR";
                                                                     var intrusionDir = string.Empty;
 
-                                                                    WmtIntrusion wmtInt;
+                                                                    WmtIntrusion intrusion;
                                                                     // The expected intrusion type depends on the phase,
                                                                     // so a row from the other phase casts to null and is
                                                                     // ignored.
                                                                     if (!WmtResult.IsFRCompleted)
-                                                                        wmtInt = ((FrameworkElement) e.OriginalSource).DataContext as WmtFRIntrusion;
+                                                                        intrusion = ((FrameworkElement) e.OriginalSource).DataContext as WmtFRIntrusion;
                                                                     else
-                                                                        wmtInt = ((FrameworkElement) e.OriginalSource).DataContext as WmtLDFRIntrusion;
+                                                                        intrusion = ((FrameworkElement) e.OriginalSource).DataContext as WmtLDFRIntrusion;
 
-                                                                    if (wmtInt != null)
+                                                                    if (intrusion != null)
                                                                     {
                                                                         // Right click stops at 0; a middle click logs with
                                                                         // an empty direction and does not change the count.
                                                                         if (e.ChangedButton == MouseButton.Left)
-                                                                            {wmtInt.Count++; intrusionDir = "Up";}
+                                                                            {intrusion.Count++; intrusionDir = "Up";}
                                                                         else if (e.ChangedButton == MouseButton.Right)
                                                                         {
                                                                             intrusionDir = "Down";
-                                                                            if (wmtInt.Count > 0)
-                                                                                wmtInt.Count--;
+                                                                            if (intrusion.Count > 0)
+                                                                                intrusion.Count--;
                                                                         }
 
                                                                         
-                                                                        Log.Info(new FRIntrusionLog(type, wmtInt.Word, intrusionDir, wmtInt.Count, WmtResult.Id));
+                                                                        Log.Info(new FRIntrusionLog(type, intrusion.Word, intrusionDir, intrusion.Count, WmtResult.Id));
                                                                     }
                                                                 }));
             }
