@@ -77,9 +77,9 @@ namespace WMT.ViewModel
                 // Items are shown in MCIndex order, whatever order GetWmtQItems returns them in.
                 MCItems = (from i in SelectedQ.GetWmtQItems() 
                            orderby i.MCIndex select i).ToObservableCollection();
-                foreach (var prompt in MCItems)
+                foreach (var item in MCItems)
                 {
-                    prompt.SetCurrentImageUriString(WmtResult.Language.Name, @"MC\", _selectedQ.QNum);
+                    item.SetCurrentImageUriString(WmtResult.Language.Name, @"MC\", _selectedQ.QNum);
                 }
 
                 // The timer is restarted only after the images are set, so MCRT counts from when
