@@ -89,7 +89,6 @@ namespace WMT.ViewModel
             }
             else
             {
-                var tempResps = _responses;
                 // Only the MC and MCRT properties are copied, so fields set by other subtests on
                 // the shared responses are left alone.
                 var propNames = new List<string>
@@ -98,7 +97,7 @@ namespace WMT.ViewModel
                         GetMemberInfo.GetMemberName(() => _response.MCRT)
                     };
                  
-                CopyResponses(tempResps, propNames);
+                CopyResponses(_responses, propNames);
 
                 // The flag is set before ExecuteSetNextSubtestCommand so that UpdateEntity saves
                 // it in the same write.

@@ -148,9 +148,8 @@ namespace WMT.ViewModel
                 }
                 else
                 {
-                    var tempResps = _responses;
                     var propNames = new List<string> { GetMemberInfo.GetMemberName(() => _response.PA) };
-                    CopyResponses(tempResps, propNames);
+                    CopyResponses(_responses, propNames);
 
                     WmtResult.IsPACompleted = true;
                     ExecuteSetNextSubtestCommand();
