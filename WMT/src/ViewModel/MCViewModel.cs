@@ -41,7 +41,7 @@ namespace WMT.ViewModel
             set { Set(() => FeedbackColour, ref _feedbackColour, value); }
         }
 
-        public const string MCItemsPropertyName = "WmtQItems";
+        public const string MCItemsPropertyName = "MCItems";
         private ObservableCollection<WmtQItem> _mcItems;
 
         public ObservableCollection<WmtQItem> MCItems
