@@ -10,8 +10,7 @@ namespace VALRELIO.Resources
         public static string GetCurrentVersionString()
         {
             var v = Assembly.GetExecutingAssembly().GetName().Version;
-            var version = $"{v.Major}.{v.Minor}.{v.Build}";
-            return version;
+            return $"{v.Major}.{v.Minor}.{v.Build}";
         }
     }
 }
