@@ -156,15 +156,15 @@ namespace VALRELIO.Model
 
         public void AddMainFooter()
         {
-            Table headerTable = new Table();
-            headerTable.Margin = new Thickness(0, 0, 0, 3);
+            Table footerTable = new Table();
+            footerTable.Margin = new Thickness(0, 0, 0, 3);
             for (int i = 0; i < 3; i++)
             {
-                headerTable.Columns.Add(new TableColumn());
+                footerTable.Columns.Add(new TableColumn());
             }
 
             TableRowGroup rowGroups = new TableRowGroup();
-            headerTable.RowGroups.Add(rowGroups);
+            footerTable.RowGroups.Add(rowGroups);
 
             TableRow row = new TableRow();
             rowGroups.Rows.Add(row);
@@ -182,7 +182,7 @@ namespace VALRELIO.Model
 
             row.Cells.Add(new TableCell());
 
-            _section.Blocks.Add(headerTable);
+            _section.Blocks.Add(footerTable);
 
             StringBuilder licensedToString = new StringBuilder(LICENSED_TO);
             if (!string.IsNullOrEmpty(_psychName))
