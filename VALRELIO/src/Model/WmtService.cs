@@ -446,8 +446,8 @@ namespace VALRELIO.Model
             if (context.Languages.ToList().Count != 18)
                 return false;  // 18 languages in database.
 
-            List<Language> defaultLanguageCount = context.Languages.Where(l => l.IsDefault == true).ToList();    //Only one default language should be in database.
-            if (defaultLanguageCount.Count != 1)  //If not one, db is corrupted
+            List<Language> defaultLanguages = context.Languages.Where(l => l.IsDefault == true).ToList();    //Only one default language should be in database.
+            if (defaultLanguages.Count != 1)  //If not one, db is corrupted
                 return false;
 
             return true;
