@@ -31,13 +31,13 @@ namespace VALRELIO.Model
             if (_selectedTestResult.IsFRCompleted)
             {
                 AddIntrusionParagraph(string.Empty);
-                AddIntrusions(_selectedTestResult.FRIntrusions.ToList().AsEnumerable(), FR_INTRUSIONS, NO_FR_INTRUSIONS);
+                AddIntrusions(_selectedTestResult.FRIntrusions.ToList(), FR_INTRUSIONS, NO_FR_INTRUSIONS);
             }
 
             if (_selectedTestResult.IsLDFRCompleted)
             {
                 AddIntrusionParagraph(string.Empty);
-                AddIntrusions(_selectedTestResult.LDFRIntrusions.ToList().AsEnumerable(), LDFR_INTRUSIONS, NO_LDFR_INTRUSIONS);
+                AddIntrusions(_selectedTestResult.LDFRIntrusions.ToList(), LDFR_INTRUSIONS, NO_LDFR_INTRUSIONS);
             }
 
             AddMainFooter();

@@ -187,7 +187,7 @@ namespace VALRELIO.Model
             StringBuilder licensedToString = new StringBuilder(LICENSED_TO);
             if (!string.IsNullOrEmpty(_psychName))
             {
-                licensedToString.Append(_psychName.ToString());
+                licensedToString.Append(_psychName);
             }
             
             _paragraph = new Paragraph(new Run(licensedToString.ToString()))

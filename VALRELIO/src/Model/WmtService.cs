@@ -156,7 +156,6 @@ namespace VALRELIO.Model
                 throw;
             }
             SetCurrentPatient(ptnt);
-            var patRslt = _selectedPatient;
             return ptnt;
         }
 
