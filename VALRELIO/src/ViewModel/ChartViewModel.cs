@@ -166,7 +166,6 @@ namespace VALRELIO.ViewModel
         /// </summary>
         private static LineSeries GetRegressionLine(List<DataPoint> points)
         {
-            double n = points.Count;
             double meanX = points.Average(p => p.X);
             double meanY = points.Average(p => p.Y);
             double sxx = points.Sum(p => (p.X - meanX) * (p.X - meanX));

@@ -301,8 +301,6 @@ namespace VALRELIO.ViewModel
                                                           // ChartGroups is not touched by the clear, so the
                                                           // accepted groups stay checked.
                                                           group.IsSelected = false;
-                                                          IEnumerable<CompGroup> allSelectedGroups = _groups.Where(g => g.IsSelected).ToList();
-
                                                           ClearSelectionsCommand.Execute(null);
 
                                                           foreach (CompGroup selected in service)
@@ -358,8 +356,6 @@ namespace VALRELIO.ViewModel
                                                           // Remove matches through CompGroup's Equals, so the
                                                           // item removed must equal the instance passed in.
                                                           service.Remove(group);
-
-                                                          IEnumerable<CompGroup> allSelectedGroups = _groups.Where(g => g.IsSelected).ToList();
 
                                                           ClearSelectionsCommand.Execute(null);
 

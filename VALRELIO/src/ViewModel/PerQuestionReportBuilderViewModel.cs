@@ -54,10 +54,6 @@ namespace VALRELIO.ViewModel {
 							CreateReport();
 						}
 						catch (Exception e) {
-							var msg = e.Message;
-							if (e.InnerException != null) {
-								msg += "\r\n" + e.InnerException.Message;
-}
 							Log.Error("Error Creating Report", e);
 							// The failure is shown and the builder stays open, without a preview.
 							_dialogService.ShowErrorMessage("Error Creating Report", e);
