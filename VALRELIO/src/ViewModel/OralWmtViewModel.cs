@@ -107,7 +107,7 @@ namespace VALRELIO.ViewModel
 		/// </summary>
 		public WmtResult SaveResult()
 		{
-			WmtResult result = new WmtResult(Patient, null) as WmtResult;
+			WmtResult result = new WmtResult(Patient, null);
 			result.TestDate = new DateTime(SelectedYear.Value, (int)SelectedMonth, SelectedDay.Value);
 
 			result.OralSubtestScores = OralSubtestScores;

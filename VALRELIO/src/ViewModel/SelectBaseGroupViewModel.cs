@@ -79,9 +79,8 @@ namespace VALRELIO.ViewModel
                         // shared service.
                         _groupsService.BaseGroup = _selectedGroup;
 
-                        var w = v as ICloseable;
-                        if (w != null)
-                            w.Close();
+                        if (v != null)
+                            v.Close();
                     }
                     , (v) => _selectedGroup != null));
             }
