@@ -235,7 +235,7 @@ namespace VALRELIO.ViewModel
                                 {
                                     var wmtResult = new WmtResult(patToUpdate, language);
 
-                                    wmtResult.OralSubtestScores.Add(new OralSubtestScore(IR, 2.5m) { Score = irStr });
+                                    wmtResult.OralSubtestScores.Add(new OralSubtestScore(IR, SubtestDivisors.OutOf40) { Score = irStr });
                                     wmtResult.IsIRCompleted = true;
                                     // Each later score present overwrites NextSubtest, so it ends
                                     // one step past the last present subtest. For example, IR, DR
@@ -249,36 +249,36 @@ namespace VALRELIO.ViewModel
 
                                     if (drStr != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(DR, 2.5m) { Score = drStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(DR, SubtestDivisors.OutOf40) { Score = drStr });
                                         wmtResult.IsDRCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.MC;
                                     }
                                     if (cnsStr != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(CNS, 2.5m) { Score = cnsStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(CNS, SubtestDivisors.OutOf40) { Score = cnsStr });
                                         wmtResult.NextSubtest = WmtSubtestNames.MC;
                                     }
                                     if (mcStr != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(MC, 5m) { Score = mcStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(MC, SubtestDivisors.OutOf20) { Score = mcStr });
                                         wmtResult.IsMCCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.PA;
                                     }
                                     if (paStr != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(PA, 5m) { Score = paStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(PA, SubtestDivisors.OutOf20) { Score = paStr });
                                         wmtResult.IsPACompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.FR;
                                     }
                                     if (frStr != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(FR, 2.5m) { Score = frStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(FR, SubtestDivisors.OutOf40) { Score = frStr });
                                         wmtResult.IsFRCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.LDFR;
                                     }
                                     if (ldfrStr != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(LDFR, 2.5m) { Score = ldfrStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(LDFR, SubtestDivisors.OutOf40) { Score = ldfrStr });
                                         wmtResult.IsLDFRCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.Finished;
                                     }

@@ -293,13 +293,13 @@ namespace VALRELIO.ViewModel
 						// Every score starts null, so nothing counts as completed.
 						OralSubtestScores = new ObservableCollection<OralSubtestScore>
 						{
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.IR), 2.5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.DR), 2.5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), 2.5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.MC), 5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.PA), 5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.FR), 2.5m){Score = null},
-							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.LDFR), 2.5m){Score = null}
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.IR), SubtestDivisors.OutOf40){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.DR), SubtestDivisors.OutOf40){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.CNS), SubtestDivisors.OutOf40){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.MC), SubtestDivisors.OutOf20){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.PA), SubtestDivisors.OutOf20){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.FR), SubtestDivisors.OutOf40){Score = null},
+							new OralSubtestScore(new WmtSubtest(WmtSubtestNames.LDFR), SubtestDivisors.OutOf40){Score = null}
 						};
 					}));
 			}
