@@ -161,20 +161,20 @@ namespace VALRELIO.ViewModel
 
                             var testDate = csv.GetField<DateTime?>("Test Date/Time", dateConverter);
                             var diagnosis = csv.GetField<string>("Diagnosis");
-                            var subcagegoryStr = csv.GetField<string>("Subcategory");
+                            var subcategoryStr = csv.GetField<string>("Subcategory");
                             var specifyOther = csv.GetField<string>("Specify Other");
 
-                            var irStr = csv.GetField<decimal?>("IR", decConverter);
-                            var drStr = csv.GetField<decimal?>("DR", decConverter);
-                            var cnsStr = csv.GetField<decimal?>("CNS", decConverter);
-                            var mcStr = csv.GetField<decimal?>("MC", decConverter);
-                            var paStr = csv.GetField<decimal?>("PA", decConverter);
-                            var frStr = csv.GetField<decimal?>("FR", decConverter);
-                            var ldfrStr = csv.GetField<decimal?>("LDFR", decConverter);
+                            var irScore = csv.GetField<decimal?>("IR", decConverter);
+                            var drScore = csv.GetField<decimal?>("DR", decConverter);
+                            var cnsScore = csv.GetField<decimal?>("CNS", decConverter);
+                            var mcScore = csv.GetField<decimal?>("MC", decConverter);
+                            var paScore = csv.GetField<decimal?>("PA", decConverter);
+                            var frScore = csv.GetField<decimal?>("FR", decConverter);
+                            var ldfrScore = csv.GetField<decimal?>("LDFR", decConverter);
 
-                            var irRtStr = csv.GetField<double?>("IR Avg. Response Time (s)", dblConverter);
-                            var drRtStr = csv.GetField<double?>("DR Avg. Response Time (s)", dblConverter);
-                            var mcRtStr = csv.GetField<double?>("MC Avg. Response Time (s)", dblConverter);
+                            var irRt = csv.GetField<double?>("IR Avg. Response Time (s)", dblConverter);
+                            var drRt = csv.GetField<double?>("DR Avg. Response Time (s)", dblConverter);
+                            var mcRt = csv.GetField<double?>("MC Avg. Response Time (s)", dblConverter);
 
                             var pat = new Patient();
                             var patToUpdate = new Patient();
@@ -192,7 +192,7 @@ namespace VALRELIO.ViewModel
                                 SubDiagnosis subDiag;
                                 // A diagnosis name with no match leaves both outputs null, so the
                                 // patient keeps its default diagnosis.
-                                SetDiagnoses(diagnosis, subcagegoryStr, out diag, out subDiag);
+                                SetDiagnoses(diagnosis, subcategoryStr, out diag, out subDiag);
 
                                 pat.Gender = gender;
                                 if (dateOfBirth != null)
@@ -231,11 +231,11 @@ namespace VALRELIO.ViewModel
 
                                 // A result is only created when the IR score is present. A row
                                 // without IR adds at most the patient.
-                                if (irStr != null)
+                                if (irScore != null)
                                 {
                                     var wmtResult = new WmtResult(patToUpdate, language);
 
-                                    wmtResult.OralSubtestScores.Add(new OralSubtestScore(IR, SubtestDivisors.OutOf40) { Score = irStr });
+                                    wmtResult.OralSubtestScores.Add(new OralSubtestScore(IR, SubtestDivisors.OutOf40) { Score = irScore });
                                     wmtResult.IsIRCompleted = true;
                                     // Each later score present overwrites NextSubtest, so it ends
                                     // one step past the last present subtest. For example, IR, DR
@@ -247,55 +247,55 @@ namespace VALRELIO.ViewModel
                                         wmtResult.TestDate = (DateTime)testDate;
                                     }
 
-                                    if (drStr != null)
+                                    if (drScore != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(DR, SubtestDivisors.OutOf40) { Score = drStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(DR, SubtestDivisors.OutOf40) { Score = drScore });
                                         wmtResult.IsDRCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.MC;
                                     }
-                                    if (cnsStr != null)
+                                    if (cnsScore != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(CNS, SubtestDivisors.OutOf40) { Score = cnsStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(CNS, SubtestDivisors.OutOf40) { Score = cnsScore });
                                         wmtResult.NextSubtest = WmtSubtestNames.MC;
                                     }
-                                    if (mcStr != null)
+                                    if (mcScore != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(MC, SubtestDivisors.OutOf20) { Score = mcStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(MC, SubtestDivisors.OutOf20) { Score = mcScore });
                                         wmtResult.IsMCCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.PA;
                                     }
-                                    if (paStr != null)
+                                    if (paScore != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(PA, SubtestDivisors.OutOf20) { Score = paStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(PA, SubtestDivisors.OutOf20) { Score = paScore });
                                         wmtResult.IsPACompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.FR;
                                     }
-                                    if (frStr != null)
+                                    if (frScore != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(FR, SubtestDivisors.OutOf40) { Score = frStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(FR, SubtestDivisors.OutOf40) { Score = frScore });
                                         wmtResult.IsFRCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.LDFR;
                                     }
-                                    if (ldfrStr != null)
+                                    if (ldfrScore != null)
                                     {
-                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(LDFR, SubtestDivisors.OutOf40) { Score = ldfrStr });
+                                        wmtResult.OralSubtestScores.Add(new OralSubtestScore(LDFR, SubtestDivisors.OutOf40) { Score = ldfrScore });
                                         wmtResult.IsLDFRCompleted = true;
                                         wmtResult.NextSubtest = WmtSubtestNames.Finished;
                                     }
 
-                                    if (irRtStr != null)
+                                    if (irRt != null)
                                     {
-                                        wmtResult.IRAvgRT = irRtStr;
+                                        wmtResult.IRAvgRT = irRt;
                                     }
 
-                                    if (drRtStr != null)
+                                    if (drRt != null)
                                     {
-                                        wmtResult.DRAvgRT = drRtStr;
+                                        wmtResult.DRAvgRT = drRt;
                                     }
 
-                                    if (mcRtStr != null)
+                                    if (mcRt != null)
                                     {
-                                        wmtResult.MCAvgRT = mcRtStr;
+                                        wmtResult.MCAvgRT = mcRt;
                                     }
                                     wmtResult.CalculateScore();
                                     patToUpdate.WmtResults.Add(wmtResult);
