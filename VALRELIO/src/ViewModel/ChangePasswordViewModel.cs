@@ -47,10 +47,10 @@ namespace VALRELIO.ViewModel
                             this.AuthenticationService.ChangePassword(ContractModel.User.DEFAULT_USERNAME, this.CurrentPassword, this.ConfirmPassword);
                             if (this.Authenticate(this.ConfirmPassword))
                             {
-                                var cltbl = window as ICloseable;
-                                if (cltbl != null)
+                                var closeableWindow = window as ICloseable;
+                                if (closeableWindow != null)
                                 {
-                                    cltbl.Close();
+                                    closeableWindow.Close();
                                 }
                             }
                             else
