@@ -276,7 +276,7 @@ namespace VALRELIO.ViewModel
                                                   
                                                   if (_groupsService.ChartGroups != null)
                                                   {
-                                                      ICollection<CompGroup> service = _groupsService.ChartGroups;
+                                                      ICollection<CompGroup> chartGroups = _groupsService.ChartGroups;
 
                                                       // Any manual check or uncheck in chart mode marks
                                                       // the chart groups as custom, even when the limit
@@ -284,15 +284,15 @@ namespace VALRELIO.ViewModel
                                                       _groupsService.ChartGroupsType = ChartGroupsType.CustomSelections;
 
                                                       // A group kept there through a clear is held once.
-                                                      service.Remove(group);
+                                                      chartGroups.Remove(group);
                                                       if (group.IsSelected)
                                                       {
                                                         // ChartGroups holds at most 5 groups. With 4 held,
                                                         // the check is accepted and the count becomes 5.
                                                         // With 5 held, a sixth check is undone below.
-                                                        if (service.Count < 5)
+                                                        if (chartGroups.Count < 5)
                                                         {
-                                                          service.Add(group);
+                                                          chartGroups.Add(group);
                                                         }
                                                         else
                                                         {
@@ -303,7 +303,7 @@ namespace VALRELIO.ViewModel
                                                           group.IsSelected = false;
                                                           ClearSelectionsCommand.Execute(null);
 
-                                                          foreach (CompGroup selected in service)
+                                                          foreach (CompGroup selected in chartGroups)
                                                           {
                                                             // Every group in ChartGroups must have exactly one
                                                             // match by Id in the reloaded Groups. No match
@@ -317,7 +317,7 @@ namespace VALRELIO.ViewModel
                                                       }
                                                       else
                                                       {
-                                                          service.Remove(group);
+                                                          chartGroups.Remove(group);
                                                       }
                                                       
                                                   }
@@ -330,19 +330,19 @@ namespace VALRELIO.ViewModel
                                               {
                                                   if (_groupsService.SelectedGroups != null)
                                                   {
-                                                      ObservableCollection<CompGroup> service = _groupsService.SelectedGroups;
+                                                      ObservableCollection<CompGroup> reportGroups = _groupsService.SelectedGroups;
                                                       if (group.IsSelected)
                                                       {
                                                           group.IsSelected = true;
                                                           // The service list holds one entry per Id; a
                                                           // group kept there through a clear is not added
                                                           // again.
-                                                          if (!service.Contains(group))
+                                                          if (!reportGroups.Contains(group))
                                                           {
-                                                              service.Add(group);
+                                                              reportGroups.Add(group);
                                                           }
 
-                                                          CompGroup listGroup = service.Where(g => g.Id == group.Id).SingleOrDefault();
+                                                          CompGroup listGroup = reportGroups.Where(g => g.Id == group.Id).SingleOrDefault();
 
                                                           if (listGroup != null)
                                                           {
@@ -355,14 +355,14 @@ namespace VALRELIO.ViewModel
                                                           group.IsSelected = false;
                                                           // Remove matches through CompGroup's Equals, so the
                                                           // item removed must equal the instance passed in.
-                                                          service.Remove(group);
+                                                          reportGroups.Remove(group);
 
                                                           ClearSelectionsCommand.Execute(null);
 
                                                           // Every group still in the service list must have
                                                           // exactly one Id match in _groups, or this line
                                                           // throws.
-                                                          foreach (CompGroup selected in service)
+                                                          foreach (CompGroup selected in reportGroups)
                                                           {
                                                               _groups.Where(g => g.Id == selected.Id).SingleOrDefault().IsSelected = true;
                                                           }
@@ -546,8 +546,8 @@ namespace VALRELIO.ViewModel
             Messenger.Default.Register<VALRELIO.Contracts.Helpers.BestFitChartMessage>(this, message =>
             {
                 // ChartGroups must not be null when this message arrives.
-                ICollection<CompGroup> service = _groupsService.ChartGroups;
-                foreach (CompGroup group in service)
+                ICollection<CompGroup> chartGroups = _groupsService.ChartGroups;
+                foreach (CompGroup group in chartGroups)
                 {
                     // Each flag is set false and then true, so a setter that only notifies on
                     // change still notifies for groups that were already marked.
