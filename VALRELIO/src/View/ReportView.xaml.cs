@@ -40,9 +40,7 @@ namespace VALRELIO.View
 
         private void Window_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            var xpspaginator = XpsService.LoadXpsFilePaginatorSource();
-            
-            docViewer.Document = xpspaginator;
+            docViewer.Document = XpsService.LoadXpsFilePaginatorSource();
             ((FrameworkContentElement)docViewer.Document).BringIntoView();
             docViewer.UpdateLayout();
 
